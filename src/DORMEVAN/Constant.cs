@@ -46,6 +46,16 @@ namespace DORMEVAN
         public static readonly string[] SpectralAnalysisAxisTitle = { "Ref  ", "Frequency" };
 
         /// <summary>
+        /// Positions in SpectralAnalysisAxisTitle.
+        /// </summary>
+        public enum SpectralAnalysisAxisTitleIndex { Amplitude, Frequency }
+
+        /// <summary>
+        /// [0] is the height of the spectrum's left axis: 8 divisions of 10 dB.
+        /// </summary>
+        public static readonly double[] AxisLeftTitlePara = { 80 };
+
+        /// <summary>
         /// Index i of this array pairs with index i of SpectralAnalysisSeriesColor. Both arrays
         /// have 13 entries and must stay the same length.
         /// </summary>
@@ -120,6 +130,17 @@ namespace DORMEVAN
         public enum SpectralAnalysisChartType
         {
             SA
+        };
+
+        /// <summary>
+        /// Spectrum chart series: the bottom labels, the Current trace that the limit lines test,
+        /// and the waterfall.
+        /// </summary>
+        public enum SpectralAnalysisNormalSeriesTitleIndex
+        {
+            SpectralAnalysis = 0,
+            TestResult = 2,
+            WaterfallSpectralAnalysis = 8
         };
 
         public enum DigitalDemodulationChartType

@@ -8,20 +8,13 @@ using System.Threading;
 using System.Diagnostics;
 using Microsoft.Win32;
 using AxTeeChart;
-using TeeChart;
 using DevComponents.Instrumentation;
-using CC = Constant.CommandData;
 using Common;
-using Constant;
 using CustomizeButtons;
 using Protocol;
-using Parameter;
 using DongleParameter;
-using DeviceIoControl;
 using DeviceManagement;
-using Win32;
 using SystemFolder;
-using Buffer;
 using DSP;
 using SpectrumAnalyzer;
 using SpectrumAnalyzer.LimitLine;
@@ -30,10 +23,6 @@ using SpectrumAnalyzer.ChannelPower;
 using SpectrumAnalyzer.OccupiedBandwidth;
 using SpectrumAnalyzer.Waterfall;
 using SpectrumAnalyzer.Density;
-using SpectrumAnalyzer.TraceMath;
-using SpectrumAnalyzer.DataTable;
-using SpectrumAnalyzer.PlayBack;
-using SpectrumAnalyzer.Demodulation;
 using Unit;
 
 namespace DORMEVAN
@@ -46,7 +35,7 @@ namespace DORMEVAN
             bool bUpdateSecondFucntionPanel = false;
             bool bUpdateSpectralAnalysisTChart = false;
             bool bSendCommand = false;
-            byte ID = ((SecondFunctionButtonInfo)((ComboBox)sender).Tag).ID;
+            int ID = ((SecondFunctionButtonInfo)((ComboBox)sender).Tag).ID;
             if (ID == SecondFunctionButtonsDefine.DORMEVAN2012ResolutionBandWidthSecondFunctionButtons[0].ID)
             {
                 if ((int)curDORMEVANDongle.DORMEVAN2012Para.ResolutionBandWidth != ((ComboBox)sender).SelectedIndex)
@@ -546,7 +535,7 @@ namespace DORMEVAN
                     DongleCaptureThread.Abort();
                     // This waits until the abort has finished, so the thread never touches the
                     // USBDongle list after this method returns.
-                    while (DongleCaptureThread.ThreadState != System.Threading.ThreadState.Aborted)
+                    while (DongleCaptureThread.IsAlive)
                     {
                         Function.Delay(1);
                     }

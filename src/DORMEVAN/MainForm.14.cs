@@ -9,10 +9,7 @@ using System.Globalization;
 using System.Management;
 
 using Timer = System.Timers.Timer;
-using OfflineFile.FileProcessingFunction;
 using Unit;
-using ManagedPT;
-using Hardware;
 using SpectrumAnalyzer;
 using DongleParameter;
 using CustomizeButtons;
@@ -24,7 +21,7 @@ namespace DORMEVAN
         #region DORMEVAN2012 Method
         private void Send_Command_Process(DongleParameter.DORMEVANDongleInfo _DORMEVANDongle)
         {
-            if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)Constant.DORMEVANProductType.DORMEVAN2012])
+            if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
             {
                 if (!bRemote)
                 {
@@ -54,7 +51,7 @@ namespace DORMEVAN
                     if (_DORMEVANDongle.DORMEVAN2012Para.Run)
                     {
                         CommandString = Protocol.DORMEVAN2012Adapter.CommandString[0];
-                        Send_Uart_Packet_Command(UartTxBuffer, Protocol.DORMEVAN2012Adapter.CommandID.Run, _DORMEVANDongle);
+                        Send_Uart_Packet_Command(UartTxBuffer, Protocol.DORMEVAN2012Adapter.CommandID.Run, new object[] { _DORMEVANDongle });
                     }
                     else
                     {
@@ -64,7 +61,7 @@ namespace DORMEVAN
                     }
                 }
             }
-            else if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)Constant.DORMEVANProductType.DORMEVAN2015])
+            else if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.VSA2017])
             {
                 byte ia = ID;
                 ushort ja = SubID;
@@ -79,7 +76,7 @@ namespace DORMEVAN
             // ref makes the change reach the caller's variable.
             _DORMEVANDongle.DORMEVAN2012Para.Run = false;
 
-            if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)Constant.DORMEVANProductType.DORMEVAN2012])
+            if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
             {
                 if (_DORMEVANDongle.USBDongleInfo.DeviceHandle != IntPtr.Zero)
                 {
@@ -331,75 +328,75 @@ namespace DORMEVAN
         private void TeeChart_Left_Axis_Initialize()
         {
             //spectral analysis left axis
-            LeftAxisMaxValueOfSpectralAnalysis[(int)Constant.SpectralAnalysisMaxValueOfLeftAxisIndex.Index] = 90;
+            LeftAxisMaxValueOfSpectralAnalysis[(int)Constant.SpectralAnalysisChartType.SA] = 90;
             // The left-axis minimum is max - increment × count: 90 - 10 × 8 = 10.
             // Set_Spectral_Analysis_Left_Axis replaces this max with the dongle amplitude.
-            LeftAxisIncrementOfSpectralAnalysis[(int)Constant.SpectralAnalysisMaxValueOfLeftAxisIndex.Index] = 10;
-            LeftAxisGridPenCountOfSpectralAnalysis[(int)Constant.SpectralAnalysisMaxValueOfLeftAxisIndex.Index] = 8;
+            LeftAxisIncrementOfSpectralAnalysis[(int)Constant.SpectralAnalysisChartType.SA] = 10;
+            LeftAxisGridPenCountOfSpectralAnalysis[(int)Constant.SpectralAnalysisChartType.SA] = 8;
 
 
             //digital demodulation left/bottom axis
             //IQ Raw Data
-            LeftAxisMaxValueOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.IQRawData] = 20000;
+            LeftAxisMaxValueOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.IQRawData] = 20000;
             // Left axis -20000 to 20000 (20000 - 4000 × 10); bottom 0 to 1000 (0 + 100 × 10).
-            LeftAxisIncrementOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.IQRawData] = 4000;
-            LeftAxisGridPenCountOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.IQRawData] = 10;
-            BottomAxisMinValueOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.IQRawData] = 0;
-            BottomAxisIncrementOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.IQRawData] = 100;
-            BottomAxisGridPenCountOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.IQRawData] = 10;
+            LeftAxisIncrementOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.IQRawData] = 4000;
+            LeftAxisGridPenCountOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.IQRawData] = 10;
+            BottomAxisMinValueOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.IQRawData] = 0;
+            BottomAxisIncrementOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.IQRawData] = 100;
+            BottomAxisGridPenCountOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.IQRawData] = 10;
 
             //IQ Phase shift
-            LeftAxisMaxValueOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.IQPhaseShift] = 20000;
-            LeftAxisIncrementOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.IQPhaseShift] = 4000;
-            LeftAxisGridPenCountOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.IQPhaseShift] = 10;
-            BottomAxisMinValueOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.IQPhaseShift] = 0;
-            BottomAxisIncrementOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.IQPhaseShift] = 100;
-            BottomAxisGridPenCountOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.IQPhaseShift] = 10;
+            LeftAxisMaxValueOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.IQPhaseShift] = 20000;
+            LeftAxisIncrementOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.IQPhaseShift] = 4000;
+            LeftAxisGridPenCountOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.IQPhaseShift] = 10;
+            BottomAxisMinValueOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.IQPhaseShift] = 0;
+            BottomAxisIncrementOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.IQPhaseShift] = 100;
+            BottomAxisGridPenCountOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.IQPhaseShift] = 10;
 
             //EVM
-            LeftAxisMaxValueOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.EVM] = 16000;
+            LeftAxisMaxValueOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.EVM] = 16000;
             // EVM left axis: 16000 - 2000 × 10 = -4000 up to 16000.
-            LeftAxisIncrementOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.EVM] = 2000;
-            LeftAxisGridPenCountOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.EVM] = 10;
-            BottomAxisMinValueOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.EVM] = 0;
-            BottomAxisIncrementOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.EVM] = 100;
-            BottomAxisGridPenCountOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.EVM] = 10;
+            LeftAxisIncrementOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.EVM] = 2000;
+            LeftAxisGridPenCountOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.EVM] = 10;
+            BottomAxisMinValueOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.EVM] = 0;
+            BottomAxisIncrementOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.EVM] = 100;
+            BottomAxisGridPenCountOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.EVM] = 10;
 
             //Eye 
-            LeftAxisMaxValueOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.Eye] = 40000;
+            LeftAxisMaxValueOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.EyeDiagram] = 40000;
             // Eye left axis: 40000 - 8000 × 10 = -40000 up to 40000.
-            LeftAxisIncrementOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.Eye] = 8000;
-            LeftAxisGridPenCountOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.Eye] = 10;
-            BottomAxisMinValueOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.Eye] = 0;
-            BottomAxisIncrementOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.Eye] = 100;
-            BottomAxisGridPenCountOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.Eye] = 10;
+            LeftAxisIncrementOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.EyeDiagram] = 8000;
+            LeftAxisGridPenCountOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.EyeDiagram] = 10;
+            BottomAxisMinValueOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.EyeDiagram] = 0;
+            BottomAxisIncrementOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.EyeDiagram] = 100;
+            BottomAxisGridPenCountOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.EyeDiagram] = 10;
 
             //Constellation
-            LeftAxisMaxValueOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.Constellation] = 20000;
-            LeftAxisIncrementOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.Constellation] = 4000;
-            LeftAxisGridPenCountOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.Constellation] = 10;
+            LeftAxisMaxValueOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.Constellation] = 20000;
+            LeftAxisIncrementOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.Constellation] = 4000;
+            LeftAxisGridPenCountOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.Constellation] = 10;
             // Constellation bottom runs -25000 to -25000 + 5000 × 10 = 25000.
-            BottomAxisMinValueOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.Constellation] = -25000;
-            BottomAxisIncrementOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.Constellation] = 5000;
-            BottomAxisGridPenCountOfDigitalDemodulation[(int)Constant.DigitalDemodulationDiagramIndex.Constellation] = 10;
+            BottomAxisMinValueOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.Constellation] = -25000;
+            BottomAxisIncrementOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.Constellation] = 5000;
+            BottomAxisGridPenCountOfDigitalDemodulation[(int)Constant.DigitalDemodulationChartType.Constellation] = 10;
 
 
             //analog demodulation left/bottom axis
             //IQ Raw Data
-            LeftAxisMaxValueOfAnalogDemodulation[(int)Constant.AnalogDemodulationDiagramIndex.IQRawData] = 20000;
-            LeftAxisIncrementOfAnalogDemodulation[(int)Constant.AnalogDemodulationDiagramIndex.IQRawData] = 4000;
-            LeftAxisGridPenCountOfAnalogDemodulation[(int)Constant.AnalogDemodulationDiagramIndex.IQRawData] = 10;
-            BottomAxisMinValueOfAnalogDemodulation[(int)Constant.AnalogDemodulationDiagramIndex.IQRawData] = 0;
-            BottomAxisIncrementOfAnalogDemodulation[(int)Constant.AnalogDemodulationDiagramIndex.IQRawData] = 100;
-            BottomAxisGridPenCountOfAnalogDemodulation[(int)Constant.AnalogDemodulationDiagramIndex.IQRawData] = 10;
+            LeftAxisMaxValueOfAnalogDemodulation[(int)Constant.AnalogDemodulationChartType.IQRawData] = 20000;
+            LeftAxisIncrementOfAnalogDemodulation[(int)Constant.AnalogDemodulationChartType.IQRawData] = 4000;
+            LeftAxisGridPenCountOfAnalogDemodulation[(int)Constant.AnalogDemodulationChartType.IQRawData] = 10;
+            BottomAxisMinValueOfAnalogDemodulation[(int)Constant.AnalogDemodulationChartType.IQRawData] = 0;
+            BottomAxisIncrementOfAnalogDemodulation[(int)Constant.AnalogDemodulationChartType.IQRawData] = 100;
+            BottomAxisGridPenCountOfAnalogDemodulation[(int)Constant.AnalogDemodulationChartType.IQRawData] = 10;
 
             //AnalogDemodulation
-            LeftAxisMaxValueOfAnalogDemodulation[(int)Constant.AnalogDemodulationDiagramIndex.AnalogDemodulation] = 20000;
-            LeftAxisIncrementOfAnalogDemodulation[(int)Constant.AnalogDemodulationDiagramIndex.AnalogDemodulation] = 4000;
-            LeftAxisGridPenCountOfAnalogDemodulation[(int)Constant.AnalogDemodulationDiagramIndex.AnalogDemodulation] = 10;
-            BottomAxisMinValueOfAnalogDemodulation[(int)Constant.AnalogDemodulationDiagramIndex.AnalogDemodulation] = 0;
-            BottomAxisIncrementOfAnalogDemodulation[(int)Constant.AnalogDemodulationDiagramIndex.AnalogDemodulation] = 100;
-            BottomAxisGridPenCountOfAnalogDemodulation[(int)Constant.AnalogDemodulationDiagramIndex.AnalogDemodulation] = 10;
+            LeftAxisMaxValueOfAnalogDemodulation[(int)Constant.AnalogDemodulationChartType.DemodData] = 20000;
+            LeftAxisIncrementOfAnalogDemodulation[(int)Constant.AnalogDemodulationChartType.DemodData] = 4000;
+            LeftAxisGridPenCountOfAnalogDemodulation[(int)Constant.AnalogDemodulationChartType.DemodData] = 10;
+            BottomAxisMinValueOfAnalogDemodulation[(int)Constant.AnalogDemodulationChartType.DemodData] = 0;
+            BottomAxisIncrementOfAnalogDemodulation[(int)Constant.AnalogDemodulationChartType.DemodData] = 100;
+            BottomAxisGridPenCountOfAnalogDemodulation[(int)Constant.AnalogDemodulationChartType.DemodData] = 10;
         }
 
         private void Spectral_Analysis_TeeChart_DisplayArea_Initialize(AxTeeChart.AxTChart _TeeChart)
@@ -436,9 +433,9 @@ namespace DORMEVAN
             switch (_CurrentChartIndexOfDemodulation)
             {
                 // IQRawData maps to the same chart in analog and digital mode.
-                case (int)Constant.AnalogDemodulationDiagramIndex.IQRawData:
+                case (int)Constant.AnalogDemodulationChartType.IQRawData:
                     return tchIQRawData;
-                case (int)Constant.AnalogDemodulationDiagramIndex.AnalogDemodulation:
+                case (int)Constant.AnalogDemodulationChartType.DemodData:
                     return tchAnalogDemodulationData;
             }
             // An unmatched index returns null, which the axis setters skip.
@@ -449,15 +446,15 @@ namespace DORMEVAN
         {
             switch (_CurrentChartIndexOfDemodulation)
             {
-                case (int)Constant.DigitalDemodulationDiagramIndex.IQRawData:
+                case (int)Constant.DigitalDemodulationChartType.IQRawData:
                     return tchIQRawData;
-                case (int)Constant.DigitalDemodulationDiagramIndex.IQPhaseShift:
+                case (int)Constant.DigitalDemodulationChartType.IQPhaseShift:
                     return tchIQPhaseShift;
-                case (int)Constant.DigitalDemodulationDiagramIndex.EVM:
+                case (int)Constant.DigitalDemodulationChartType.EVM:
                     return tchEVM;
-                case (int)Constant.DigitalDemodulationDiagramIndex.Eye:
+                case (int)Constant.DigitalDemodulationChartType.EyeDiagram:
                     return tchEye;
-                case (int)Constant.DigitalDemodulationDiagramIndex.Constellation:
+                case (int)Constant.DigitalDemodulationChartType.Constellation:
                     return tchConstellation;
             }
             return null;
@@ -467,10 +464,10 @@ namespace DORMEVAN
         {
             // Example: Amplitude -10 and AdditionalValueForUnit 0 give a max of -10 and, with
             // increment 10 and count 8, a min of -90.
-            LeftAxisMaxValueOfSpectralAnalysis[(int)Constant.SpectralAnalysisMaxValueOfLeftAxisIndex.Index] = _DORMEVANDongle.VSA2017Para.Amplitude + _DORMEVANDongle.VSA2017Para.AdditionalValueForUnit;
-            _TeeChart.Axis.Left.SetMinMax(LeftAxisMaxValueOfSpectralAnalysis[(int)Constant.SpectralAnalysisMaxValueOfLeftAxisIndex.Index] - LeftAxisIncrementOfSpectralAnalysis[(int)Constant.SpectralAnalysisMaxValueOfLeftAxisIndex.Index] * LeftAxisGridPenCountOfSpectralAnalysis[(int)Constant.SpectralAnalysisMaxValueOfLeftAxisIndex.Index],
-                                          LeftAxisMaxValueOfSpectralAnalysis[(int)Constant.SpectralAnalysisMaxValueOfLeftAxisIndex.Index]);
-            _TeeChart.Axis.Left.Increment = LeftAxisIncrementOfSpectralAnalysis[(int)Constant.SpectralAnalysisMaxValueOfLeftAxisIndex.Index];
+            LeftAxisMaxValueOfSpectralAnalysis[(int)Constant.SpectralAnalysisChartType.SA] = _DORMEVANDongle.VSA2017Para.Amplitude + _DORMEVANDongle.VSA2017Para.AdditionalValueForUnit;
+            _TeeChart.Axis.Left.SetMinMax(LeftAxisMaxValueOfSpectralAnalysis[(int)Constant.SpectralAnalysisChartType.SA] - LeftAxisIncrementOfSpectralAnalysis[(int)Constant.SpectralAnalysisChartType.SA] * LeftAxisGridPenCountOfSpectralAnalysis[(int)Constant.SpectralAnalysisChartType.SA],
+                                          LeftAxisMaxValueOfSpectralAnalysis[(int)Constant.SpectralAnalysisChartType.SA]);
+            _TeeChart.Axis.Left.Increment = LeftAxisIncrementOfSpectralAnalysis[(int)Constant.SpectralAnalysisChartType.SA];
 
             _TeeChart.SubHeader.Text[0] = Constant.SpectralAnalysisAxisTitle[(int)Constant.SpectralAnalysisAxisTitleIndex.Amplitude] + _TeeChart.Axis.Left.Maximum.ToString("0.#####") + " [" + Unit.UnitConversion.AmplitudeUnit[_DORMEVANDongle.VSA2017Para.AmplitudeUnitIndex] + "]";
         }
@@ -541,7 +538,7 @@ namespace DORMEVAN
             uint FFTPoints = 0;
             double dblCenterFrequency = 0;
 
-            if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)Constant.DORMEVANProductType.DORMEVAN2012])
+            if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
             {
                 // The DORMEVAN2012 start frequency is scaled by 10 here and in
                 // Create_Spectral_Analysis_TeeChart_Axis; the two must stay in step.
@@ -554,7 +551,7 @@ namespace DORMEVAN
                     FrequencyArray.Add(Convert.ToUInt64(dblStartFrequency + dblStep * i));
                 }
             }
-            else if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)Constant.DORMEVANProductType.DORMEVAN2015])
+            else if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.VSA2017])
             {
                 const uint LabelCount = 11; //[0, 1, 2, 3, 4,.........., 10]
 
@@ -673,7 +670,7 @@ namespace DORMEVAN
         {
             if (_TeeChartMode == Constant.SpectralAnalysisMode.Normal)
             {
-                if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)Constant.DORMEVANProductType.DORMEVAN2012])
+                if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
                 {
                     ulong StartFrequency = Convert.ToUInt64(_DORMEVANDongle.DORMEVAN2012Para.StartFrequency) * 10;
                     ulong StopFrequency = 0;
@@ -736,7 +733,7 @@ namespace DORMEVAN
                     _TeeChart.SubHeader.Text[0] = Constant.SpectralAnalysisAxisTitle[(int)Constant.SpectralAnalysisAxisTitleIndex.Amplitude] + _TeeChart.Axis.Left.Maximum.ToString("0.##") + " [" + Unit.UnitConversion.AmplitudeUnit[_DORMEVANDongle.DORMEVAN2012Para.AmplitudeUnitIndex] +"]";
                     //=== left axis end ===//
                 }
-                else if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)Constant.DORMEVANProductType.DORMEVAN2015])
+                else if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.VSA2017])
                 {
                     string FrequencyUnit = Unit.UnitConversion.ReturnPerfertUnit(SecondFunctionButtonInfo.Unit.Frequency, _DORMEVANDongle.VSA2017Para.StartFrequency);
                     int TotalPoints = 0;

@@ -15,6 +15,7 @@ using Unit;
 using DeviceManagement;
 using DongleParameter;
 using Protocol;
+using DORMEVAN2012 = DongleParameter.DORMEVAN2012;
 using PresetFiles;
 using SpectrumAnalyzer;
 using SpectrumAnalyzer.Marker;
@@ -54,9 +55,9 @@ namespace DORMEVAN
                 // SeparatorString; Set_Marker_from_Information_String reads this string back from
                 // snapshots.
                 MarksInfomationString = MarksInfomationString + MarkFunction.MarkerOfSpectrumAnalyzer[i].Name + "#" + "X: " + UnitConversion.ReturnValueWithUnit(x, baseunitname) + " " + baseunitname + "#" +
-                                            "Y: " + y.ToString("0.##") + "#" + MarkFunction.MarkerOfSpectrumAnalyzer[i].SeriesIndex + Constant.SeparatorString;
+                                            "Y: " + y.ToString("0.##") + "#" + MarkFunction.MarkerOfSpectrumAnalyzer[i].SeriesIndex + Common.Constant.SeparatorString;
             }
-            // Drops the last trailing separator; this assumes Constant.SeparatorString is one
+            // Drops the last trailing separator; this assumes Common.Constant.SeparatorString is one
             // character long.
             if (MarksInfomationString.Length !=0 ) return MarksInfomationString.Substring(0, MarksInfomationString.Length - 1);
             else return string.Empty;
@@ -102,7 +103,7 @@ namespace DORMEVAN
                 baseunitname = UnitConversion.ReturnPerfertUnit(CustomizeButtons.SecondFunctionButtonInfo.Unit.Frequency, xDelta); // base on now frequency unit
                 DeltaMarksInfomationString = DeltaMarksInfomationString + MarkFunction.MarkerOfSpectrumAnalyzer[MarkFunction.DeltaMarkerOfSpectrumAnalyzer[i].EndMarkerIndex].Name + " - " + MarkFunction.MarkerOfSpectrumAnalyzer[MarkFunction.DeltaMarkerOfSpectrumAnalyzer[i].StartMarkerIndex].Name + "#" +
                                             "X: " + Sign + UnitConversion.ReturnValueWithUnit(xDelta,baseunitname).ToString("0.##") + baseunitname + "#" +
-                                            "Y: " + yDelta.ToString("0.##") + "#" + MarkFunction.MarkerOfSpectrumAnalyzer[MarkFunction.DeltaMarkerOfSpectrumAnalyzer[i].StartMarkerIndex].SeriesIndex + Constant.SeparatorString;
+                                            "Y: " + yDelta.ToString("0.##") + "#" + MarkFunction.MarkerOfSpectrumAnalyzer[MarkFunction.DeltaMarkerOfSpectrumAnalyzer[i].StartMarkerIndex].SeriesIndex + Common.Constant.SeparatorString;
             }
             // Drops the one trailing separator character.
             if (DeltaMarksInfomationString.Length !=0 ) return DeltaMarksInfomationString.Substring(0, DeltaMarksInfomationString.Length - 1);
@@ -385,7 +386,7 @@ namespace DORMEVAN
             // Reference level is read from the text between the reference level title and the left
             // axis unit in the saved subheader; the left axis is then set to that level minus the
             // fixed range.
-            int start = ParameterInfo.IndexOf(Constant.SpectralAnalysisAxisTitle[(int)Constant.SpectralAnalysisAxisTitleDesignation.Reference_Level]) + Constant.SpectralAnalysisAxisTitle[(int)Constant.SpectralAnalysisAxisTitleDesignation.Reference_Level].Length;
+            int start = ParameterInfo.IndexOf(Constant.SpectralAnalysisAxisTitle[(int)Constant.SpectralAnalysisAxisTitleIndex.Amplitude]) + Constant.SpectralAnalysisAxisTitle[(int)Constant.SpectralAnalysisAxisTitleIndex.Amplitude].Length;
             int length = ParameterInfo.IndexOf(SpectralAnalysisTeeChartFunction.AxisLeftUnitString, start) - start;
             double ReferenceLevel = System.Convert.ToDouble(ParameterInfo.Substring(start, length).Trim());
             tchSpectralAnalysis.Axis.Left.SetMinMax(ReferenceLevel - Constant.AxisLeftTitlePara[0], ReferenceLevel);
@@ -516,9 +517,9 @@ namespace DORMEVAN
             // set for fast points
             bFastScan = DORMEVAN2012.IsFastScan(curDORMEVANDongle.DORMEVAN2012Para.Points);
 
-            if (curDORMEVANDongle.VSA2017Para.DemodulationMode != (int)VSA2017.DemodulationSeriesIndex.DemodulationNone)
+            if (curDORMEVANDongle.VSA2017Para.DemodulationMode != (int)VSA2017.DemodulationMode.Null)
             {
-                curDORMEVANDongle.VSA2017Para.CurrentChartIndexOfDemodulation = (int)VSA2017.SpectrogramIndex.IQPower;
+                curDORMEVANDongle.VSA2017Para.CurrentChartIndexOfDemodulation = (int)Constant.DigitalDemodulationChartType.IQRawData;
                 Set_Demodulation_Series_Active_Flag(1);
                 Set_Demodulation_Series_Active();
             }
@@ -609,9 +610,9 @@ namespace DORMEVAN
             serialPort.DataBits = 8;
             serialPort.StopBits = System.IO.Ports.StopBits.One;
             serialPort.Handshake = System.IO.Ports.Handshake.None;
-            // Raises DataReceived for every single byte, so the handler's byte loop sees data as
-            // soon as it comes in.
-            serialPort.ReceivedBytesThreshold = 1;
+            // ReceivedBytesThreshold keeps its default of 1, which raises DataReceived for every
+            // single byte, so the handler's byte loop sees data as soon as it comes in (Mono's
+            // SerialPort throws NotImplementedException on setting it).
             serialPort.ReadTimeout = 1000;
             serialPort.WriteTimeout = 1000;
             
@@ -843,7 +844,7 @@ namespace DORMEVAN
         {
             DORMEVANDongle.Clear();
             DORMEVANDongleInfo NewDORMEVANDongleInfo = new DORMEVANDongleInfo();
-            if (Model.Return_Product_Name(_serialNumber) == Model.ProductName[(int)Model.ProductNameIndex.DORMEVAN2012])
+            if (Model.Return_Product_Name(_serialNumber) == Model.ProductName[(int)Model.AnalyzerName.DORMEVAN2012])
             {
                 DORMEVAN2012.Set_Default_Value(ref NewDORMEVANDongleInfo,
                 new USBDongleInfo(IntPtr.Zero, _serialNumber, DeviceManagement.USBDongle.VendorID[(int)DeviceManagement.USBDongle.ModeIndex.General], DeviceManagement.USBDongle.ProductID[(int)DeviceManagement.USBDongle.ModeIndex.General]));

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Drawing.Imaging;
 using System.Management;
 using System.Net.Sockets;
-using TeeChart;
 using ScreenCapture;
 using Unit;
 using Protocol;

@@ -1,11 +1,6 @@
 using AxTeeChart;
-using Measure;
-using Measure.Tools.Channel;
-using MediaInfo;
 using Microsoft.VisualBasic;
 using Microsoft.Win32;
-using RTSA.Utils;
-using Spectrum;
 using System;
 using System.Drawing;
 using System.IO.Ports;

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Management;
 using TeeChart;
-using DevComponents.Instrumentation;
 
 namespace DORMEVAN {
     public partial class MainForm :  System.Windows.Forms.Form {

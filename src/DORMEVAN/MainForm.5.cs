@@ -8,9 +8,7 @@ namespace DORMEVAN
     using System.Numerics;
     using System.Windows.Forms;
 
-    using DevComponents.Instrumentation;
 
-    using TeeChart;
 
     #endregion
 

@@ -2,56 +2,10 @@ using System.Drawing;
 using System.Windows.Forms;
 using AxTeeChart;
 using Common;
-using DevComponents.Instrumentation;
 namespace DORMEVAN
 {
     public partial class MainForm : Form
     {
-        private Panel pnlFunctionButtons;
-        private Panel pnlKeyButtons;
-        private Panel[] pnlDeviceStatus;
-        private Panel pnlMainDisplay;
-        private Panel[] pnlSystemButtons;
-        private Panel pnlMessageDisplay;
-        private Panel pnlSummaryDisplay;
-        private Panel pnlCenterDisplay;
-        private Panel pnlAuxiliaryFuctionButtons;
-        private Panel pnlSecondFunctionButtons;
-        private Panel pnlCornerUnit;
-        private Panel[] pnlDiagramDisplay;
-        private Panel pnlBottomDisplay;
-        private AxTChart tchSpectralAnalysis;
-        private AxTChart tchWaterfallSpectralAnalysis;
-        private AxTChart tchIQRawData;
-        private AxTChart tchIQPhaseShift;
-        private AxTChart tchEVM;
-        private AxTChart tchEye;
-        private AxTChart tchConstellation;
-        private AxTChart tchAnalogDemodulationData;
-        private Button[] btnFunction;
-        private Button[] btnSystem;
-        private Button[] btnKey;
-        private Button[] btnEnter;
-        private KnobControl knbControl;
-        private Label[] lblDeviceStatusDescription;
-        private Label[] lblDeviceName;
-        private Label[] lblDeviceStatus;
-        private ComboBox[] cboDeviceSerialNumber;
-        private Label lblSummary;
-        private Button[] btnAuxiliaryFuction;
-        private Button[] btnHorizontalScroll;
-        private Button[] btnSecondFunction;
-        private Button[] btnVerticalScroll;
-        private ComboBox cboInput;
-        private TextBox txtInput;
-        private Label lblInputUnit;
-        private Label lblCornerUnit;
-        private Label[] lblSignalDescription;
-        private Label[] lblSignalContent;
-        private Label lblMessage;
-        private System.Timers.Timer tmrMessageDisplay;
-        private System.Timers.Timer tmrAckOvertime;
-        private Color UnselectedColor;
         private void Input_Controls_Initialize()
         {
             // The combo, text box and unit label start hidden inside the second-function panel.

@@ -81,16 +81,16 @@ namespace DORMEVAN
         {
             // The horizontal gap is a fixed fraction of the primary screen's working-area width,
             // and every layout step below is computed from it.
-            int iHorizontalSpace = (int)(Screen.PrimaryScreen.WorkingArea.Width * Constant.WindowFormStructurePara[5]);
+            int iHorizontalSpace = (int)(Screen.PrimaryScreen.WorkingArea.Width * Common.Constant.WindowFormStructurePara[5]);
 
-            Size siDeviceDescriptionMinSize = Return_Device_Description_Label_MinSize(new Font(Constant.DefaultFontName, _FontSize));
-            Size siDeviceContentMinSize = Return_Device_Content_Label_MinSize(new Font(Constant.DefaultFontName, _FontSize));
+            Size siDeviceDescriptionMinSize = Return_Device_Description_Label_MinSize(new Font(Common.Constant.DefaultFontName, _FontSize));
+            Size siDeviceContentMinSize = Return_Device_Content_Label_MinSize(new Font(Common.Constant.DefaultFontName, _FontSize));
 
-            int iDeviceStatusRightHorizontalSpace = Return_Right_Panel_Controls_VSpace(siDeviceDescriptionMinSize, siDeviceContentMinSize, iHorizontalSpace, 0, 0, Constant.WindowFormStructurePara[0]);
+            int iDeviceStatusRightHorizontalSpace = Return_Right_Panel_Controls_VSpace(siDeviceDescriptionMinSize, siDeviceContentMinSize, iHorizontalSpace, 0, 0, Common.Constant.WindowFormStructurePara[0]);
 
             Locate_Device_Status_Panel(siDeviceDescriptionMinSize, siDeviceContentMinSize, iHorizontalSpace, iDeviceStatusRightHorizontalSpace);
             // 必須再cboDeviceSerialNumber resize and relocating後 才能正確計算 Function Button 的 Panel.
-            Locate_Function_Buttons_Panel(pnlDeviceStatus[0].Width, iHorizontalSpace, iDeviceStatusRightHorizontalSpace, Constant.WindowFormStructurePara[0]);
+            Locate_Function_Buttons_Panel(pnlDeviceStatus[0].Width, iHorizontalSpace, iDeviceStatusRightHorizontalSpace, Common.Constant.WindowFormStructurePara[0]);
             // The key buttons are sized to the function buttons panel, which is why they are
             // placed after it.
             Locate_Key_Buttons_Panel(pnlFunctionButtons.Width, 0, 0, iHorizontalSpace);
@@ -105,18 +105,18 @@ namespace DORMEVAN
             // These counts are filled in by the two sizing calls below.
             int iAuxiliaryFuButtonVNum = 0, iSecondFuButtonHNum = 0;
 
-            Size siSignalDescriptionMinSize = Return_Signal_Description_Label_MinSize(new Font(Constant.DefaultFontName, _FontSize));
-            Size siSignalContentMinSize = Return_Signal_Content_Label_MinSize(new Font(Constant.DefaultFontName, _FontSize));
-            Size siSummaryMinSize = Return_Summary_Label_MinSize(new Font(Constant.DefaultFontName, _FontSize));
+            Size siSignalDescriptionMinSize = Return_Signal_Description_Label_MinSize(new Font(Common.Constant.DefaultFontName, _FontSize));
+            Size siSignalContentMinSize = Return_Signal_Content_Label_MinSize(new Font(Common.Constant.DefaultFontName, _FontSize));
+            Size siSummaryMinSize = Return_Summary_Label_MinSize(new Font(Common.Constant.DefaultFontName, _FontSize));
 
             // 進行後兩項的調整，才能使已知的參數(按鈕最小尺寸、兩按鈕之間的水平與垂直間隔、控制項左右或上下間隔)使Main Display Panel填滿
-            Return_AuxiliaryFuctionButtons_Size_And_Number(pnlMainDisplay.Width, iHorizontalSpace, iHorizontalSpace, Constant.WindowFormStructurePara[2], Constant.WindowFormStructurePara[1], ref siSecondFuncButtonsSize, ref iAuxiliaryFuButtonVNum);
-            Return_SecondFunctionButtons_Number(pnlMainDisplay.Height, iHorizontalSpace, iHorizontalSpace, Constant.WindowFormStructurePara[3], Constant.WindowFormStructurePara[4], siSecondFuncButtonsSize, ref iSecondFuButtonHNum);
+            Return_AuxiliaryFuctionButtons_Size_And_Number(pnlMainDisplay.Width, iHorizontalSpace, iHorizontalSpace, Common.Constant.WindowFormStructurePara[2], Common.Constant.WindowFormStructurePara[1], ref siSecondFuncButtonsSize, ref iAuxiliaryFuButtonVNum);
+            Return_SecondFunctionButtons_Number(pnlMainDisplay.Height, iHorizontalSpace, iHorizontalSpace, Common.Constant.WindowFormStructurePara[3], Common.Constant.WindowFormStructurePara[4], siSecondFuncButtonsSize, ref iSecondFuButtonHNum);
 
             // The auxiliary panel has to be placed before the bottom and diagram panels, which
             // take its width and position.
-            Locate_AuxiliaryFuctionButtons_Panel(siSecondFuncButtonsSize, Constant.WindowFormStructurePara[2], iAuxiliaryFuButtonVNum, iHorizontalSpace, iHorizontalSpace);
-            Locate_SecondFunctionButtons_Panel(siSecondFuncButtonsSize, Constant.WindowFormStructurePara[3], iSecondFuButtonHNum);
+            Locate_AuxiliaryFuctionButtons_Panel(siSecondFuncButtonsSize, Common.Constant.WindowFormStructurePara[2], iAuxiliaryFuButtonVNum, iHorizontalSpace, iHorizontalSpace);
+            Locate_SecondFunctionButtons_Panel(siSecondFuncButtonsSize, Common.Constant.WindowFormStructurePara[3], iSecondFuButtonHNum);
             Locate_Corner_Panel();
 
             Locate_Bottom_Display_Panel(pnlAuxiliaryFuctionButtons.Width, siSignalDescriptionMinSize, siSignalContentMinSize, iHorizontalSpace, iHorizontalSpace);
@@ -148,13 +148,13 @@ namespace DORMEVAN
             Size siDeviceDescriptionMinSize, siDeviceContentMinSize;
             Rectangle rectangle = Screen.PrimaryScreen.WorkingArea;
 
-            iHorizontalSpace = (int)(rectangle.Width * Constant.WindowFormStructurePara[5]);
+            iHorizontalSpace = (int)(rectangle.Width * Common.Constant.WindowFormStructurePara[5]);
             iRightPanelGroupWidth = 0;
 
             do
             {
-                siDeviceDescriptionMinSize = Return_Device_Description_Label_MinSize(new Font(Constant.DefaultFontName, curFontSize));
-                siDeviceContentMinSize = Return_Device_Content_Label_MinSize(new Font(Constant.DefaultFontName, curFontSize));
+                siDeviceDescriptionMinSize = Return_Device_Description_Label_MinSize(new Font(Common.Constant.DefaultFontName, curFontSize));
+                siDeviceContentMinSize = Return_Device_Content_Label_MinSize(new Font(Common.Constant.DefaultFontName, curFontSize));
                 // Estimates the width of the right panel group: two description/content label
                 // pairs side by side plus five horizontal gaps.
                 iRightPanelGroupWidth = (siDeviceDescriptionMinSize.Width + siDeviceContentMinSize.Width) * 2 + iHorizontalSpace * 5;

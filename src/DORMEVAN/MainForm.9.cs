@@ -7,7 +7,6 @@ using System.Management;
 using DongleParameter;
 using Unit;
 using SpectrumAnalyzer;
-using DORMEVAN.DeveloperModel;
 
 namespace DORMEVAN
 {
@@ -26,7 +25,7 @@ namespace DORMEVAN
             // runs.
             DongleParameter.DORMEVANDongleInfo DORMEVANDongleInfo_ = curDORMEVANDongle;
 
-            if ( _PanelTitle == this.CustomizeButtons.AllButtons.FunctionButtonsDescription [ 0 ] )//Frequency
+            if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 0 ] )//Frequency
             {
                 if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 0 ] )//DORMEVAN2012
                 {
@@ -49,31 +48,31 @@ namespace DORMEVAN
                     // Both arrays are sized from the button definition, so each index must match
                     // the same position in DORMEVAN2012FrequencySecondFunctionButtons. Slots that are
                     // not assigned keep null text and false, and false means disabled.
-                    object [] FreqButtons = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012FrequencySecondFunctionButtons.Length ];
+                    object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012FrequencySecondFunctionButtons.Length ];
                     FreqButtons [ 0 ] = _FrequencyCenter;
                     FreqButtons [ 1 ] = _FrequencyStart;
                     FreqButtons [ 2 ] = _FrequencyStop;
 
-                    bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012FrequencySecondFunctionButtons.Length ];
+                    bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012FrequencySecondFunctionButtons.Length ];
                     ButtonAccessEnable [ 0 ] = true;
                     ButtonAccessEnable [ 1 ] = true;
                     ButtonAccessEnable [ 2 ] = true;
 
-                    this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012FrequencySecondFunctionButtons, FreqButtons, ButtonAccessEnable );
+                    CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012FrequencySecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                 }
                 else if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
                 {
-                    object [] FreqButtons = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017FrequencySecondFunctionButtons.Length ];
+                    object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017FrequencySecondFunctionButtons.Length ];
                     FreqButtons [ 0 ] = DORMEVANDongleInfo_.VSA2017Para.CenterFrequency;
                     FreqButtons [ 1 ] = DORMEVANDongleInfo_.VSA2017Para.StartFrequency;
 
-                    bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017FrequencySecondFunctionButtons.Length ];
+                    bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017FrequencySecondFunctionButtons.Length ];
                     ButtonAccessEnable [ 0 ] = true;
                     ButtonAccessEnable [ 1 ] = true;
-                    this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017FrequencySecondFunctionButtons, FreqButtons, ButtonAccessEnable );
+                    CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.VSA2017FrequencySecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                 }
             }
-            else if ( _PanelTitle == this.CustomizeButtons.AllButtons.FunctionButtonsDescription [ 4 ] )//Span
+            else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 4 ] )//Span
             {
                 if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 0 ] )//DORMEVAN2012
                 {
@@ -90,23 +89,23 @@ namespace DORMEVAN
                     // UInt64.MaxValue passed in.
                     DongleParameter.DORMEVAN2012.Calculate_Frequency ( ref _FrequencyStart, ref _FrequencyStop, ref _FrequencyCenter, ref _FrequencySpan, ref _FrequencyStep, ref _Points, DongleParameter.DORMEVAN2012.FrequencyBand );
 
-                    object [] FreqButtons = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012SpanSecondFunctionButtons.Length ];
+                    object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012SpanSecondFunctionButtons.Length ];
                     FreqButtons [ 0 ] = _FrequencySpan;
 
-                    bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012SpanSecondFunctionButtons.Length ];
+                    bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012SpanSecondFunctionButtons.Length ];
                     ButtonAccessEnable [ 0 ] = true;
 
-                    this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012SpanSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
+                    CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012SpanSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                 }
                 else if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
                 {
-                    object [] FreqButtons = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SpanSecondFunctionButtons.Length ];
+                    object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SpanSecondFunctionButtons.Length ];
                     FreqButtons [ 0 ] = DORMEVANDongleInfo_.VSA2017Para.SpanFrequency;
                     // The frequency type returned for the dongle is shown as text via
                     // Convert.ToString.
                     FreqButtons [ 1 ] = Convert.ToString ( DongleParameter.VSA2017.Return_Updated_Frequency_Type ( DORMEVANDongleInfo_ ) );
 
-                    bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SpanSecondFunctionButtons.Length ];
+                    bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SpanSecondFunctionButtons.Length ];
 
                     ButtonAccessEnable [ 0 ] = true;
                     // Button 0 starts enabled and is then replaced by the dongle's own rule for
@@ -121,10 +120,10 @@ namespace DORMEVAN
                     // Button 3 is always disabled in this panel, whatever the device state.
                     ButtonAccessEnable [ 3 ] = false;//PLL模式和Zoom模式的RBW重设不可修改
 
-                    this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SpanSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
+                    CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SpanSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                 }
             }
-            else if ( _PanelTitle == this.CustomizeButtons.AllButtons.FunctionButtonsDescription [ 8 ] )//Amplitude
+            else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 8 ] )//Amplitude
             {
                 if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 0 ] )//DORMEVAN2012
                 {
@@ -145,7 +144,7 @@ namespace DORMEVAN
                     double _CableLoss = double.MaxValue;
                     Unit.UnitConversion.Calculate_Antenna_Parameter ( ref _CableFactor, ref _CableLoss, _FrequencyCenter );
 
-                    object [] FreqButtons = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012AmplitudeSecondFunctionButtons.Length ];
+                    object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012AmplitudeSecondFunctionButtons.Length ];
                     // Amplitude is an index into AmplitudeArray, not a level in its own right. The
                     // looked-up value is rounded to two decimals, for example -12.3456 becomes
                     // -12.35.
@@ -158,16 +157,16 @@ namespace DORMEVAN
                     // Convert.ToInt32 of a bool gives 0 for false and 1 for true. SwitchStatusText
                     // needs at least two entries, with Off at 0 and On at 1, as the Detector
                     // branch notes.
-                    FreqButtons [ 4 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(DORMEVANDongleInfo_.DORMEVAN2012Para.ExternalAttenuator)];
+                    FreqButtons [ 4 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(DORMEVANDongleInfo_.DORMEVAN2012Para.ExternalAttenuator)];
 
-                    bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012AmplitudeSecondFunctionButtons.Length ];
+                    bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012AmplitudeSecondFunctionButtons.Length ];
                     ButtonAccessEnable [ 0 ] = true;
                     ButtonAccessEnable [ 1 ] = true;
                     ButtonAccessEnable [ 2 ] = true;
                     ButtonAccessEnable [ 3 ] = true;
                     ButtonAccessEnable [ 4 ] = true;
 
-                    this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012AmplitudeSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
+                    CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012AmplitudeSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                 }
                 else if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
                 {
@@ -177,7 +176,7 @@ namespace DORMEVAN
                     // The loss is again written back by ref.
                     Unit.UnitConversion.Calculate_Antenna_Parameter ( ref _AntennaFactor, ref _CableLoss, DORMEVANDongleInfo_.VSA2017Para.CenterFrequency );
 
-                    object [] FreqButtons = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AmplitudeSecondFunctionButtons.Length ];
+                    object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AmplitudeSecondFunctionButtons.Length ];
                     // The shown amplitude is the stored value plus AdditionalValueForUnit. For
                     // example, a stored -20 with an addition of 107 shows 87.
                     FreqButtons [ 0 ] = DORMEVANDongleInfo_.VSA2017Para.Amplitude + DORMEVANDongleInfo_.VSA2017Para.AdditionalValueForUnit;
@@ -188,27 +187,27 @@ namespace DORMEVAN
                     // LeftAxisIncrementOfSpectralAnalysis.
                     FreqButtons [ 4 ] = LeftAxisIncrementOfSpectralAnalysis [ 0 ];
 
-                    bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AmplitudeSecondFunctionButtons.Length ];
+                    bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AmplitudeSecondFunctionButtons.Length ];
                     ButtonAccessEnable [ 0 ] = true;
                     ButtonAccessEnable [ 1 ] = true;
                     ButtonAccessEnable [ 2 ] = true;
                     ButtonAccessEnable [ 3 ] = true;
                     ButtonAccessEnable [ 4 ] = true;
 
-                    this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AmplitudeSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
+                    CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AmplitudeSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                 }
             }
-            else if ( _PanelTitle == this.CustomizeButtons.AllButtons.FunctionButtonsDescription [ 12 ] )//Bandwidth
+            else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 12 ] )//Bandwidth
             {
                 if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 0 ] )//DORMEVAN2012
                 {
-                    object [] FreqButtons = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012ResolutionBandWidthSecondFunctionButtons.Length ];
+                    object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012ResolutionBandWidthSecondFunctionButtons.Length ];
                     FreqButtons [ 0 ] = DongleParameter.DORMEVAN2012.ResolutionBandWidth [ DORMEVANDongleInfo_.DORMEVAN2012Para.ResolutionBandWidth ];
 
-                    bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012ResolutionBandWidthSecondFunctionButtons.Length ];
+                    bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012ResolutionBandWidthSecondFunctionButtons.Length ];
                     ButtonAccessEnable [ 0 ] = true;
 
-                    this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012ResolutionBandWidthSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
+                    CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012ResolutionBandWidthSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                 }
                 else if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
                 {
@@ -216,70 +215,70 @@ namespace DORMEVAN
                     // falls through to the FFT set, so the two auto flags are tracked separately.
                     if ( DongleParameter.VSA2017.Get_Dongle_Working_Mode(DORMEVANDongleInfo_) == VSA2017.DongleWorkingMode.PLL )
                     {
-                        object [] FreqButtons = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017PLLResolutionBandWidthSecondFunctionButtons.Length ];
-                        FreqButtons [ 0 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(DORMEVANDongleInfo_.VSA2017Para.AutoRBWOfPLL)];
+                        object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017PLLResolutionBandWidthSecondFunctionButtons.Length ];
+                        FreqButtons [ 0 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(DORMEVANDongleInfo_.VSA2017Para.AutoRBWOfPLL)];
                         FreqButtons [ 1 ] = DORMEVANDongleInfo_.VSA2017Para.RBW;
 
-                        bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017PLLResolutionBandWidthSecondFunctionButtons.Length ];
+                        bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017PLLResolutionBandWidthSecondFunctionButtons.Length ];
                         ButtonAccessEnable [ 0 ] = true;
                         // The RBW value can be edited only while auto RBW is off. The same rule
                         // applies to the FFT flag below.
                         ButtonAccessEnable [ 1 ] = !DORMEVANDongleInfo_.VSA2017Para.AutoRBWOfPLL;
 
-                        this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017PLLResolutionBandWidthSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
+                        CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.VSA2017PLLResolutionBandWidthSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                     }
                     else
                     {
-                        object [] FreqButtons = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017FFTResolutionBandWidthSecondFunctionButtons.Length ];
-                        FreqButtons [ 0 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(DORMEVANDongleInfo_.VSA2017Para.AutoRBWOfFFT)];
+                        object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017FFTResolutionBandWidthSecondFunctionButtons.Length ];
+                        FreqButtons [ 0 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(DORMEVANDongleInfo_.VSA2017Para.AutoRBWOfFFT)];
                         FreqButtons [ 1 ] = DORMEVANDongleInfo_.VSA2017Para.RBW;
 
-                        bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017FFTResolutionBandWidthSecondFunctionButtons.Length ];
+                        bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017FFTResolutionBandWidthSecondFunctionButtons.Length ];
                         ButtonAccessEnable [ 0 ] = true;
                         ButtonAccessEnable [ 1 ] = !DORMEVANDongleInfo_.VSA2017Para.AutoRBWOfFFT;
 
-                        this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017FFTResolutionBandWidthSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
+                        CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.VSA2017FFTResolutionBandWidthSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                     }
                 }
             }
-            else if ( _PanelTitle == this.CustomizeButtons.AllButtons.FunctionButtonsDescription [ 16 ] )//VideoBandwidth
+            else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 16 ] )//VideoBandwidth
             {
                 if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
                 {
-                    object [] FreqButtons = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017VideoBandWidthSecondFunctionButtons.Length ];
-                    FreqButtons [ 0 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(DORMEVANDongleInfo_.VSA2017Para.AutoVBW)];
+                    object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017VideoBandWidthSecondFunctionButtons.Length ];
+                    FreqButtons [ 0 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(DORMEVANDongleInfo_.VSA2017Para.AutoVBW)];
                     FreqButtons [ 1 ] = DORMEVANDongleInfo_.VSA2017Para.VBW;
 
-                    bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017VideoBandWidthSecondFunctionButtons.Length ];
+                    bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017VideoBandWidthSecondFunctionButtons.Length ];
                     // The auto-VBW toggle follows the dongle's VBW permission. The VBW value
                     // additionally needs auto VBW to be off.
                     ButtonAccessEnable [ 0 ] = DongleParameter.VSA2017.CanModifyVBWOrNot ( DORMEVANDongleInfo_ );
                     ButtonAccessEnable [ 1 ] = !DORMEVANDongleInfo_.VSA2017Para.AutoVBW && ( DongleParameter.VSA2017.CanModifyVBWOrNot ( DORMEVANDongleInfo_ ) );
 
-                    this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017VideoBandWidthSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
+                    CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.VSA2017VideoBandWidthSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                 }
             }
-            else if ( _PanelTitle == this.CustomizeButtons.AllButtons.FunctionButtonsDescription [ 5 ] )//Detector
+            else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 5 ] )//Detector
             {
                 if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
                 {
-                    object [] FreqButtons = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DetectorTypeSecondFunctionButtons.Length ];
+                    object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DetectorTypeSecondFunctionButtons.Length ];
                     // GetLowerBound(0) is 0 for a C# array, so this walks every detector button. A
                     // button shows On only when its Description equals the current detector type's
                     // string, and none shows On if no description matches.
-                    for ( int i = this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DetectorTypeSecondFunctionButtons.GetLowerBound ( 0 ); i < CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DetectorTypeSecondFunctionButtons.Length; i++ )
+                    for ( int i = CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DetectorTypeSecondFunctionButtons.GetLowerBound ( 0 ); i < CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DetectorTypeSecondFunctionButtons.Length; i++ )
                     {
                         if ( Convert.ToString ( DongleParameter.VSA2017.Get_Detector_Type ( DORMEVANDongleInfo_ ) ) == CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DetectorTypeSecondFunctionButtons [ i ].Description )
                         {
-                            FreqButtons [ i ] = this.CustomizeButtons.AllButtons.SwitchStatusText [ 1 ];//On
+                            FreqButtons [ i ] = CustomizeButtons.AllButtons.SwitchStatusText [ 1 ];//On
                         }
                         else
                         {
-                            FreqButtons [ i ] = this.CustomizeButtons.AllButtons.SwitchStatusText [ 0 ];//Off
+                            FreqButtons [ i ] = CustomizeButtons.AllButtons.SwitchStatusText [ 0 ];//Off
                         }
                     }
 
-                    bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DetectorTypeSecondFunctionButtons.Length ];
+                    bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DetectorTypeSecondFunctionButtons.Length ];
                     // These five calls assume the buttons are defined in the order Sample,
                     // Average, Max, Min, Normal. Reordering the definition without changing these
                     // lines would attach the wrong permission to each button.
@@ -289,69 +288,69 @@ namespace DORMEVAN
                     ButtonAccessEnable [ 3 ] = DongleParameter.VSA2017.CanModifyDetectorTypeOrNot ( DORMEVANDongleInfo_, VSA2017.DetectorType.Min );
                     ButtonAccessEnable [ 4 ] = DongleParameter.VSA2017.CanModifyDetectorTypeOrNot ( DORMEVANDongleInfo_, VSA2017.DetectorType.Normal );
 
-                    this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DetectorTypeSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
+                    CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DetectorTypeSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                 }
             }
-            else if ( _PanelTitle == this.CustomizeButtons.AllButtons.FunctionButtonsDescription [ 1 ] )//Sweep
+            else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 1 ] )//Sweep
             {
                 if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 0 ] )//DORMEVAN2012
                 {
-                    object [] FreqButtons = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012SweepTimeSecondFunctionButtons.Length ];
+                    object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012SweepTimeSecondFunctionButtons.Length ];
                     // SweepTime is cast to int and used as an index into DORMEVAN2012.SweepTime, so it
                     // must lie within that table.
                     FreqButtons [ 0 ] = DongleParameter.DORMEVAN2012.SweepTime [ ( int ) ( DORMEVANDongleInfo_.DORMEVAN2012Para.SweepTime ) ];
                     // Fast scan and single scan come from form fields, not from the dongle
                     // parameters.
-                    FreqButtons [ 1 ] = this.CustomizeButtons.AllButtons.SwitchStatusText [ Convert.ToInt32 ( bFastScan ) ];
-                    FreqButtons [ 2 ] = this.CustomizeButtons.AllButtons.SwitchStatusText [ Convert.ToInt32 ( bSingleScan ) ];
+                    FreqButtons [ 1 ] = CustomizeButtons.AllButtons.SwitchStatusText [ Convert.ToInt32 ( bFastScan ) ];
+                    FreqButtons [ 2 ] = CustomizeButtons.AllButtons.SwitchStatusText [ Convert.ToInt32 ( bSingleScan ) ];
 
-                    bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012SweepTimeSecondFunctionButtons.Length ];
+                    bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012SweepTimeSecondFunctionButtons.Length ];
                     ButtonAccessEnable [ 0 ] = true;
                     ButtonAccessEnable [ 1 ] = true;
                     ButtonAccessEnable [ 2 ] = true;
 
-                    this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012SweepTimeSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
+                    CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012SweepTimeSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                 }
                 else if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
                 {
-                    object [] FreqButtons = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SweepTimeSecondFunctionButtons.Length ];
+                    object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SweepTimeSecondFunctionButtons.Length ];
                     FreqButtons [ 0 ] = DongleParameter.VSA2017.Get_Sweep_Time ( DORMEVANDongleInfo_ );
 
-                    bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SweepTimeSecondFunctionButtons.Length ];
+                    bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SweepTimeSecondFunctionButtons.Length ];
                     // The sweep time can be edited only when the dongle allows its main period to
                     // change.
                     ButtonAccessEnable [ 0 ] = DongleParameter.VSA2017.CanModifyMainPeriodOrNot ( DORMEVANDongleInfo_ );
 
-                    this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SweepTimeSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
+                    CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SweepTimeSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                 }
             }
-            else if ( _PanelTitle == this.CustomizeButtons.AllButtons.FunctionButtonsDescription [ 2 ] )//ReferenceLine
+            else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 2 ] )//ReferenceLine
             {
-                object [] ReferenceLineFunctionButtons = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.ReferenceLineSecondFunctionButtons.Length ];
-                ReferenceLineFunctionButtons [ 0 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(RefLine.Enable)];
+                object [] ReferenceLineFunctionButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.ReferenceLineSecondFunctionButtons.Length ];
+                ReferenceLineFunctionButtons [ 0 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(RefLine.Enable)];
                 // SourceSeriesIndex must be a valid index into
                 // SeriesNameWhereReferenceLineComeFrom.
                 ReferenceLineFunctionButtons [ 1 ] = SpectrumAnalyzer.ReferenceLine.ReferenceLineFunction.SeriesNameWhereReferenceLineComeFrom [ RefLine.SourceSeriesIndex ];
 
-                bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.ReferenceLineSecondFunctionButtons.Length ];
+                bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.ReferenceLineSecondFunctionButtons.Length ];
                 ButtonAccessEnable [ 0 ] = true;
                 // While the reference line is off, only its own switch, button 0, stays usable.
                 ButtonAccessEnable [ 1 ] = RefLine.Enable;
                 ButtonAccessEnable [ 2 ] = RefLine.Enable;
                 ButtonAccessEnable [ 3 ] = RefLine.Enable;
 
-                this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.ReferenceLineSecondFunctionButtons, ReferenceLineFunctionButtons, ButtonAccessEnable );
+                CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.ReferenceLineSecondFunctionButtons, ReferenceLineFunctionButtons, ButtonAccessEnable );
             }
-            else if ( _PanelTitle == this.CustomizeButtons.AllButtons.FunctionButtonsDescription [ 9 ] )//Marker
+            else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 9 ] )//Marker
             {
-                object [] MarkerFunctionButtons = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.MarkerSecondFunctionButtons.Length ];
+                object [] MarkerFunctionButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.MarkerSecondFunctionButtons.Length ];
                 // CurrentMarksIndex selects the marker being edited and must be a valid index into
                 // MarkerOfSpectrumAnalyzer.
                 MarkerFunctionButtons [ 0 ] = SpectrumAnalyzer.Marker.MarkFunction.MarkerOfSpectrumAnalyzer [ CurrentMarksIndex ].Name;
-                MarkerFunctionButtons [ 1 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SpectrumAnalyzer.Marker.MarkFunction.MarkerOfSpectrumAnalyzer [ CurrentMarksIndex ].Enable)];
+                MarkerFunctionButtons [ 1 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SpectrumAnalyzer.Marker.MarkFunction.MarkerOfSpectrumAnalyzer [ CurrentMarksIndex ].Enable)];
                 MarkerFunctionButtons [ 2 ] = SpectrumAnalyzer.Marker.MarkFunction.SeriesNameWhereMarkerCanLive [ SpectrumAnalyzer.Marker.MarkFunction.MarkerOfSpectrumAnalyzer [ CurrentMarksIndex ].SeriesIndex ];
 
-                bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.MarkerSecondFunctionButtons.Length ];
+                bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.MarkerSecondFunctionButtons.Length ];
                 ButtonAccessEnable [ 0 ] = true;
                 ButtonAccessEnable [ 1 ] = true;
                 ButtonAccessEnable [ 2 ] = SpectrumAnalyzer.Marker.MarkFunction.MarkerOfSpectrumAnalyzer [ CurrentMarksIndex ].Enable;
@@ -364,29 +363,29 @@ namespace DORMEVAN
                 // Button 7 stays enabled even when the current marker is off.
                 ButtonAccessEnable [ 7 ] = true;
 
-                this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.MarkerSecondFunctionButtons, MarkerFunctionButtons, ButtonAccessEnable );
+                CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.MarkerSecondFunctionButtons, MarkerFunctionButtons, ButtonAccessEnable );
             }
-            else if ( _PanelTitle == this.CustomizeButtons.AllButtons.FunctionButtonsDescription [ 13 ] )//DeltaMarker
+            else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 13 ] )//DeltaMarker
             {
                 // The text array is laid out three slots per delta marker: switch, start name, end
                 // name. Four delta markers fill slots 0 to 11.
-                object [] DeltaMarkerFunctionButtons = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.DeltaMarkerSecondFunctionButtons.Length ];
-                DeltaMarkerFunctionButtons [ 0 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SpectrumAnalyzer.Marker.MarkFunction.DeltaMarkerOfSpectrumAnalyzer [ 0 ].Enable)];
+                object [] DeltaMarkerFunctionButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.DeltaMarkerSecondFunctionButtons.Length ];
+                DeltaMarkerFunctionButtons [ 0 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SpectrumAnalyzer.Marker.MarkFunction.DeltaMarkerOfSpectrumAnalyzer [ 0 ].Enable)];
                 // StartMarkerIndex and EndMarkerIndex point into MarkerOfSpectrumAnalyzer, so each
                 // must be a valid marker index.
                 DeltaMarkerFunctionButtons [ 1 ] = SpectrumAnalyzer.Marker.MarkFunction.MarkerOfSpectrumAnalyzer [ SpectrumAnalyzer.Marker.MarkFunction.DeltaMarkerOfSpectrumAnalyzer [ 0 ].StartMarkerIndex ].Name;
                 DeltaMarkerFunctionButtons [ 2 ] = SpectrumAnalyzer.Marker.MarkFunction.MarkerOfSpectrumAnalyzer [ SpectrumAnalyzer.Marker.MarkFunction.DeltaMarkerOfSpectrumAnalyzer [ 0 ].EndMarkerIndex ].Name;
-                DeltaMarkerFunctionButtons [ 3 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SpectrumAnalyzer.Marker.MarkFunction.DeltaMarkerOfSpectrumAnalyzer [ 1 ].Enable)];
+                DeltaMarkerFunctionButtons [ 3 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SpectrumAnalyzer.Marker.MarkFunction.DeltaMarkerOfSpectrumAnalyzer [ 1 ].Enable)];
                 DeltaMarkerFunctionButtons [ 4 ] = SpectrumAnalyzer.Marker.MarkFunction.MarkerOfSpectrumAnalyzer [ SpectrumAnalyzer.Marker.MarkFunction.DeltaMarkerOfSpectrumAnalyzer [ 1 ].StartMarkerIndex ].Name;
                 DeltaMarkerFunctionButtons [ 5 ] = SpectrumAnalyzer.Marker.MarkFunction.MarkerOfSpectrumAnalyzer [ SpectrumAnalyzer.Marker.MarkFunction.DeltaMarkerOfSpectrumAnalyzer [ 1 ].EndMarkerIndex ].Name;
-                DeltaMarkerFunctionButtons [ 6 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SpectrumAnalyzer.Marker.MarkFunction.DeltaMarkerOfSpectrumAnalyzer [ 2 ].Enable)];
+                DeltaMarkerFunctionButtons [ 6 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SpectrumAnalyzer.Marker.MarkFunction.DeltaMarkerOfSpectrumAnalyzer [ 2 ].Enable)];
                 DeltaMarkerFunctionButtons [ 7 ] = SpectrumAnalyzer.Marker.MarkFunction.MarkerOfSpectrumAnalyzer [ SpectrumAnalyzer.Marker.MarkFunction.DeltaMarkerOfSpectrumAnalyzer [ 2 ].StartMarkerIndex ].Name;
                 DeltaMarkerFunctionButtons [ 8 ] = SpectrumAnalyzer.Marker.MarkFunction.MarkerOfSpectrumAnalyzer [ SpectrumAnalyzer.Marker.MarkFunction.DeltaMarkerOfSpectrumAnalyzer [ 2 ].EndMarkerIndex ].Name;
-                DeltaMarkerFunctionButtons [ 9 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SpectrumAnalyzer.Marker.MarkFunction.DeltaMarkerOfSpectrumAnalyzer [ 3 ].Enable)];
+                DeltaMarkerFunctionButtons [ 9 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SpectrumAnalyzer.Marker.MarkFunction.DeltaMarkerOfSpectrumAnalyzer [ 3 ].Enable)];
                 DeltaMarkerFunctionButtons [ 10 ] = SpectrumAnalyzer.Marker.MarkFunction.MarkerOfSpectrumAnalyzer [ SpectrumAnalyzer.Marker.MarkFunction.DeltaMarkerOfSpectrumAnalyzer [ 3 ].StartMarkerIndex ].Name;
                 DeltaMarkerFunctionButtons [ 11 ] = SpectrumAnalyzer.Marker.MarkFunction.MarkerOfSpectrumAnalyzer [ SpectrumAnalyzer.Marker.MarkFunction.DeltaMarkerOfSpectrumAnalyzer [ 3 ].EndMarkerIndex ].Name;
 
-                bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.DeltaMarkerSecondFunctionButtons.Length ];
+                bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.DeltaMarkerSecondFunctionButtons.Length ];
                 // Each delta marker's switch stays enabled, while its two marker selectors follow
                 // that delta marker's own Enable flag.
                 ButtonAccessEnable [ 0 ] = true;
@@ -402,21 +401,21 @@ namespace DORMEVAN
                 ButtonAccessEnable [ 10 ] = SpectrumAnalyzer.Marker.MarkFunction.DeltaMarkerOfSpectrumAnalyzer [ 3 ].Enable;
                 ButtonAccessEnable [ 11 ] = SpectrumAnalyzer.Marker.MarkFunction.DeltaMarkerOfSpectrumAnalyzer [ 3 ].Enable;
 
-                this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.DeltaMarkerSecondFunctionButtons, DeltaMarkerFunctionButtons, ButtonAccessEnable );
+                CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.DeltaMarkerSecondFunctionButtons, DeltaMarkerFunctionButtons, ButtonAccessEnable );
             }
-            else if ( _PanelTitle == this.CustomizeButtons.AllButtons.FunctionButtonsDescription [ 6 ] )//LimitLine
+            else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 6 ] )//LimitLine
             {
                 // Only the switch slots and the detector-mode slot get text. Slots 2, 4 and 6 stay
                 // null, so they show no status text.
-                object [] LimitLineFunctionButtons = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.LimitLineSecondFunctionButtons.Length ];
-                LimitLineFunctionButtons [ 0 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SpectrumAnalyzer.LimitLine.LimitLineFunction.LimitLines.Enable)];
-                LimitLineFunctionButtons [ 1 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SpectrumAnalyzer.LimitLine.LimitLineFunction.LimitLines.LimitLineUpperLimitEnable)];
-                LimitLineFunctionButtons [ 3 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SpectrumAnalyzer.LimitLine.LimitLineFunction.LimitLines.LimitLineLowerLimitEnable)];
+                object [] LimitLineFunctionButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.LimitLineSecondFunctionButtons.Length ];
+                LimitLineFunctionButtons [ 0 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SpectrumAnalyzer.LimitLine.LimitLineFunction.LimitLines.Enable)];
+                LimitLineFunctionButtons [ 1 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SpectrumAnalyzer.LimitLine.LimitLineFunction.LimitLines.LimitLineUpperLimitEnable)];
+                LimitLineFunctionButtons [ 3 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SpectrumAnalyzer.LimitLine.LimitLineFunction.LimitLines.LimitLineLowerLimitEnable)];
                 LimitLineFunctionButtons [ 5 ] = SpectrumAnalyzer.LimitLine.LimitLineFunction.LimitLineDetectorMode [ SpectrumAnalyzer.LimitLine.LimitLineFunction.LimitLines.DetectorMode ];
-                LimitLineFunctionButtons [ 7 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SpectrumAnalyzer.LimitLine.LimitLineFunction.LimitLines.AlarmSound)];
-                LimitLineFunctionButtons [ 8 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SpectrumAnalyzer.LimitLine.LimitLineFunction.LimitLines.AutoStop)];
+                LimitLineFunctionButtons [ 7 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SpectrumAnalyzer.LimitLine.LimitLineFunction.LimitLines.AlarmSound)];
+                LimitLineFunctionButtons [ 8 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SpectrumAnalyzer.LimitLine.LimitLineFunction.LimitLines.AutoStop)];
 
-                bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.LimitLineSecondFunctionButtons.Length ];
+                bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.LimitLineSecondFunctionButtons.Length ];
                 ButtonAccessEnable [ 0 ] = true;
                 ButtonAccessEnable [ 1 ] = SpectrumAnalyzer.LimitLine.LimitLineFunction.LimitLines.Enable;
                 // An upper-limit value needs both the limit line and the upper limit enabled. The
@@ -429,19 +428,19 @@ namespace DORMEVAN
                 ButtonAccessEnable [ 7 ] = SpectrumAnalyzer.LimitLine.LimitLineFunction.LimitLines.Enable;
                 ButtonAccessEnable [ 8 ] = SpectrumAnalyzer.LimitLine.LimitLineFunction.LimitLines.Enable;
 
-                this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.LimitLineSecondFunctionButtons, LimitLineFunctionButtons, ButtonAccessEnable );
+                CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.LimitLineSecondFunctionButtons, LimitLineFunctionButtons, ButtonAccessEnable );
             }
-            else if ( _PanelTitle == this.CustomizeButtons.AllButtons.FunctionButtonsDescription [ 17 ] )//ChannelPower
+            else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 17 ] )//ChannelPower
             {
-                object [] ChannelPowerFunctionButtons = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.ChannelPowerSecondFunctionButtons.Length ];
-                ChannelPowerFunctionButtons [ 0 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SpectrumAnalyzer.ChannelPower.ChannelPowerFunction.ChannelPower.Enable)];
+                object [] ChannelPowerFunctionButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.ChannelPowerSecondFunctionButtons.Length ];
+                ChannelPowerFunctionButtons [ 0 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SpectrumAnalyzer.ChannelPower.ChannelPowerFunction.ChannelPower.Enable)];
                 // Adjacent pair count, channel bandwidth and spacing are passed as raw values, so
                 // any formatting is left to Return_Second_Function_Button_Text.
                 ChannelPowerFunctionButtons [ 1 ] = SpectrumAnalyzer.ChannelPower.ChannelPowerFunction.ChannelPower.AdjacentPairNumber;
                 ChannelPowerFunctionButtons [ 2 ] = SpectrumAnalyzer.ChannelPower.ChannelPowerFunction.ChannelPower.ChannelBandWidth;
                 ChannelPowerFunctionButtons [ 3 ] = SpectrumAnalyzer.ChannelPower.ChannelPowerFunction.ChannelPower.SignalSpace;
 
-                bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.ChannelPowerSecondFunctionButtons.Length ];
+                bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.ChannelPowerSecondFunctionButtons.Length ];
                 // Apart from its switch, the whole channel-power panel is locked while channel
                 // power is off.
                 ButtonAccessEnable [ 0 ] = true;
@@ -449,149 +448,149 @@ namespace DORMEVAN
                 ButtonAccessEnable [ 2 ] = SpectrumAnalyzer.ChannelPower.ChannelPowerFunction.ChannelPower.Enable;
                 ButtonAccessEnable [ 3 ] = SpectrumAnalyzer.ChannelPower.ChannelPowerFunction.ChannelPower.Enable;
 
-                this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.ChannelPowerSecondFunctionButtons, ChannelPowerFunctionButtons, ButtonAccessEnable );
+                CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.ChannelPowerSecondFunctionButtons, ChannelPowerFunctionButtons, ButtonAccessEnable );
             }
-            else if ( _PanelTitle == this.CustomizeButtons.AllButtons.FunctionButtonsDescription [ 14 ] )//IQSelection
+            else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 14 ] )//IQSelection
             {
                 if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
                 {
-                    object [] IQSelectionFunctionButtons = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.IQSelectionSecondFunctionButtons.Length ];
+                    object [] IQSelectionFunctionButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.IQSelectionSecondFunctionButtons.Length ];
                     IQSelectionFunctionButtons [ 0 ] = DongleParameter.VSA2017.Get_IQ_Mode_Description ( DORMEVANDongleInfo_ );
                     // The low-pass bandwidth is derived from the stored register value, not from a
                     // separate bandwidth field.
                     IQSelectionFunctionButtons [ 1 ] = DongleParameter.VSA2017.Get_Lowpass_Filter_Bandwidth ( DORMEVANDongleInfo_.VSA2017Para.ptlMax2112LowpassFilterRegister );
 
-                    bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.IQSelectionSecondFunctionButtons.Length ];
+                    bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.IQSelectionSecondFunctionButtons.Length ];
                     ButtonAccessEnable [ 0 ] = true;
                     // The filter button is enabled only when external IQ is selected.
                     ButtonAccessEnable [ 1 ] = DORMEVANDongleInfo_.VSA2017Para.ExternalIQ;
 
-                    this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.IQSelectionSecondFunctionButtons, IQSelectionFunctionButtons, ButtonAccessEnable );
+                    CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.IQSelectionSecondFunctionButtons, IQSelectionFunctionButtons, ButtonAccessEnable );
                 }
             }
-            else if ( _PanelTitle == this.CustomizeButtons.AllButtons.FunctionButtonsDescription [ 18 ] )//ClockSelection
+            else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 18 ] )//ClockSelection
             {
                 if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
                 {
-                    object [] ClockSelectionButtons = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.ClockSelectionSecondFunctionButtons.Length ];
+                    object [] ClockSelectionButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.ClockSelectionSecondFunctionButtons.Length ];
                     // Shows the description of the current crystal divider setting.
                     ClockSelectionButtons [ 0 ] = DongleParameter.VSA2017.Get_XTAL_Divider_Setting_Description ( DORMEVANDongleInfo_ );
 
-                    bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.ClockSelectionSecondFunctionButtons.Length ];
+                    bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.ClockSelectionSecondFunctionButtons.Length ];
                     ButtonAccessEnable [ 0 ] = true;
 
-                    this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.ClockSelectionSecondFunctionButtons, ClockSelectionButtons, ButtonAccessEnable );
+                    CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.ClockSelectionSecondFunctionButtons, ClockSelectionButtons, ButtonAccessEnable );
                 }
             }
-            else if ( _PanelTitle == this.CustomizeButtons.AllButtons.FunctionButtonsDescription [ 3 ] )//AnalogDemodulation
+            else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 3 ] )//AnalogDemodulation
             {
                 // This panel is not limited to one product and always reads VSA2017Para.
-                object [] ButtonText = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AnalogDemodulationSecondFunctionButtons.Length ];
-                for ( int i = 0; i < this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AnalogDemodulationSecondFunctionButtons.Length; i++ )
+                object [] ButtonText = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AnalogDemodulationSecondFunctionButtons.Length ];
+                for ( int i = 0; i < CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AnalogDemodulationSecondFunctionButtons.Length; i++ )
                 {
                     // A button shows On when its Description equals the name of the current
                     // demodulation mode. At most one button matches, and the comparison is
                     // case-sensitive.
-                    if ( this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AnalogDemodulationSecondFunctionButtons [ i ].Description == DongleParameter.VSA2017.Return_Demodulation_Name ( ( DongleParameter.VSA2017.DemodulationMode ) ( DORMEVANDongleInfo_.VSA2017Para.DemodulationMode ) ) )
+                    if ( CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AnalogDemodulationSecondFunctionButtons [ i ].Description == DongleParameter.VSA2017.Return_Demodulation_Name ( ( DongleParameter.VSA2017.DemodulationMode ) ( DORMEVANDongleInfo_.VSA2017Para.DemodulationMode ) ) )
                     {
-                        ButtonText [ i ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(true)];
+                        ButtonText [ i ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(true)];
                     }
                     else
                     {
-                        ButtonText [ i ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(false)];
+                        ButtonText [ i ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(false)];
                     }
                 }
 
-                bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AnalogDemodulationSecondFunctionButtons.Length ];
+                bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AnalogDemodulationSecondFunctionButtons.Length ];
                 // Every analog demodulation mode button stays enabled.
-                for ( int i = 0; i < this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AnalogDemodulationSecondFunctionButtons.Length; i++ )
+                for ( int i = 0; i < CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AnalogDemodulationSecondFunctionButtons.Length; i++ )
                 {
                     ButtonAccessEnable [ i ] = true;
                 }
 
-                this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AnalogDemodulationSecondFunctionButtons, ButtonText, ButtonAccessEnable );
+                CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AnalogDemodulationSecondFunctionButtons, ButtonText, ButtonAccessEnable );
             }
-            else if ( _PanelTitle == this.CustomizeButtons.AllButtons.FunctionButtonsDescription [ 7 ] )//DigitalDemodulation
+            else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 7 ] )//DigitalDemodulation
             {
-                object [] ButtonText = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSecondFunctionButtons.Length ];
-                for ( int i = 0; i < this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSecondFunctionButtons.Length; i++ )
+                object [] ButtonText = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSecondFunctionButtons.Length ];
+                for ( int i = 0; i < CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSecondFunctionButtons.Length; i++ )
                 {
                     // Uses the same On/Off matching as the analog panel, against the digital
                     // button set.
-                    if ( this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSecondFunctionButtons [ i ].Description == DongleParameter.VSA2017.Return_Demodulation_Name ( ( DongleParameter.VSA2017.DemodulationMode ) ( DORMEVANDongleInfo_.VSA2017Para.DemodulationMode ) ) )
+                    if ( CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSecondFunctionButtons [ i ].Description == DongleParameter.VSA2017.Return_Demodulation_Name ( ( DongleParameter.VSA2017.DemodulationMode ) ( DORMEVANDongleInfo_.VSA2017Para.DemodulationMode ) ) )
                     {
-                        ButtonText [ i ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(true)];
+                        ButtonText [ i ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(true)];
                     }
                     else
                     {
-                        ButtonText [ i ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(false)];
+                        ButtonText [ i ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(false)];
                     }
                 }
 
-                bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSecondFunctionButtons.Length ];
-                for ( int i = 0; i < this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSecondFunctionButtons.Length; i++ )
+                bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSecondFunctionButtons.Length ];
+                for ( int i = 0; i < CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSecondFunctionButtons.Length; i++ )
                 {
                     ButtonAccessEnable [ i ] = true;
                 }
 
-                this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSecondFunctionButtons, ButtonText, ButtonAccessEnable );
+                CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSecondFunctionButtons, ButtonText, ButtonAccessEnable );
             }
-            else if ( _PanelTitle == this.CustomizeButtons.AllButtons.FunctionButtonsDescription [ 11 ] )//PhaseDemodulation
+            else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 11 ] )//PhaseDemodulation
             {
-                object [] ButtonText = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017PhaseDemodulationSecondFunctionButtons.Length ];
-                for ( int i = 0; i < this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017PhaseDemodulationSecondFunctionButtons.Length; i++ )
+                object [] ButtonText = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017PhaseDemodulationSecondFunctionButtons.Length ];
+                for ( int i = 0; i < CustomizeButtons.SecondFunctionButtonsDefine.VSA2017PhaseDemodulationSecondFunctionButtons.Length; i++ )
                 {
                     // Uses the same On/Off matching, against the phase demodulation button set.
-                    if ( this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017PhaseDemodulationSecondFunctionButtons [ i ].Description == DongleParameter.VSA2017.Return_Demodulation_Name ( ( DongleParameter.VSA2017.DemodulationMode ) ( DORMEVANDongleInfo_.VSA2017Para.DemodulationMode ) ) )
+                    if ( CustomizeButtons.SecondFunctionButtonsDefine.VSA2017PhaseDemodulationSecondFunctionButtons [ i ].Description == DongleParameter.VSA2017.Return_Demodulation_Name ( ( DongleParameter.VSA2017.DemodulationMode ) ( DORMEVANDongleInfo_.VSA2017Para.DemodulationMode ) ) )
                     {
-                        ButtonText [ i ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(true)];
+                        ButtonText [ i ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(true)];
                     }
                     else
                     {
-                        ButtonText [ i ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(false)];
+                        ButtonText [ i ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(false)];
                     }
                 }
 
-                bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017PhaseDemodulationSecondFunctionButtons.Length ];
-                for ( int i = 0; i < this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017PhaseDemodulationSecondFunctionButtons.Length; i++ )
+                bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017PhaseDemodulationSecondFunctionButtons.Length ];
+                for ( int i = 0; i < CustomizeButtons.SecondFunctionButtonsDefine.VSA2017PhaseDemodulationSecondFunctionButtons.Length; i++ )
                 {
                     ButtonAccessEnable [ i ] = true;
                 }
 
-                this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017PhaseDemodulationSecondFunctionButtons, ButtonText, ButtonAccessEnable );
+                CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.VSA2017PhaseDemodulationSecondFunctionButtons, ButtonText, ButtonAccessEnable );
             }
-            else if ( _PanelTitle == this.CustomizeButtons.AllButtons.FunctionButtonsDescription [ 15 ] )//Trigger
+            else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 15 ] )//Trigger
             {
                 if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
                 {
-                    object [] TriggerFunctionButtons = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017TriggerSecondFunctionButtons.Length ];
+                    object [] TriggerFunctionButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017TriggerSecondFunctionButtons.Length ];
                     // Only the trigger on/off state is shown.
-                    TriggerFunctionButtons [ 0 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(DORMEVANDongleInfo_.VSA2017Para.TriggerIsOn)];
+                    TriggerFunctionButtons [ 0 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(DORMEVANDongleInfo_.VSA2017Para.TriggerIsOn)];
 
-                    bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017TriggerSecondFunctionButtons.Length ];
+                    bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017TriggerSecondFunctionButtons.Length ];
                     ButtonAccessEnable [ 0 ] = true;
 
-                    this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017TriggerSecondFunctionButtons, TriggerFunctionButtons, ButtonAccessEnable );
+                    CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.VSA2017TriggerSecondFunctionButtons, TriggerFunctionButtons, ButtonAccessEnable );
                 }
             }
-            else if ( _PanelTitle == this.CustomizeButtons.AllButtons.FunctionButtonsDescription [ 10 ] )//OBW
+            else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 10 ] )//OBW
             {
-                object [] ButtonText = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.OccupiedBandwidthSecondFunctionButtons.Length ];
-                ButtonText [ 0 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.OccupiedBandwidth.Enable)];
+                object [] ButtonText = new object [ CustomizeButtons.SecondFunctionButtonsDefine.OccupiedBandwidthSecondFunctionButtons.Length ];
+                ButtonText [ 0 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.OccupiedBandwidth.Enable)];
                 // The OBW series name comes from the marker series list, so OBW SeriesIndex must
                 // be valid in SeriesNameWhereMarkerCanLive.
                 ButtonText [ 1 ] = SpectrumAnalyzer.Marker.MarkFunction.SeriesNameWhereMarkerCanLive [ SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.OccupiedBandwidth.SeriesIndex ];
                 // Ratio is passed raw, so its formatting is left to the button text routine.
                 ButtonText [ 2 ] = SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.OccupiedBandwidth.Ratio;
 
-                bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.OccupiedBandwidthSecondFunctionButtons.Length ];
+                bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.OccupiedBandwidthSecondFunctionButtons.Length ];
                 ButtonAccessEnable [ 0 ] = true;
                 ButtonAccessEnable [ 1 ] = ( SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.OccupiedBandwidth.Enable );
                 ButtonAccessEnable [ 2 ] = ( SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.OccupiedBandwidth.Enable );
 
-                this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.OccupiedBandwidthSecondFunctionButtons, ButtonText, ButtonAccessEnable );
+                CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.OccupiedBandwidthSecondFunctionButtons, ButtonText, ButtonAccessEnable );
             }
-            else if ( _PanelTitle == this.CustomizeButtons.AllButtons.FunctionButtonsDescription [ 19 ] )//Mode解调方式
+            else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 19 ] )//Mode解调方式
             {
                 // The setup panel is chosen by demodulation mode. AM, PM and FM use the analog
                 // set; the PSK and MSK family use the digital set; any other mode leaves the panel
@@ -603,13 +602,13 @@ namespace DORMEVAN
                     // chart index therefore picks an entry by position in that sorted order, not
                     // by declaration order or numeric value.
                     Array ChartArr = Enum.GetValues ( typeof ( Constant.AnalogDemodulationChartType ) );
-                    object [] MeasureSetupFunctionButtons = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AnalogDemodulationSetupSecondFunctionButtons.Length ];
+                    object [] MeasureSetupFunctionButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AnalogDemodulationSetupSecondFunctionButtons.Length ];
                     // CurrentChartIndexOfDemodulation is a position in ChartArr, and its name is
                     // shown as the chart label.
                     MeasureSetupFunctionButtons [ 0 ] = ChartArr.GetValue ( ( int ) ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ) ).ToString ();
                     MeasureSetupFunctionButtons [ 1 ] = DORMEVANDongleInfo_.VSA2017Para.StartFrequency;
                     MeasureSetupFunctionButtons [ 2 ] = DORMEVANDongleInfo_.VSA2017Para.CenterFrequency;
-                    MeasureSetupFunctionButtons [ 3 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(DORMEVANDongleInfo_.VSA2017Para.AutoPhaseShift)];
+                    MeasureSetupFunctionButtons [ 3 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(DORMEVANDongleInfo_.VSA2017Para.AutoPhaseShift)];
                     MeasureSetupFunctionButtons [ 4 ] = DORMEVANDongleInfo_.VSA2017Para.ShiftPhase;
                     MeasureSetupFunctionButtons [ 5 ] = DORMEVANDongleInfo_.VSA2017Para.SamplesDividedBySymbol;
                     // The analog panel shows SymbolRate converted through Get_MsDiv_Value with
@@ -617,7 +616,7 @@ namespace DORMEVAN
                     MeasureSetupFunctionButtons [ 6 ] = DongleParameter.VSA2017.Get_MsDiv_Value ( DORMEVANDongleInfo_.VSA2017Para.SymbolRate, 10 );
                     MeasureSetupFunctionButtons [ 7 ] = DORMEVANDongleInfo_.VSA2017Para.FramePeriod;
 
-                    bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AnalogDemodulationSetupSecondFunctionButtons.Length ];
+                    bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AnalogDemodulationSetupSecondFunctionButtons.Length ];
                     ButtonAccessEnable [ 0 ] = true;
                     // For AM and FM the center frequency can be edited and the start frequency
                     // cannot. PM reverses this.
@@ -641,25 +640,25 @@ namespace DORMEVAN
                     // definition must therefore hold at least nine buttons, or this line throws.
                     ButtonAccessEnable [ 8 ] = true;
 
-                    this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AnalogDemodulationSetupSecondFunctionButtons, MeasureSetupFunctionButtons, ButtonAccessEnable );
+                    CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AnalogDemodulationSetupSecondFunctionButtons, MeasureSetupFunctionButtons, ButtonAccessEnable );
                 }
                 else if ( DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( VSA2017.DemodulationMode.BPSK ) || DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( VSA2017.DemodulationMode.QPSK ) ||
                     DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( VSA2017.DemodulationMode._8PSK ) || DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( VSA2017.DemodulationMode.GMSK ) ||
                     DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( VSA2017.DemodulationMode.MSK ) )
                 {
                     Array ChartArr = Enum.GetValues ( typeof ( Constant.DigitalDemodulationChartType ) );
-                    object [] MeasureSetupFunctionButtons = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSetupSecondFunctionButtons.Length ];
+                    object [] MeasureSetupFunctionButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSetupSecondFunctionButtons.Length ];
                     MeasureSetupFunctionButtons [ 0 ] = ChartArr.GetValue ( ( int ) ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ) ).ToString ();
                     MeasureSetupFunctionButtons [ 1 ] = DORMEVANDongleInfo_.VSA2017Para.StartFrequency;
                     MeasureSetupFunctionButtons [ 2 ] = DORMEVANDongleInfo_.VSA2017Para.CenterFrequency;
-                    MeasureSetupFunctionButtons [ 3 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(DORMEVANDongleInfo_.VSA2017Para.AutoPhaseShift)];
+                    MeasureSetupFunctionButtons [ 3 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(DORMEVANDongleInfo_.VSA2017Para.AutoPhaseShift)];
                     MeasureSetupFunctionButtons [ 4 ] = DORMEVANDongleInfo_.VSA2017Para.ShiftPhase;
                     MeasureSetupFunctionButtons [ 5 ] = DORMEVANDongleInfo_.VSA2017Para.SamplesDividedBySymbol;
                     MeasureSetupFunctionButtons [ 6 ] = DORMEVANDongleInfo_.VSA2017Para.SymbolRate;
                     MeasureSetupFunctionButtons [ 7 ] = DORMEVANDongleInfo_.VSA2017Para.FramePeriod;
                     MeasureSetupFunctionButtons [ 8 ] = DORMEVANDongleInfo_.VSA2017Para.SymbolDisplayNumberOfDigitalDemodulation;
 
-                    bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSetupSecondFunctionButtons.Length ];
+                    bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSetupSecondFunctionButtons.Length ];
                     ButtonAccessEnable [ 0 ] = true;
                     // Exactly one of start and center frequency is editable, chosen by whether the
                     // dongle treats the center frequency as the demodulation frequency.
@@ -683,17 +682,17 @@ namespace DORMEVAN
                     // buttons.
                     ButtonAccessEnable [ 9 ] = true;
 
-                    this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSetupSecondFunctionButtons, MeasureSetupFunctionButtons, ButtonAccessEnable );
+                    CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSetupSecondFunctionButtons, MeasureSetupFunctionButtons, ButtonAccessEnable );
                 }
             }
-            else if ( _PanelTitle == this.CustomizeButtons.AllButtons.SystemButtonsDescription [ 0 ] )//Preset
+            else if ( _PanelTitle == CustomizeButtons.AllButtons.SystemButtonsDescription [ 0 ] )//Preset
             {
-                object [] PresetButtonsText = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.PresetSecondFunctionButtons.Length ];
+                object [] PresetButtonsText = new object [ CustomizeButtons.SecondFunctionButtonsDefine.PresetSecondFunctionButtons.Length ];
                 // Only slot 8, the last-setting switch, shows status text. The other preset
                 // buttons show their captions alone.
-                PresetButtonsText [ 8 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(bLastSetting)];
+                PresetButtonsText [ 8 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(bLastSetting)];
 
-                bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.PresetSecondFunctionButtons.Length ];
+                bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.PresetSecondFunctionButtons.Length ];
                 ButtonAccessEnable [ 0 ] = true;
                 ButtonAccessEnable [ 1 ] = true;
                 ButtonAccessEnable [ 2 ] = true;
@@ -704,20 +703,20 @@ namespace DORMEVAN
                 ButtonAccessEnable [ 7 ] = true;
                 ButtonAccessEnable [ 8 ] = true;
 
-                this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.PresetSecondFunctionButtons, PresetButtonsText, ButtonAccessEnable );
+                CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.PresetSecondFunctionButtons, PresetButtonsText, ButtonAccessEnable );
             }
-            else if ( _PanelTitle == this.CustomizeButtons.AllButtons.SystemButtonsDescription [ 1 ] )//SaveConfig
+            else if ( _PanelTitle == CustomizeButtons.AllButtons.SystemButtonsDescription [ 1 ] )//SaveConfig
             {
-                object [] SaveConfigButtonsText = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.SaveConfigSecondFunctionButtons.Length ];
+                object [] SaveConfigButtonsText = new object [ CustomizeButtons.SecondFunctionButtonsDefine.SaveConfigSecondFunctionButtons.Length ];
                 // Slot 1 is the all-options switch. Slots 2 to 5 mirror the individual SaveOption
                 // flags.
-                SaveConfigButtonsText [ 1 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(bAllOption)];
-                SaveConfigButtonsText [ 2 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SaveOption.ParameterOption)];
-                SaveConfigButtonsText [ 3 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SaveOption.MarksOption)];
-                SaveConfigButtonsText [ 4 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SaveOption.DeltaMarksOption)];
-                SaveConfigButtonsText [ 5 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SaveOption.LimitLineOption)];
+                SaveConfigButtonsText [ 1 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(bAllOption)];
+                SaveConfigButtonsText [ 2 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SaveOption.ParameterOption)];
+                SaveConfigButtonsText [ 3 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SaveOption.MarksOption)];
+                SaveConfigButtonsText [ 4 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SaveOption.DeltaMarksOption)];
+                SaveConfigButtonsText [ 5 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(SaveOption.LimitLineOption)];
 
-                bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.SaveConfigSecondFunctionButtons.Length ];
+                bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.SaveConfigSecondFunctionButtons.Length ];
                 ButtonAccessEnable [ 0 ] = true;
                 ButtonAccessEnable [ 1 ] = true;
                 ButtonAccessEnable [ 2 ] = true;
@@ -725,16 +724,16 @@ namespace DORMEVAN
                 ButtonAccessEnable [ 4 ] = true;
                 ButtonAccessEnable [ 5 ] = true;
 
-                this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.SaveConfigSecondFunctionButtons, SaveConfigButtonsText, ButtonAccessEnable );
+                CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.SaveConfigSecondFunctionButtons, SaveConfigButtonsText, ButtonAccessEnable );
             }
-            else if ( _PanelTitle == this.CustomizeButtons.AllButtons.SystemButtonsDescription [ 3 ] )//Record
+            else if ( _PanelTitle == CustomizeButtons.AllButtons.SystemButtonsDescription [ 3 ] )//Record
             {
-                object [] RecordButtonsText = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.RecordSecondFunctionButtons.Length ];
-                RecordButtonsText [ 0 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(bRecordSwitch)];
+                object [] RecordButtonsText = new object [ CustomizeButtons.SecondFunctionButtonsDefine.RecordSecondFunctionButtons.Length ];
+                RecordButtonsText [ 0 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(bRecordSwitch)];
                 // PlaySpeedIndex must be a valid index into RecordSpeedDescriptionText.
                 RecordButtonsText [ 6 ] = Constant.RecordSpeedDescriptionText[ PlaySpeedIndex ];
 
-                bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.RecordSecondFunctionButtons.Length ];
+                bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.RecordSecondFunctionButtons.Length ];
                 // Every record button is disabled, so this panel is display-only.
                 ButtonAccessEnable [ 0 ] = false;
                 ButtonAccessEnable [ 1 ] = false;
@@ -744,18 +743,18 @@ namespace DORMEVAN
                 ButtonAccessEnable [ 5 ] = false;
                 ButtonAccessEnable [ 6 ] = false;
 
-                this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.RecordSecondFunctionButtons, RecordButtonsText, ButtonAccessEnable );
+                CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.RecordSecondFunctionButtons, RecordButtonsText, ButtonAccessEnable );
             }
-            else if ( _PanelTitle == this.CustomizeButtons.AllButtons.SystemButtonsDescription [ 4 ] )//GeneralSettings
+            else if ( _PanelTitle == CustomizeButtons.AllButtons.SystemButtonsDescription [ 4 ] )//GeneralSettings
             {
-                object [] GeneralSettingsButtonsText = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.GeneralSettingsSecondFunctionButtons.Length ];
+                object [] GeneralSettingsButtonsText = new object [ CustomizeButtons.SecondFunctionButtonsDefine.GeneralSettingsSecondFunctionButtons.Length ];
                 // Texts always come from VSA2017Para. DensityEscapeFactorCoefficientIndex must be
                 // a valid index into DensityDescription.
                 GeneralSettingsButtonsText [ 1 ] = SpectrumAnalyzer.Density.DensityFunction.DensityDescription [ DORMEVANDongleInfo_.VSA2017Para.DensityEscapeFactorCoefficientIndex ];
                 GeneralSettingsButtonsText [ 2 ] = DORMEVANDongleInfo_.VSA2017Para.FrequencyOffset;
                 GeneralSettingsButtonsText [ 3 ] = DORMEVANDongleInfo_.VSA2017Para.AmplitudeOffset;
 
-                bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.GeneralSettingsSecondFunctionButtons.Length ];
+                bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.GeneralSettingsSecondFunctionButtons.Length ];
                 // Only the VSA2017 gets enabled buttons here. Any other product sees the general
                 // settings panel fully disabled.
                 if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
@@ -766,36 +765,36 @@ namespace DORMEVAN
                     ButtonAccessEnable [ 3 ] = true;
                 }
 
-                this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.GeneralSettingsSecondFunctionButtons, GeneralSettingsButtonsText, ButtonAccessEnable );
+                CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.GeneralSettingsSecondFunctionButtons, GeneralSettingsButtonsText, ButtonAccessEnable );
             }
-            else if ( _PanelTitle == this.CustomizeButtons.AllButtons.SystemButtonsDescription [ 5 ] )//Adapter
+            else if ( _PanelTitle == CustomizeButtons.AllButtons.SystemButtonsDescription [ 5 ] )//Adapter
             {
                 // Only the DORMEVAN2012 has an adapter panel. Other products leave the panel as it was.
                 if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 0 ] )//DORMEVAN2012
                 {
-                    object [] AdapterButtonsText = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012AdapterSecondFunctionButtons.Length ];
-                    AdapterButtonsText [ 0 ] = this.CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(bRemote)];
+                    object [] AdapterButtonsText = new object [ CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012AdapterSecondFunctionButtons.Length ];
+                    AdapterButtonsText [ 0 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(bRemote)];
                     // The serial port name is shown even when remote mode is off, but it can only
                     // be changed while bRemote is true.
                     AdapterButtonsText [ 1 ] = serialPort.PortName;
 
-                    bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012AdapterSecondFunctionButtons.Length ];
+                    bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012AdapterSecondFunctionButtons.Length ];
                     ButtonAccessEnable [ 0 ] = true;
                     ButtonAccessEnable [ 1 ] = bRemote;
                     ButtonAccessEnable [ 2 ] = bRemote;
                     ButtonAccessEnable [ 3 ] = bRemote;
                     ButtonAccessEnable [ 4 ] = bRemote;
 
-                    this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012AdapterSecondFunctionButtons, AdapterButtonsText, ButtonAccessEnable );
+                    CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012AdapterSecondFunctionButtons, AdapterButtonsText, ButtonAccessEnable );
                 }
             }
-            else if ( _PanelTitle == this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSetupSecondFunctionButtons [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSetupSecondFunctionButtons.Length - 1 ].Description )//SetAxis
+            else if ( _PanelTitle == CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSetupSecondFunctionButtons [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSetupSecondFunctionButtons.Length - 1 ].Description )//SetAxis
             {
                 if ( DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( DongleParameter.VSA2017.DemodulationMode.AM ) || DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( DongleParameter.VSA2017.DemodulationMode.PM ) ||
                     DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( DongleParameter.VSA2017.DemodulationMode.FM ) )
                 {
                     Array ChartArr = Enum.GetValues ( typeof ( Constant.AnalogDemodulationChartType ) );
-                    object [] MeasureSetupFunctionButtons = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SetAxisSecondFunctionButtons.Length ];
+                    object [] MeasureSetupFunctionButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SetAxisSecondFunctionButtons.Length ];
                     MeasureSetupFunctionButtons [ 0 ] = ChartArr.GetValue ( ( int ) ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ) ).ToString ();
                     // Each per-chart axis array is indexed by the chart index. Every array needs
                     // one entry for each AnalogDemodulationChartType value, in the same sorted
@@ -807,7 +806,7 @@ namespace DORMEVAN
                     MeasureSetupFunctionButtons [ 5 ] = BottomAxisIncrementOfAnalogDemodulation [ ( int ) ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ) ];
                     MeasureSetupFunctionButtons [ 6 ] = BottomAxisGridPenCountOfAnalogDemodulation [ ( int ) ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ) ];
 
-                    bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SetAxisSecondFunctionButtons.Length ];
+                    bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SetAxisSecondFunctionButtons.Length ];
                     ButtonAccessEnable [ 0 ] = true;
                     ButtonAccessEnable [ 1 ] = true;
                     ButtonAccessEnable [ 2 ] = true;
@@ -817,14 +816,14 @@ namespace DORMEVAN
                     ButtonAccessEnable [ 7 ] = true;
                     ButtonAccessEnable [ 8 ] = true;
 
-                    this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SetAxisSecondFunctionButtons, MeasureSetupFunctionButtons, ButtonAccessEnable );
+                    CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SetAxisSecondFunctionButtons, MeasureSetupFunctionButtons, ButtonAccessEnable );
                 }
                 else if ( DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( DongleParameter.VSA2017.DemodulationMode.BPSK ) || DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( DongleParameter.VSA2017.DemodulationMode.QPSK ) ||
                     DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( DongleParameter.VSA2017.DemodulationMode._8PSK ) || DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( DongleParameter.VSA2017.DemodulationMode.GMSK ) ||
                     DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( DongleParameter.VSA2017.DemodulationMode.MSK ) )
                 {
                     Array ChartArr = Enum.GetValues ( typeof ( Constant.DigitalDemodulationChartType ) );
-                    object [] MeasureSetupFunctionButtons = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SetAxisSecondFunctionButtons.Length ];
+                    object [] MeasureSetupFunctionButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SetAxisSecondFunctionButtons.Length ];
                     MeasureSetupFunctionButtons [ 0 ] = ChartArr.GetValue ( ( int ) ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ) ).ToString ();
                     // These are the digital counterparts of the analog axis arrays. Each needs one
                     // entry for each DigitalDemodulationChartType value, in ChartArr order.
@@ -835,7 +834,7 @@ namespace DORMEVAN
                     MeasureSetupFunctionButtons [ 5 ] = BottomAxisIncrementOfDigitalDemodulation [ ( int ) ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ) ];
                     MeasureSetupFunctionButtons [ 6 ] = BottomAxisGridPenCountOfDigitalDemodulation [ ( int ) ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ) ];
 
-                    bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SetAxisSecondFunctionButtons.Length ];
+                    bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SetAxisSecondFunctionButtons.Length ];
                     // Every axis button is enabled only when a demodulation mode is set.
                     if ( curDORMEVANDongle.VSA2017Para.DemodulationMode != Convert.ToByte ( DongleParameter.VSA2017.DemodulationMode.Null ) )
                     {
@@ -855,18 +854,18 @@ namespace DORMEVAN
                         ButtonAccessEnable [ 7 ] = true;
                         ButtonAccessEnable [ 8 ] = true;
                     }
-                    this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SetAxisSecondFunctionButtons, MeasureSetupFunctionButtons, ButtonAccessEnable );
+                    CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SetAxisSecondFunctionButtons, MeasureSetupFunctionButtons, ButtonAccessEnable );
                 }
             }
-            else if ( _PanelTitle == this.CustomizeButtons.SecondFunctionButtonsDefine.MarkerSecondFunctionButtons [ 5 ].Description )//Peak
+            else if ( _PanelTitle == CustomizeButtons.SecondFunctionButtonsDefine.MarkerSecondFunctionButtons [ 5 ].Description )//Peak
             {
-                object [] PeakButtonsText = new object [ this.CustomizeButtons.SecondFunctionButtonsDefine.PeakSecondFunctionButtons.Length ];
+                object [] PeakButtonsText = new object [ CustomizeButtons.SecondFunctionButtonsDefine.PeakSecondFunctionButtons.Length ];
                 PeakButtonsText [ 0 ] = SpectrumAnalyzer.Marker.MarkFunction.MarkerOfSpectrumAnalyzer [ CurrentMarksIndex ].Name;
                 // AutomaticTrackingFunctionIndex must be a valid index into
                 // MarkerAutomaticTrackingFunctionDescription.
                 PeakButtonsText [ 4 ] = SpectrumAnalyzer.Marker.MarkFunction.MarkerAutomaticTrackingFunctionDescription [ SpectrumAnalyzer.Marker.MarkFunction.MarkerOfSpectrumAnalyzer [ CurrentMarksIndex ].AutomaticTrackingFunctionIndex ];
 
-                bool [] ButtonAccessEnable = new bool [ this.CustomizeButtons.SecondFunctionButtonsDefine.PeakSecondFunctionButtons.Length ];
+                bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.PeakSecondFunctionButtons.Length ];
                 // The marker name is shown for reference only and cannot be changed here.
                 ButtonAccessEnable [ 0 ] = false;
                 // Manual peak actions are enabled only while automatic tracking index 0 is
@@ -877,7 +876,7 @@ namespace DORMEVAN
                 ButtonAccessEnable [ 4 ] = true;
                 ButtonAccessEnable [ 5 ] = true;
 
-                this.CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, this.CustomizeButtons.SecondFunctionButtonsDefine.PeakSecondFunctionButtons, PeakButtonsText, ButtonAccessEnable );
+                CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.PeakSecondFunctionButtons, PeakButtonsText, ButtonAccessEnable );
             }
         }
     }

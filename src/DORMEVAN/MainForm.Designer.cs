@@ -7,15 +7,9 @@ using CustomizeButtons;
 using Common;
 using Protocol;
 using CalibrationFile;
-using BinaryFile;
-using RecordSystem;
-using Ownselfthread;
 using DongleParameter;
 using DSP;
 using PresetFiles;
-using PresetFiles.LoadPresetFiles;
-using PresetFiles.SavePresetFiles;
-using Parameter;
 using GlobalSettingsFile;
 using SpectrumAnalyzer;
 using SpectrumAnalyzer.LimitLine;
@@ -291,20 +285,20 @@ namespace DORMEVAN
                         if (!LimitLineFunction.LimitLines.Enable)
                         {
                             LimitLineFunction.LimitLines.LimitLineUpperLimitEnable = false;
-                            Set_Series_Active_And_Flag((int)LimitLineFunction.TchLimitLineIndex.UpperLimit, LimitLineFunction.LimitLines.LimitLineUpperLimitEnable);
+                            Set_Series_Active_And_Flag((int)SpectralAnalysisTeeChartFunction.SeriesFunction.LimitLine_Max, LimitLineFunction.LimitLines.LimitLineUpperLimitEnable);
                             LimitLineFunction.LimitLines.LimitLineLowerLimitEnable = false;
-                            Set_Series_Active_And_Flag((int)LimitLineFunction.TchLimitLineIndex.LowerLimit, LimitLineFunction.LimitLines.LimitLineLowerLimitEnable);
+                            Set_Series_Active_And_Flag((int)SpectralAnalysisTeeChartFunction.SeriesFunction.LimitLine_Min, LimitLineFunction.LimitLines.LimitLineLowerLimitEnable);
                         }
                     }
                     else if (Index == CustomizeButtons.SecondFunctionButtonsDefine.LimitLineSecondFunctionButtons[1].ID)
                     {
                         LimitLineFunction.LimitLines.LimitLineUpperLimitEnable = !LimitLineFunction.LimitLines.LimitLineUpperLimitEnable;
-                        Set_Series_Active_And_Flag((int)LimitLineFunction.TchLimitLineIndex.UpperLimit, LimitLineFunction.LimitLines.LimitLineUpperLimitEnable);
+                        Set_Series_Active_And_Flag((int)SpectralAnalysisTeeChartFunction.SeriesFunction.LimitLine_Max, LimitLineFunction.LimitLines.LimitLineUpperLimitEnable);
                     }
                     else if (Index == CustomizeButtons.SecondFunctionButtonsDefine.LimitLineSecondFunctionButtons[3].ID)
                     {
                         LimitLineFunction.LimitLines.LimitLineLowerLimitEnable = !LimitLineFunction.LimitLines.LimitLineLowerLimitEnable;
-                        Set_Series_Active_And_Flag((int)LimitLineFunction.TchLimitLineIndex.LowerLimit, LimitLineFunction.LimitLines.LimitLineLowerLimitEnable);
+                        Set_Series_Active_And_Flag((int)SpectralAnalysisTeeChartFunction.SeriesFunction.LimitLine_Min, LimitLineFunction.LimitLines.LimitLineLowerLimitEnable);
                     }
                     else if (Index == CustomizeButtons.SecondFunctionButtonsDefine.LimitLineSecondFunctionButtons[5].ID)
                     {
@@ -323,13 +317,13 @@ namespace DORMEVAN
                 else if (Index == CustomizeButtons.SecondFunctionButtonsDefine.LimitLineSecondFunctionButtons[2].ID)
                 {
                     string StatusMessage = Input_LimitLineArray(ref LimitLineFunction.LimitLines.LimitLineUpperLimitSourceArray, ref LimitLineFunction.LimitLines.LimitLineUpperLimitDestinationArray);
-                    LimitLineFunction.Redraw_LimitLine(tchSpectralAnalysis.Series((int)LimitLineFunction.TchLimitLineIndex.UpperLimit), LimitLineFunction.LimitLines, LimitLineFunction.LimitLineType.UpperLimit);
+                    LimitLineFunction.Redraw_LimitLine(tchSpectralAnalysis.Series((int)SpectralAnalysisTeeChartFunction.SeriesFunction.LimitLine_Max), LimitLineFunction.LimitLines, LimitLineFunction.LimitLineType.UpperLimit);
                     Display_Message(StatusMessage);
                 }
                 else if (Index == CustomizeButtons.SecondFunctionButtonsDefine.LimitLineSecondFunctionButtons[4].ID)
                 {
                     string StatusMessage = Input_LimitLineArray(ref LimitLineFunction.LimitLines.LimitLineLowerLimitSourceArray, ref LimitLineFunction.LimitLines.LimitLineLowerLimitDestinationArray);
-                    LimitLineFunction.Redraw_LimitLine(tchSpectralAnalysis.Series((int)LimitLineFunction.TchLimitLineIndex.LowerLimit), LimitLineFunction.LimitLines, LimitLineFunction.LimitLineType.LowerLimit);
+                    LimitLineFunction.Redraw_LimitLine(tchSpectralAnalysis.Series((int)SpectralAnalysisTeeChartFunction.SeriesFunction.LimitLine_Min), LimitLineFunction.LimitLines, LimitLineFunction.LimitLineType.LowerLimit);
                     Display_Message(StatusMessage);
                 }
                 else if (Index == CustomizeButtons.SecondFunctionButtonsDefine.LimitLineSecondFunctionButtons[6].ID)

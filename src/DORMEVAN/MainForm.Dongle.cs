@@ -6,10 +6,10 @@ using System.Diagnostics;
 using System.IO;
 using System.Runtime.InteropServices;
 using Common;
-using Common.File;
 using DongleParameter;
 using DSP;
 using Protocol;
+using DORMEVAN2012 = DongleParameter.DORMEVAN2012;
 using CommandID = Protocol.VSA2017VirtualCOM.CommandID;
 using PresetFiles;
 using CustomizeButtons;
@@ -636,10 +636,10 @@ namespace DORMEVAN
             {
                 if (DORMEVAN2017RefreshChartThread.ThreadState != System.Threading.ThreadState.Aborted)
                 {
-                    // Each thread is aborted and then polled every 1 ms until it reports Aborted,
+                    // Each thread is aborted and then polled every 1 ms until it has ended,
                     // before the next step runs.
                     DORMEVAN2017RefreshChartThread.Abort();
-                    while (DORMEVAN2017RefreshChartThread.ThreadState != System.Threading.ThreadState.Aborted)
+                    while (DORMEVAN2017RefreshChartThread.IsAlive)
                     {
                         Common.Function.Delay(1);
                     }
@@ -654,7 +654,7 @@ namespace DORMEVAN
                 if (DORMEVAN2017CaptureIQThread.ThreadState != System.Threading.ThreadState.Aborted)
                 {
                     DORMEVAN2017CaptureIQThread.Abort();
-                    while (DORMEVAN2017CaptureIQThread.ThreadState != System.Threading.ThreadState.Aborted)
+                    while (DORMEVAN2017CaptureIQThread.IsAlive)
                     {
                         Common.Function.Delay(1);
                     }

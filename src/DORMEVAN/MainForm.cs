@@ -353,7 +353,7 @@ namespace DORMEVAN
             // Manual start position is required, otherwise Windows would ignore the Location set
             // below.
             this.StartPosition = FormStartPosition.Manual;
-            this.Text = Constant.MainFormTitle;
+            this.Text = Common.Constant.MainFormTitle;
 
             // Must be Normal, not Maximized, for the computed Location and Size to take effect.
             this.WindowState = FormWindowState.Normal;
@@ -623,7 +623,7 @@ namespace DORMEVAN
             _TeeChart.Axis.Bottom.AutomaticMinimum = false;
             // The bottom title uses frequency unit index 1 when it is built; changing the display
             // unit means rewriting this caption.
-            _TeeChart.Axis.Bottom.Title.Caption = Constant.SpectralAnalysisAxisTitle[(int)Constant.SpectralAnalysisChartAxis.Bottom] + "[" + UnitConversion.FrequencyUnit[1] + "]";
+            _TeeChart.Axis.Bottom.Title.Caption = Constant.SpectralAnalysisAxisTitle[(int)Constant.SpectralAnalysisAxisTitleIndex.Frequency] + "[" + UnitConversion.FrequencyUnit[1] + "]";
             _TeeChart.Axis.Bottom.Title.Visible = true;
             _TeeChart.Axis.Bottom.TitleSize = 0;
             _TeeChart.Axis.Bottom.Labels.Angle = 0;
@@ -644,7 +644,7 @@ namespace DORMEVAN
             _TeeChart.SubHeader.Text.Clear();
             // The amplitude title is drawn as a left-aligned SubHeader in dBm, because the
             // left-axis title is hidden.
-            _TeeChart.SubHeader.Text.Add(Constant.SpectralAnalysisAxisTitle[(int)Constant.SpectralAnalysisChartAxis.Left] + "[" + UnitConversion.AmplitudeUnit[(int)UnitIndex.AmplitudeIndex.dBm] + "]");
+            _TeeChart.SubHeader.Text.Add(Constant.SpectralAnalysisAxisTitle[(int)Constant.SpectralAnalysisAxisTitleIndex.Amplitude] + "[" + UnitConversion.AmplitudeUnit[(int)UnitIndex.AmplitudeIndex.dBm] + "]");
             _TeeChart.SubHeader.Alignment = TeeChart.ETitleAlignment.taLeftJustify;
             _TeeChart.SubHeader.Visible = true;
             //Footer Option

@@ -25,6 +25,10 @@ namespace DongleParameter
         public static readonly string[] SweepTime = { "x1", "x1.5", "x2", "x4", "x8", "x16", "x32" };                      //掃頻速度          
 
         public static readonly string[] ParameterTableDescription = { "StartFrequence", "Step", "Points", "Amplitude", "RBW", "SweepTime", "AmplitudeUnit", "AntennaFactor", "ExternalAttenuator", "Power" };
+        /// <summary>
+        /// Positions in ParameterTableDescription.
+        /// </summary>
+        public enum DORMEVANParameterList { StartFrequency, Step, Points, Amplitude, RBW, SweepTime, AmplitudeUnit, AntennaFactor, ExternalAttenuator, Run }
         #endregion
         #region 自定義變數(User Defined Variable)
         public static List<UInt64> FrequencyBand = new List<UInt64>();                                                      //頻帶

@@ -322,6 +322,18 @@ namespace DongleParameter
                                                                       "FrequencyOffset",
                                                                       "AmplitudeOffset",
                                                                       "ExternalIQ" };
+        /// <summary>
+        /// Positions in ParameterTableDescription.
+        /// </summary>
+        public enum DORMEVANParameterList
+        {
+            PLL_XTAL_DividerRegister, PLL_LowpassFilterRegister, PLL_ControlRegister,
+            DetectorType, AutoRBW_PLL, AutoRBW_FFT, AutoVBW, RBWIndex_PLL, FFT_RBW_WindowParameter, FFT_VBWFilterLength,
+            StartFrequency, CenterFrequency, SpanFrequency, CenterFrequencyIsKey, SetSpanWithCenterFrequency,
+            Amplitude, AmplitudeUnit, AntennaFactor,
+            DemodulationMode, SamplesDividedBySymbol, SymbolRate, FramePeriod, AutoPhaseShift, ShiftPhase, SymbolDisplayNum, TriggerIsOn,
+            DensityEscapeFactorCoefficientIndex, FrequencyOffset, AmplitudeOffset, ExternalIQ
+        }
         #endregion
         /// <summary>
         /// VSA综合参数设置
@@ -333,7 +345,7 @@ namespace DongleParameter
               // With no device given, a placeholder device record is built from the second vendor
               // and product ID entries.
               if (_USBDongle == null)
-                  _DORMEVANDongle.USBDongleInfo = new USBDongleInfo(IntPtr.Zero, "CN63800001100", Convert.ToUInt32(USBDongle.VendorID[1]), Convert.ToUInt32(USBDongle.ProductID[1]));
+                  _DORMEVANDongle.USBDongleInfo = new USBDongleInfo(IntPtr.Zero, "CN63800001100", Convert.ToUInt16(USBDongle.VendorID[1]), Convert.ToUInt16(USBDongle.ProductID[1]));
               else
                   _DORMEVANDongle.USBDongleInfo = _USBDongle; 
  

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.IO;
 using DongleParameter;
-using SettingParameter;
 
 namespace PresetFiles
 {
@@ -236,11 +235,11 @@ namespace PresetFiles
                             // iteration, here its false initial value.
                             if (i == 0)
                             {
-                                if (SpectrumAnalyzer.Model.Return_Product_Name(_LoadPresetFilesOption.DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.Product.DORMEVAN2012])
+                                if (SpectrumAnalyzer.Model.Return_Product_Name(_LoadPresetFilesOption.DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
                                 {
                                     _ReadingPreset = DORMEVAN2012.Read_Parameter_File(full_path_and_name_array[0], ref _LoadPresetFilesOption.DORMEVANDongle);
                                 }
-                                else if (SpectrumAnalyzer.Model.Return_Product_Name(_LoadPresetFilesOption.DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.Product.VSA2017])
+                                else if (SpectrumAnalyzer.Model.Return_Product_Name(_LoadPresetFilesOption.DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.VSA2017])
                                 {
                                     _ReadingPreset = VSA2017.Read_Parameter_File(full_path_and_name_array[0], ref _LoadPresetFilesOption.DORMEVANDongle);
                                 }
@@ -309,14 +308,14 @@ namespace PresetFiles
                         // from either the loaded or the current parameters.
                         if (i == 0)
                         {
-                            if (SpectrumAnalyzer.Model.Return_Product_Name(_LoadPresetFilesOption.DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.Product.DORMEVAN2012])
+                            if (SpectrumAnalyzer.Model.Return_Product_Name(_LoadPresetFilesOption.DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
                             {
 
                                 // DORMEVAN2012 stores the point count directly; VSA2017 derives it from
                                 // its parameters.
                                 freqLength = _LoadPresetFilesOption.DORMEVANDongle.DORMEVAN2012Para.Points;
                             }
-                            else if (SpectrumAnalyzer.Model.Return_Product_Name(_LoadPresetFilesOption.DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.Product.VSA2017])
+                            else if (SpectrumAnalyzer.Model.Return_Product_Name(_LoadPresetFilesOption.DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.VSA2017])
                             {
                                 freqLength = DongleParameter.VSA2017.Get_Points(_LoadPresetFilesOption.DORMEVANDongle);
                             }

@@ -28,4 +28,18 @@ namespace PresetFiles
         public static readonly string[] PresetFileNameSuffix = { "Para", "Markers", "DeltaMarkers", "LimitLine", "UpLimitLine", "LowLimitLine" };
 
     }
+
+    /// <summary>
+    /// Positions in Constant.PresetFileNameSuffix.
+    /// </summary>
+    enum PresetFilesDescriptionList
+    {
+        FrequencySweptAnalysisParameter,
+        Markers,
+        DeltaMarkers,
+        LimitLine,
+        LimitLineUpperLimitSourceArray,
+        LimitLineLowerLimitSourceArray
+
+    }
 }

@@ -1,11 +1,9 @@
 using System;
 using DongleParameter;
-using Object;
 using CustomizeButtons;
 using SpectrumAnalyzer;
 using SpectrumAnalyzer.LimitLine;
 using SpectrumAnalyzer.Marker;
-using Converter;
 using SystemFolder;
 using System.IO;
 using Common;
@@ -20,7 +18,7 @@ namespace PresetFiles
             /// <summary>
             /// Writes one line per marker, in array order. Each line holds the name, tracking
             /// function index, enable flag, series index and value index, separated by
-            /// Constant.SplitChar. An empty array gives an empty file.
+            /// Common.Constant.SplitChar. An empty array gives an empty file.
             /// </summary>
             static void Write_Markers_File(MarkerInfo[] _Marker, string _FilePath)
             {
@@ -31,7 +29,7 @@ namespace PresetFiles
                 for (int i = _Marker.GetLowerBound(0); i < _Marker.Length; i++)
                 {
                     // The enable flag is written as 0 or 1 rather than True or False.
-                    Markers_File.WriteLine(_Marker[i].Name + Constant.SplitChar + _Marker[i].AutomaticTrackingFunctionIndex + Constant.SplitChar + Convert.ToInt32(_Marker[i].Enable) + Constant.SplitChar + _Marker[i].SeriesIndex + Constant.SplitChar + _Marker[i].ValueIndex);
+                    Markers_File.WriteLine(_Marker[i].Name + Common.Constant.SplitChar + _Marker[i].AutomaticTrackingFunctionIndex + Common.Constant.SplitChar + Convert.ToInt32(_Marker[i].Enable) + Common.Constant.SplitChar + _Marker[i].SeriesIndex + Common.Constant.SplitChar + _Marker[i].ValueIndex);
                 }
                 Markers_File.Close();
             }//Write_Markers_File
@@ -49,9 +47,9 @@ namespace PresetFiles
                     // The name is not read from the marker. It is built from the delta-marker
                     // button text plus a 1-based position, so element 0 gets the text followed by
                     // "1" and element 2 gets it followed by "3".
-                    DeltaMarkers_File.WriteLine(AllButtons.FunctionButtonsDescription[(int)FunctionButtonsList.DELTAmarker] + Convert.ToString(i + 1) + Constant.SplitChar +
-                                                Convert.ToInt32(_DeltaMarker[i].Enable) + Constant.SplitChar +
-                                                _DeltaMarker[i].StartMarkerIndex + Constant.SplitChar +
+                    DeltaMarkers_File.WriteLine(AllButtons.FunctionButtonsDescription[(int)Buttons.DeltaMarker1] + Convert.ToString(i + 1) + Common.Constant.SplitChar +
+                                                Convert.ToInt32(_DeltaMarker[i].Enable) + Common.Constant.SplitChar +
+                                                _DeltaMarker[i].StartMarkerIndex + Common.Constant.SplitChar +
                                                 _DeltaMarker[i].EndMarkerIndex);
                 }
                 DeltaMarkers_File.Close();
@@ -64,18 +62,18 @@ namespace PresetFiles
             static void Write_LimitLine_File(LimitLineInfo _LimitLine, string _FilePath)
             {
                 StreamWriter LimitLine_File = new StreamWriter(_FilePath);
-                LimitLine_File.WriteLine(AllButtons.FunctionButtonsDescription[(int)FunctionButtonsList.LIMITLine] + Constant.SplitChar +
-                                         Convert.ToInt32(_LimitLine.Enable) + Constant.SplitChar +
-                                         Convert.ToInt32(_LimitLine.LimitLineLowerLimitEnable) + Constant.SplitChar +
-                                         Convert.ToInt32(_LimitLine.LimitLineUpperLimitEnable) + Constant.SplitChar +
-                                         Convert.ToInt32(_LimitLine.AlarmSound) + Constant.SplitChar +
-                                         Convert.ToInt32(_LimitLine.AutoStop) + Constant.SplitChar +
+                LimitLine_File.WriteLine(AllButtons.FunctionButtonsDescription[(int)Buttons.LimitLine] + Common.Constant.SplitChar +
+                                         Convert.ToInt32(_LimitLine.Enable) + Common.Constant.SplitChar +
+                                         Convert.ToInt32(_LimitLine.LimitLineLowerLimitEnable) + Common.Constant.SplitChar +
+                                         Convert.ToInt32(_LimitLine.LimitLineUpperLimitEnable) + Common.Constant.SplitChar +
+                                         Convert.ToInt32(_LimitLine.AlarmSound) + Common.Constant.SplitChar +
+                                         Convert.ToInt32(_LimitLine.AutoStop) + Common.Constant.SplitChar +
                                          _LimitLine.DetectorMode);
                 LimitLine_File.Close();
             }//Write_LimitLine_File
 
             /// <summary>
-            /// Writes one value per line, and every line ends with Constant.SplitChar, for example
+            /// Writes one value per line, and every line ends with Common.Constant.SplitChar, for example
             /// "-30.5" followed by the separator. An empty array gives an empty file.
             /// </summary>
             static void Write_LimitLine_Array_File(double[] _LimitLineArray, string _FilePath)
@@ -85,7 +83,7 @@ namespace PresetFiles
                 {
                     // Convert.ToString(double) formats with the current culture, so the decimal
                     // separator follows the machine's regional settings.
-                    LimitLineArray_File.WriteLine(Convert.ToString(_LimitLineArray[i]) + Constant.SplitChar);
+                    LimitLineArray_File.WriteLine(Convert.ToString(_LimitLineArray[i]) + Common.Constant.SplitChar);
                 }
                 LimitLineArray_File.Close();
             }//Write_LimitLine_Array_File
@@ -122,11 +120,11 @@ namespace PresetFiles
                 // model.
                 if (_SavePresetFilesOption.DORMEVANDongle != null)
                 {
-                    if (Model.Return_Product_Name(_SavePresetFilesOption.DORMEVANDongle.USBDongleInfo.SerialNumber) == Model.ProductName[(int)ProductNameList.DORMEVAN2012])
+                    if (Model.Return_Product_Name(_SavePresetFilesOption.DORMEVANDongle.USBDongleInfo.SerialNumber) == Model.ProductName[(int)Model.AnalyzerName.DORMEVAN2012])
                     {
                         SavePresetFiles.DORMEVAN2012.Write_Parameter_to_File(_SavePresetFilesOption.DORMEVANDongle, PresetFilePath[(int)PresetFilesDescriptionList.FrequencySweptAnalysisParameter]);
                     }
-                    else if (Model.Return_Product_Name(_SavePresetFilesOption.DORMEVANDongle.USBDongleInfo.SerialNumber) == Model.ProductName[(int)ProductNameList.VSA2017])
+                    else if (Model.Return_Product_Name(_SavePresetFilesOption.DORMEVANDongle.USBDongleInfo.SerialNumber) == Model.ProductName[(int)Model.AnalyzerName.VSA2017])
                     {
                         SavePresetFiles.VSA2017.Write_Parameter_to_File(_SavePresetFilesOption.DORMEVANDongle, PresetFilePath[(int)PresetFilesDescriptionList.FrequencySweptAnalysisParameter]);
                     }
@@ -173,16 +171,16 @@ namespace PresetFiles
             {
                 // The StreamWriter constructor creates the file or overwrites it.
                 System.IO.StreamWriter DORMEVAN2012_File = new System.IO.StreamWriter(_FilePath);
-                DORMEVAN2012_File.WriteLine(DongleParameter.DORMEVAN2012.ParameterTableDescription[(int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.StartFrequency] + Constant.SplitChar + _DORMEVANDongle.DORMEVAN2012Para.StartFrequency);
-                DORMEVAN2012_File.WriteLine(DongleParameter.DORMEVAN2012.ParameterTableDescription[(int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.Step] + Constant.SplitChar + _DORMEVANDongle.DORMEVAN2012Para.Step);
-                DORMEVAN2012_File.WriteLine(DongleParameter.DORMEVAN2012.ParameterTableDescription[(int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.Points] + Constant.SplitChar + _DORMEVANDongle.DORMEVAN2012Para.Points);
-                DORMEVAN2012_File.WriteLine(DongleParameter.DORMEVAN2012.ParameterTableDescription[(int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.Amplitude] + Constant.SplitChar + _DORMEVANDongle.DORMEVAN2012Para.Amplitude);
-                DORMEVAN2012_File.WriteLine(DongleParameter.DORMEVAN2012.ParameterTableDescription[(int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.RBW] + Constant.SplitChar + _DORMEVANDongle.DORMEVAN2012Para.ResolutionBandWidth);
-                DORMEVAN2012_File.WriteLine(DongleParameter.DORMEVAN2012.ParameterTableDescription[(int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.SweepTime] + Constant.SplitChar + _DORMEVANDongle.DORMEVAN2012Para.SweepTime);
-                DORMEVAN2012_File.WriteLine(DongleParameter.DORMEVAN2012.ParameterTableDescription[(int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.AmplitudeUnit] + Constant.SplitChar + _DORMEVANDongle.DORMEVAN2012Para.AmplitudeUnitIndex);
-                DORMEVAN2012_File.WriteLine(DongleParameter.DORMEVAN2012.ParameterTableDescription[(int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.AntennaFactor] + Constant.SplitChar + _DORMEVANDongle.DORMEVAN2012Para.AntennaFactor);
-                DORMEVAN2012_File.WriteLine(DongleParameter.DORMEVAN2012.ParameterTableDescription[(int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.ExternalAttenuator] + Constant.SplitChar + Convert.ToInt32(_DORMEVANDongle.DORMEVAN2012Para.ExternalAttenuator));
-                DORMEVAN2012_File.WriteLine(DongleParameter.DORMEVAN2012.ParameterTableDescription[(int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.Run] + Constant.SplitChar + Convert.ToInt32(_DORMEVANDongle.DORMEVAN2012Para.Run));
+                DORMEVAN2012_File.WriteLine(DongleParameter.DORMEVAN2012.ParameterTableDescription[(int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.StartFrequency] + Common.Constant.SplitChar + _DORMEVANDongle.DORMEVAN2012Para.StartFrequency);
+                DORMEVAN2012_File.WriteLine(DongleParameter.DORMEVAN2012.ParameterTableDescription[(int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.Step] + Common.Constant.SplitChar + _DORMEVANDongle.DORMEVAN2012Para.Step);
+                DORMEVAN2012_File.WriteLine(DongleParameter.DORMEVAN2012.ParameterTableDescription[(int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.Points] + Common.Constant.SplitChar + _DORMEVANDongle.DORMEVAN2012Para.Points);
+                DORMEVAN2012_File.WriteLine(DongleParameter.DORMEVAN2012.ParameterTableDescription[(int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.Amplitude] + Common.Constant.SplitChar + _DORMEVANDongle.DORMEVAN2012Para.Amplitude);
+                DORMEVAN2012_File.WriteLine(DongleParameter.DORMEVAN2012.ParameterTableDescription[(int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.RBW] + Common.Constant.SplitChar + _DORMEVANDongle.DORMEVAN2012Para.ResolutionBandWidth);
+                DORMEVAN2012_File.WriteLine(DongleParameter.DORMEVAN2012.ParameterTableDescription[(int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.SweepTime] + Common.Constant.SplitChar + _DORMEVANDongle.DORMEVAN2012Para.SweepTime);
+                DORMEVAN2012_File.WriteLine(DongleParameter.DORMEVAN2012.ParameterTableDescription[(int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.AmplitudeUnit] + Common.Constant.SplitChar + _DORMEVANDongle.DORMEVAN2012Para.AmplitudeUnitIndex);
+                DORMEVAN2012_File.WriteLine(DongleParameter.DORMEVAN2012.ParameterTableDescription[(int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.AntennaFactor] + Common.Constant.SplitChar + _DORMEVANDongle.DORMEVAN2012Para.AntennaFactor);
+                DORMEVAN2012_File.WriteLine(DongleParameter.DORMEVAN2012.ParameterTableDescription[(int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.ExternalAttenuator] + Common.Constant.SplitChar + Convert.ToInt32(_DORMEVANDongle.DORMEVAN2012Para.ExternalAttenuator));
+                DORMEVAN2012_File.WriteLine(DongleParameter.DORMEVAN2012.ParameterTableDescription[(int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.Run] + Common.Constant.SplitChar + Convert.ToInt32(_DORMEVANDongle.DORMEVAN2012Para.Run));
                 DORMEVAN2012_File.Close();
             }//Write_Parameter_to_File
         }//DORMEVAN2012
@@ -202,37 +200,37 @@ namespace PresetFiles
             public static void Write_Parameter_to_File(DORMEVANDongleInfo _DORMEVANDongle, string _FilePath)
             {
                 System.IO.StreamWriter VSA2017_File = new System.IO.StreamWriter(_FilePath);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.PLL_XTAL_DividerRegister] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.ptlMax2112XTALDividerRegister);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.PLL_LowpassFilterRegister] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.ptlMax2112LowpassFilterRegister);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.PLL_ControlRegister] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.ptlMax2112ControlRegister);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.DetectorType] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.DetectorType);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.AutoRBW_PLL] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.AutoRBWOfPLL);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.AutoRBW_FFT] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.AutoRBWOfFFT);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.AutoVBW] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.AutoVBW);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.RBWIndex_PLL] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.RBWIndexOfPLL);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.FFT_RBW_WindowParameter] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.RBWWindowParameterOfFFT);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.PLL_XTAL_DividerRegister] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.ptlMax2112XTALDividerRegister);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.PLL_LowpassFilterRegister] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.ptlMax2112LowpassFilterRegister);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.PLL_ControlRegister] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.ptlMax2112ControlRegister);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.DetectorType] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.DetectorType);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.AutoRBW_PLL] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.AutoRBWOfPLL);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.AutoRBW_FFT] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.AutoRBWOfFFT);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.AutoVBW] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.AutoVBW);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.RBWIndex_PLL] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.RBWIndexOfPLL);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.FFT_RBW_WindowParameter] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.RBWWindowParameterOfFFT);
                 // The FFT_VBWFilterLength description is paired with the VBWIndex value.
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.FFT_VBWFilterLength] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.VBWIndex);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.StartFrequency] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.StartFrequency);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.CenterFrequency] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.CenterFrequency);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.SpanFrequency] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.SpanFrequency);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.CenterFrequencyIsKey] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.CenterFrequencyIsKey);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.SetSpanWithCenterFrequency] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.SetSpanWithCenterFrequency);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.Amplitude] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.Amplitude);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.AmplitudeUnit] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.AmplitudeUnitIndex);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.AntennaFactor] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.AntennaFactor);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.DemodulationMode] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.DemodulationMode);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.SamplesDividedBySymbol] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.SamplesDividedBySymbol);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.SymbolRate] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.SymbolRate);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.FramePeriod] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.FramePeriod);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.AutoPhaseShift] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.AutoPhaseShift);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.ShiftPhase] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.ShiftPhase);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.SymbolDisplayNum] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.SymbolDisplayNumberOfDigitalDemodulation);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.TriggerIsOn] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.TriggerIsOn);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.DensityEscapeFactorCoefficientIndex] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.DensityEscapeFactorCoefficientIndex);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.FrequencyOffset] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.FrequencyOffset);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.AmplitudeOffset] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.AmplitudeOffset);
-                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.ExternalIQ] + Constant.SplitChar + _DORMEVANDongle.VSA2017Para.ExternalIQ);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.FFT_VBWFilterLength] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.VBWIndex);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.StartFrequency] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.StartFrequency);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.CenterFrequency] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.CenterFrequency);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.SpanFrequency] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.SpanFrequency);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.CenterFrequencyIsKey] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.CenterFrequencyIsKey);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.SetSpanWithCenterFrequency] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.SetSpanWithCenterFrequency);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.Amplitude] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.Amplitude);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.AmplitudeUnit] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.AmplitudeUnitIndex);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.AntennaFactor] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.AntennaFactor);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.DemodulationMode] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.DemodulationMode);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.SamplesDividedBySymbol] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.SamplesDividedBySymbol);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.SymbolRate] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.SymbolRate);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.FramePeriod] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.FramePeriod);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.AutoPhaseShift] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.AutoPhaseShift);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.ShiftPhase] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.ShiftPhase);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.SymbolDisplayNum] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.SymbolDisplayNumberOfDigitalDemodulation);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.TriggerIsOn] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.TriggerIsOn);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.DensityEscapeFactorCoefficientIndex] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.DensityEscapeFactorCoefficientIndex);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.FrequencyOffset] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.FrequencyOffset);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.AmplitudeOffset] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.AmplitudeOffset);
+                VSA2017_File.WriteLine(DongleParameter.VSA2017.ParameterTableDescription[(int)DongleParameter.VSA2017.DORMEVANParameterList.ExternalIQ] + Common.Constant.SplitChar + _DORMEVANDongle.VSA2017Para.ExternalIQ);
                 VSA2017_File.Close();
             }//Write_Parameter_to_File
         }//VSA2017

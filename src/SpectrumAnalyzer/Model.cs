@@ -11,6 +11,10 @@ namespace SpectrumAnalyzer
         /// index by position, so entries must keep their order.
         /// </summary>
         public static readonly string[] ProductName = { "DORMEVAN2012", "VSA2017", "Unknown" };
+        /// <summary>
+        /// Positions in ProductName.
+        /// </summary>
+        public enum AnalyzerName { DORMEVAN2012, VSA2017 }
         public static readonly string[] ProductDescription = { "DORMEVAN4G1 USB Mini Spectrum Analyer", "DORMEVAN5G1 USB Mini Spectrum Analyer", "DORMEVAN6G1 USB Mini Spectrum Analyer", "DORMEVAN8G1 USB Mini Spectrum Analyer", "DORMEVAN12G1 USB Mini Spectrum Analyer", "VSA6G2A USB Vector Spectrum Analyer", "VSA6G2B USB Vector Spectrum Analyer", "DORMEVAN USB Spectrum Analyzer" };
         public static readonly string[] ModelType = { "DORMEVAN4G1", "DORMEVAN5G1", "DORMEVAN6G1", "DORMEVAN8G1", "DORMEVAN12G1", "VSA6G2-A", "VSA6G2-B", "Unknown" };
         public static readonly string[] DeviceStatus = { "Connected", "Disconnected" };

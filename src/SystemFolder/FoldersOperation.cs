@@ -40,6 +40,21 @@ namespace SystemFolder
 
         public static readonly string[] FolderBrowserDialogTitleDescriptionString = { "Select record folder to load", "Select preset folder to load", "Select folder to save" };
 
+        /// <summary>
+        /// Positions in PresetSubFolderPath.
+        /// </summary>
+        public enum PresetSubFolderPathIndex { LastSetting = 6 }
+
+        /// <summary>
+        /// Positions in FolderBrowserDialogTitleDescriptionString.
+        /// </summary>
+        public enum BrowserDialog { LoadTeeRecord, LoadPresetFile, SaveConfigList }
+
+        /// <summary>
+        /// Line numbers, from 0, of the adapter settings file.
+        /// </summary>
+        public enum AdapterSettingsFileLine { ADAPTER_SERIAL_PORT }
+
 
         // Common subroutines
         public static void Directories_Initialize()

@@ -8,6 +8,11 @@ namespace SpectrumAnalyzer.LimitLine
 {
     public class LimitLineInfo
     {
+        /// <summary>
+        /// Values of DetectorMode, in the order of LimitLineFunction.LimitLineDetectorMode.
+        /// </summary>
+        public enum DetectMode { Lower, Upper, Upper_and_Lower }
+
         public bool Enable;
         public bool AlarmSound;
         public bool AutoStop;

@@ -39,6 +39,11 @@ namespace SpectrumAnalyzer.ReferenceLine
         public static readonly string[] SeriesNameWhereReferenceLineComeFrom = new string[] { "Current", "Average", "Max" };
 
         /// <summary>
+        /// The spectrum chart's series that draws the reference line ("Reference").
+        /// </summary>
+        public const int TchReferenceLineIndex = 7;
+
+        /// <summary>
         /// Replaces the array, so all previous points are lost and reset to the double.MinValue
         /// marker.
         /// </summary>
