@@ -718,7 +718,7 @@ namespace DORMEVAN
                     {
                         if (Is_SerialPort_Open(serialPort))
                         {
-                            CommandString = DORMEVAN2012Adapter.CommandString[(int)DORMEVAN2012Adapter.CommandID.ReceiveCalibrationData];
+                            CommandString = DORMEVAN2012Adapter.CommandString[2];
                             Send_Uart_Packet_Command(UartTxBuffer, DORMEVAN2012Adapter.CommandID.ReceiveCalibrationData, null);
                         }
                     }
@@ -731,7 +731,7 @@ namespace DORMEVAN
                         {
                             if (CalibrationFile.DORMEVAN2012.Read_Calibration_File(ref CalibrationFile.DORMEVAN2012.CalibrationData))
                             {
-                                CommandString = DORMEVAN2012Adapter.CommandString[(int)DORMEVAN2012Adapter.CommandID.SendCalibrationData];
+                                CommandString = DORMEVAN2012Adapter.CommandString[3];
                                 Send_Uart_Packet_Command(UartTxBuffer, DORMEVAN2012Adapter.CommandID.SendCalibrationData, new object[] { DORMEVAN2012Adapter.SendCalibrationDataCommandSubID.AmplitudeCalibrationTable00, CalibrationFile.DORMEVAN2012.CalibrationData });
                             }
                             else
@@ -749,7 +749,7 @@ namespace DORMEVAN
                         {
                             if (DeviceManagement.USBDongle.Is_USBDongle_Same(curDORMEVANDongle.USBDongleInfo, new DeviceManagement.USBDongleInfo()))
                             {
-                                CommandString = DORMEVAN2012Adapter.CommandString[(int)DORMEVAN2012Adapter.CommandID.Stop];
+                                CommandString = DORMEVAN2012Adapter.CommandString[1];
                                 Send_Uart_Packet_Command(UartTxBuffer, DORMEVAN2012Adapter.CommandID.Stop, null);
                             }
                         }

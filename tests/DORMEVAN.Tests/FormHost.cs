@@ -31,6 +31,36 @@ namespace DORMEVAN.Tests
             Pump(500);
         }
 
+        public const string DORMEVAN2012Serial = "CN41800001234", VSA2017Serial = "CN63800001100";
+
+        static readonly string MasterFolder = SystemFolder.FoldersOperation.MasterFolderPath.Replace('\\', '/');
+
+        /// <summary>
+        /// Puts the DORMEVAN2012 stand-in's calibration files in the master folder, as a user
+        /// installs them, or takes them away.
+        /// </summary>
+        public static void CalibrationFilesInstalled(bool installed)
+        {
+            string devices = System.IO.Path.GetDirectoryName(typeof(FormHost).Assembly.Location);
+            while (!System.IO.Directory.Exists(devices + "/stubs"))
+            {
+                devices = System.IO.Path.GetDirectoryName(devices);
+            }
+            devices += "/stubs/native/devices/";
+            System.IO.Directory.CreateDirectory(MasterFolder);
+            foreach (string name in new[] { "amp_ofst.dat", "freq_ofst.dat" })
+            {
+                if (installed)
+                {
+                    System.IO.File.Copy(devices + name, MasterFolder + "/" + name, true);
+                }
+                else
+                {
+                    System.IO.File.Delete(MasterFolder + "/" + name);
+                }
+            }
+        }
+
         public static void Pump(int milliseconds)
         {
             var watch = Stopwatch.StartNew();
