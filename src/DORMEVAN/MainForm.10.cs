@@ -625,11 +625,10 @@ namespace DORMEVAN
         /// </summary>
         private Button Get_Enter_Button(string _Unit)
         {
-            // Returns the first Enter button whose caption holds the unit text. Because matching
-            // is by substring, a short unit can match a longer caption that appears earlier.
+            // Returns the first Enter button that has the unit text as one of its caption lines.
             for (int ButtonIndex = btnEnter.GetLowerBound(0); ButtonIndex < btnEnter.Length; ButtonIndex++)
             {
-                if (btnEnter[ButtonIndex].Text.IndexOf(_Unit) != -1)
+                if (Array.IndexOf(btnEnter[ButtonIndex].Text.Split(new string[] { Environment.NewLine }, StringSplitOptions.None), _Unit) != -1)
                     return btnEnter[ButtonIndex];
             }
             // When nothing matches, the last Enter button is used as the default.

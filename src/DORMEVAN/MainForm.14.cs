@@ -548,7 +548,7 @@ namespace DORMEVAN
 
                 for (uint i = 0; i < FFTPoints; i++)
                 {
-                    FrequencyArray.Add(Convert.ToUInt64(dblStartFrequency + dblStep * i));
+                    FrequencyArray.Add(Convert.ToUInt64((dblStartFrequency + dblStep * i) * DongleParameter.VSA2017.FrequencyResolutionRatio));
                 }
             }
             else if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.VSA2017])
