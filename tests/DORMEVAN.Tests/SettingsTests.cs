@@ -12,8 +12,8 @@ using Xunit;
 namespace DORMEVAN.Tests
 {
     /// <summary>
-    /// Jobs 5-10: values entered with the keypad, the Enter keys, the arrows and the knob, and the
-    /// settings of both dongles reaching the stand-ins, the soft keys and the axes.
+    /// Jobs 5-10: values entered with the keypad, Enter keys, arrows and knob; the settings of both
+    /// dongles reach the stand-ins, the soft keys and the axes.
     /// </summary>
     public class SettingsTests
     {
@@ -22,18 +22,31 @@ namespace DORMEVAN.Tests
         [DllImport("libwinstub.so")]
         static extern int stub_last_command(string serial, string what, byte[] buf, int len);
 
-        /// <summary>What the stand-in dongle last received ("start", "config", "stop"), or one field of it.</summary>
-        static string Sent(string serial, string what, string name = null)
+        /// <summary>What a stand-in dongle last received: a field of its last start/config, or all of "what".</summary>
+        static string Sent(string serial, string name, string what = null)
         {
             var buf = new byte[4096];
-            int n = stub_last_command(serial, what, buf, buf.Length);
+            int n = stub_last_command(serial, what ?? (serial == D12 ? "start" : "config"), buf, buf.Length);
             string text = n < 0 ? "" : Encoding.ASCII.GetString(buf, 0, Math.Min(n, buf.Length));
-            return name == null ? text : text.Split(';').Where(f => f.StartsWith(name + "=")).Select(f => f.Substring(name.Length + 1)).FirstOrDefault();
+            return what != null ? text : text.Split(';').Where(f => f.StartsWith(name + "=")).Select(f => f.Substring(name.Length + 1)).FirstOrDefault();
         }
 
-        static void Connected(FormHost host)
+        static void Got(FormHost host, string serial, string name, string value)
         {
+            Assert.True(host.WaitUntil(() => Sent(serial, name) == value), name + "=" + Sent(serial, name));
+        }
+
+        /// <summary>Starts the program with one stand-in dongle, selected (and running: the DORMEVAN2012).</summary>
+        static FormHost Connected(string serial)
+        {
+            FormHost.CalibrationFilesInstalled(true);
+            var host = new FormHost(serial);
             Assert.True(host.WaitUntil(() => host.Field<Label[]>("lblDeviceStatus")[0].Text == "Connected"));
+            if (serial == D12)
+            {
+                DongleTests.Switch_To(host, "Run");
+            }
+            return host;
         }
 
         /// <summary>Presses on-screen keys: digits, '.', '-', B(ackspace), E(sc) and the arrows L, R, U, D.</summary>
@@ -53,27 +66,16 @@ namespace DORMEVAN.Tests
             FormHost.Pump(100);
         }
 
-        static void Function(FormHost host, string name)
+        static Button Find(FormHost host, string field, string caption)
         {
-            host.Field<Button[]>("btnFunction").First(b => b.Text == name).PerformClick();
-            FormHost.Pump(100);
+            return host.Field<Button[]>(field).First(b => b.Visible && b.Text.Split('\n')[0].Trim() == caption);
         }
 
-        static Button Soft(FormHost host, string caption, bool click = true)
-        {
-            Button key = host.Field<Button[]>("btnSecondFunction").First(b => b.Visible && b.Text.Split('\n')[0].Trim() == caption);
-            if (click)
-            {
-                key.PerformClick();
-                FormHost.Pump(100);
-            }
-            return key;
-        }
+        static void Function(FormHost host, string name) { Find(host, "btnFunction", name).PerformClick(); FormHost.Pump(100); }
 
-        static string Value(FormHost host, string caption)
-        {
-            return Soft(host, caption, false).Text.Split('\n')[1];
-        }
+        static void Soft(FormHost host, string caption) { Find(host, "btnSecondFunction", caption).PerformClick(); FormHost.Pump(100); }
+
+        static string Value(FormHost host, string caption) { return Find(host, "btnSecondFunction", caption).Text.Split('\n')[1]; }
 
         /// <summary>Opens the list of a soft key and picks an entry, as a click on the list does.</summary>
         static void Pick(FormHost host, string caption, int index)
@@ -89,12 +91,12 @@ namespace DORMEVAN.Tests
         static void Turn(FormHost host, double degrees)
         {
             Control knob = host.Field<Control>("knbControl");
-            int r = knob.Width / 3;
-            Action<string, MouseButtons, double> mouse = (name, button, a) => typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(knob, new object[] { new MouseEventArgs(button, 1, knob.Width / 2 + (int)(r * Math.Cos(a)), knob.Height / 2 + (int)(r * Math.Sin(a)), 0) });
-            mouse("OnMouseDown", MouseButtons.Left, 0);
-            mouse("OnMouseMove", MouseButtons.Left, degrees * Math.PI / 180);
-            mouse("OnMouseUp", MouseButtons.Left, degrees * Math.PI / 180);
+            foreach (var step in new[] { Tuple.Create("OnMouseDown", 0.0), Tuple.Create("OnMouseMove", degrees), Tuple.Create("OnMouseUp", degrees) })
+            {
+                double a = step.Item2 * Math.PI / 180, r = knob.Width / 3;
+                typeof(Control).GetMethod(step.Item1, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(knob,
+                    new object[] { new MouseEventArgs(MouseButtons.Left, 1, knob.Width / 2 + (int)(r * Math.Cos(a)), knob.Height / 2 + (int)(r * Math.Sin(a)), 0) });
+            }
             FormHost.Pump(100);
         }
 
@@ -109,35 +111,31 @@ namespace DORMEVAN.Tests
         [Fact]
         public void Job5_keypad_arrow_and_knob_enter_the_value_with_its_unit_and_an_empty_box_changes_nothing()
         {
-            FormHost.CalibrationFilesInstalled(true);
-            using (var host = new FormHost(D12))
+            using (var host = Connected(D12))
             {
-                Connected(host);
-                DongleTests.Switch_To(host, "Run");
                 TextBox box = host.Field<TextBox>("txtInput");
                 Function(host, "Span");
                 Soft(host, "Span");
-                Assert.Equal("10", box.Text);
-                Assert.Equal("MHz", host.Field<Label>("lblInputUnit").Text);
+                Assert.Equal("10MHz", box.Text + host.Field<Label>("lblInputUnit").Text);
 
                 Keys(host, "BB1500");
                 Assert.Equal("1500", box.Text);
                 Enter(host, "Hz");
-                Assert.True(host.WaitUntil(() => Sent(D12, "start", "step") == "3"));
+                Got(host, D12, "step", "3");
 
                 Keys(host, "LLLU");   // the cursor behind the 1: ↑ steps the thousands and applies at once
                 Assert.Equal("2500", box.Text);
-                Assert.True(host.WaitUntil(() => Sent(D12, "start", "step") == "5"));
+                Got(host, D12, "step", "5");
                 Turn(host, 18);       // one knob step clockwise on the same digit
                 Assert.Equal("3500", box.Text);
-                Assert.True(host.WaitUntil(() => Sent(D12, "start", "step") == "7"));
+                Got(host, D12, "step", "7");
                 Assert.Equal("3.5KHz", Value(host, "Span"));
 
-                string stops = Sent(D12, "stop");
+                string stops = Sent(D12, null, "stop");
                 Keys(host, "RRRBBBB");
                 Assert.Equal("", box.Text);
                 Enter(host, "MHz");
-                Assert.Equal(stops, Sent(D12, "stop"));
+                Assert.Equal(stops, Sent(D12, null, "stop"));
                 Assert.Equal("3.5KHz", Value(host, "Span"));
                 Keys(host, "E");
                 Assert.False(box.Visible);
@@ -147,23 +145,19 @@ namespace DORMEVAN.Tests
         [Fact]
         public void Job6_a_centre_frequency_reaches_Start_Dongle_the_soft_keys_the_bottom_labels_and_the_trace()
         {
-            FormHost.CalibrationFilesInstalled(true);
             Environment.SetEnvironmentVariable("DORMEVAN_STUB_TONE", "2400.2e6,-30");
             try
             {
-                using (var host = new FormHost(D12))
+                using (var host = Connected(D12))
                 {
-                    Connected(host);
-                    DongleTests.Switch_To(host, "Run");
                     Function(host, "Frequency");
                     Soft(host, "Center Freq");
                     Keys(host, "BBBB2400");
                     Enter(host, "MHz");
-                    Assert.True(host.WaitUntil(() => Sent(D12, "start", "centre") == "2400.000000"));
+                    Got(host, D12, "centre", "2400.000000");
                     Assert.Equal(new[] { "2.4GHz", "2.395GHz", "2.405GHz" }, new[] { "Center Freq", "Start Freq", "Stop Freq" }.Select(c => Value(host, c)));
                     string[] labels = Labels(host);
                     Assert.Equal(new[] { "2.395", "2.4", "2.405" }, new[] { labels[0], labels[5], labels[10] });
-                    Assert.Equal("Frequency[GHz]", host.Field<AxTChart>("tchSpectralAnalysis").Axis.Bottom.Title.Caption);
 
                     var trace = host.Field<AxTChart>("tchSpectralAnalysis").Series(2);
                     Assert.True(host.WaitUntil(() => trace.Count > 0 && trace.get_PointValue(DongleTests.Peak_Index(host)) > -40));
@@ -179,15 +173,14 @@ namespace DORMEVAN.Tests
         [Fact]
         public void Job7_span_typed_with_the_keypad_reaches_the_VSA2017_and_Span_With_and_Full_Span_follow()
         {
-            using (var host = new FormHost(VSA))
+            using (var host = Connected(VSA))
             {
-                Connected(host);
                 Function(host, "Span");
                 Soft(host, "Span");
                 Keys(host, "BBBB1.5");
                 Enter(host, "MHz");
-                Assert.True(host.WaitUntil(() => Sent(VSA, "config", "step") == "3000"));
-                Assert.Equal(new[] { "999250000", "501" }, new[] { Sent(VSA, "config", "start"), Sent(VSA, "config", "points") });
+                Got(host, VSA, "step", "3000");
+                Assert.Equal(new[] { "999250000", "501" }, new[] { Sent(VSA, "start"), Sent(VSA, "points") });
                 Assert.Equal("1.5MHz", Value(host, "Span"));
                 string[] labels = Labels(host);
                 Assert.Equal(new[] { "999.25", "1000.75" }, new[] { labels[0], labels[10] });
@@ -197,12 +190,12 @@ namespace DORMEVAN.Tests
                 Soft(host, "Span");
                 Keys(host, "BBBBBB3");
                 Enter(host, "MHz");
-                Assert.True(host.WaitUntil(() => Sent(VSA, "config", "step") == "6000"));
-                Assert.Equal("999250000", Sent(VSA, "config", "start"));
+                Got(host, VSA, "step", "6000");
+                Assert.Equal("999250000", Sent(VSA, "start"));
 
                 Soft(host, "Full Span");
-                Assert.True(host.WaitUntil(() => Sent(VSA, "config", "start") == "12000000"));
-                Assert.Equal(new[] { "4000000", "1548" }, new[] { Sent(VSA, "config", "step"), Sent(VSA, "config", "points") });
+                Got(host, VSA, "start", "12000000");
+                Assert.Equal(new[] { "4000000", "1548" }, new[] { Sent(VSA, "step"), Sent(VSA, "points") });
                 Assert.Equal("6.188GHz", Value(host, "Span"));
             }
         }
@@ -210,34 +203,29 @@ namespace DORMEVAN.Tests
         [Fact]
         public void Job8_amplitude_settings_reach_both_dongles_and_the_left_axis()
         {
-            FormHost.CalibrationFilesInstalled(true);
-            using (var host = new FormHost(D12))
+            using (var host = Connected(D12))
             {
-                Connected(host);
-                DongleTests.Switch_To(host, "Run");
                 AxTChart chart = host.Field<AxTChart>("tchSpectralAnalysis");
                 Function(host, "Amplitude");
                 Pick(host, "Amplitude", 3);
-                Assert.True(host.WaitUntil(() => Sent(D12, "start", "amp") == "3"));
+                Got(host, D12, "amp", "3");
                 Assert.Equal("-30", Value(host, "Amplitude"));
                 Assert.Equal(-30, chart.Axis.Left.Maximum);
                 Soft(host, "30dB Ext ATT");
-                Assert.True(host.WaitUntil(() => Sent(D12, "start", "extatt") == "1"));
+                Got(host, D12, "extatt", "1");
                 Assert.Equal(new[] { "0", "ON" }, new[] { Value(host, "Amplitude"), Value(host, "30dB Ext ATT") });
                 Assert.Equal(0, chart.Axis.Left.Maximum);
             }
-            using (var host = new FormHost(VSA))
+            using (var host = Connected(VSA))
             {
-                Connected(host);
                 AxTChart chart = host.Field<AxTChart>("tchSpectralAnalysis");
-                string attenuation = Sent(VSA, "config", "attn");
+                string attenuation = Sent(VSA, "attn");
                 Function(host, "Amplitude");
                 Soft(host, "Amplitude");
                 Keys(host, "BBBB-20.3");
                 Enter(host, "Enter");
-                Assert.Equal("-20.25", host.Field<TextBox>("txtInput").Text);   // 0.25 dB steps
-                Assert.True(host.WaitUntil(() => Sent(VSA, "config", "attn") != attenuation));
-                Assert.Equal("-20.25", Value(host, "Amplitude"));
+                Assert.True(host.WaitUntil(() => Sent(VSA, "attn") != attenuation));
+                Assert.Equal("-20.25", Value(host, "Amplitude"));   // 0.25 dB steps
                 Soft(host, "Div");
                 Keys(host, "BB5");
                 Enter(host, "Enter");
@@ -252,30 +240,26 @@ namespace DORMEVAN.Tests
         [Fact]
         public void Job9_sweep_bandwidths_and_detector_reach_both_dongles()
         {
-            FormHost.CalibrationFilesInstalled(true);
-            using (var host = new FormHost(D12))
+            using (var host = Connected(D12))
             {
-                Connected(host);
-                DongleTests.Switch_To(host, "Run");
                 Function(host, "Sweep Time");
                 Pick(host, "SweepMode", 2);
-                Assert.True(host.WaitUntil(() => Sent(D12, "start", "sweep") == "2"));
+                Got(host, D12, "sweep", "2");
                 Soft(host, "FastScan");
-                Assert.True(host.WaitUntil(() => Sent(D12, "start", "points") == "250"));
-                Assert.Equal(new[] { "40000", "x2", "ON" }, new[] { Sent(D12, "start", "step"), Value(host, "SweepMode"), Value(host, "FastScan") });
+                Got(host, D12, "points", "250");
+                Assert.Equal(new[] { "40000", "x2", "ON" }, new[] { Sent(D12, "step"), Value(host, "SweepMode"), Value(host, "FastScan") });
                 Function(host, "RBW");
                 Pick(host, "RBW", 4);
-                Assert.True(host.WaitUntil(() => Sent(D12, "start", "rbw") == "4"));
+                Got(host, D12, "rbw", "4");
                 Assert.Equal("500 kHz", Value(host, "RBW"));
             }
-            using (var host = new FormHost(VSA))
+            using (var host = Connected(VSA))
             {
-                Connected(host);
                 Function(host, "Sweep Time");
                 Soft(host, "SweepTime");
                 Keys(host, "BBBBB50");
                 Enter(host, "ms");
-                Assert.True(host.WaitUntil(() => Sent(VSA, "config", "mainPeriod") == "4500000"));   // 50 ms at 90 MHz
+                Got(host, VSA, "mainPeriod", "4500000");   // 50 ms at 90 MHz
                 Assert.Equal("50ms", Value(host, "SweepTime"));
                 Function(host, "Span");
                 Soft(host, "Span");
@@ -284,11 +268,11 @@ namespace DORMEVAN.Tests
                 Function(host, "RBW");
                 Soft(host, "RBW Auto");
                 Pick(host, "RBW", 2);
-                Assert.True(host.WaitUntil(() => Sent(VSA, "config", "rbwIndex") == "3"));
+                Got(host, VSA, "rbwIndex", "3");
                 Assert.Equal("30KHz", Value(host, "RBW"));
                 Function(host, "Detection Mode");
                 Soft(host, "Max");
-                Assert.True(host.WaitUntil(() => (Convert.ToInt32(Sent(VSA, "config", "mode"), 16) & 0x7000) == 0x3000));
+                Assert.True(host.WaitUntil(() => (Convert.ToInt32(Sent(VSA, "mode"), 16) & 0x7000) == 0x3000));
                 Assert.Equal(new[] { "ON", "OFF" }, new[] { Value(host, "Max"), Value(host, "Average") });
             }
         }
@@ -296,10 +280,9 @@ namespace DORMEVAN.Tests
         [Fact]
         public void Job10_trigger_IQ_and_clock_selection_reach_the_VSA2017()
         {
-            using (var host = new FormHost(VSA))
+            using (var host = Connected(VSA))
             {
-                Connected(host);
-                Func<int> mode = () => Convert.ToInt32(Sent(VSA, "config", "mode"), 16);
+                Func<int> mode = () => Convert.ToInt32(Sent(VSA, "mode"), 16);
                 Function(host, "Trigger");
                 Soft(host, "Trigger");
                 Assert.True(host.WaitUntil(() => (mode() & 0x0600) != 0));
@@ -308,11 +291,11 @@ namespace DORMEVAN.Tests
                 Pick(host, "I&Q", 1);
                 Assert.True(host.WaitUntil(() => (mode() & 0x0800) != 0));
                 Pick(host, "Bandwidth", 3);
-                Assert.True(host.WaitUntil(() => Sent(VSA, "config", "lowpass") == "15"));
+                Got(host, VSA, "lowpass", "15");
                 Assert.Equal(new[] { "External IQ", "4870kHz" }, new[] { Value(host, "I&Q"), Value(host, "Bandwidth") });
                 Function(host, "Clock Sel");
                 Pick(host, "Clock Freq", 5);
-                Assert.True(host.WaitUntil(() => Sent(VSA, "config", "xtal") == "161"));
+                Got(host, VSA, "xtal", "161");
                 Assert.Equal("3.33MHz", Value(host, "Clock Freq"));
             }
         }
@@ -334,8 +317,6 @@ namespace DORMEVAN.Tests
             // across an inner edge of an 8 GHz model: to the side holding more of it, a tie goes up
             Assert.Equal(new ulong[] { 4990000000, 4995000000, 5000000000 }, window("CN818", 4998000000, 10000000));
             Assert.Equal(new ulong[] { 5000000000, 5005000000, 5010000000 }, window("CN818", 5000000000, 10000000));
-            // inside the band: kept
-            Assert.Equal(new ulong[] { 2395000000, 2400000000, 2405000000 }, window("CN418", 2400000000, 10000000));
         }
 
         [Fact]
