@@ -158,6 +158,7 @@ namespace DORMEVAN.Tests
                     Assert.Equal(new[] { "2.4GHz", "2.395GHz", "2.405GHz" }, new[] { "Center Freq", "Start Freq", "Stop Freq" }.Select(c => Value(host, c)));
                     string[] labels = Labels(host);
                     Assert.Equal(new[] { "2.395", "2.4", "2.405" }, new[] { labels[0], labels[5], labels[10] });
+                    Assert.Equal(new[] { "2.395GHz", "2.405GHz", "2.4GHz" }, host.Field<Label[]>("lblSignalContent").Skip(1).Take(3).Select(l => l.Text));
 
                     var trace = host.Field<AxTChart>("tchSpectralAnalysis").Series(2);
                     Assert.True(host.WaitUntil(() => trace.Count > 0 && trace.get_PointValue(DongleTests.Peak_Index(host)) > -40));
@@ -184,6 +185,7 @@ namespace DORMEVAN.Tests
                 Assert.Equal("1.5MHz", Value(host, "Span"));
                 string[] labels = Labels(host);
                 Assert.Equal(new[] { "999.25", "1000.75" }, new[] { labels[0], labels[10] });
+                Assert.Equal("1.5MHz", host.Field<Label[]>("lblSignalContent")[4].Text);
 
                 Soft(host, "Span With");
                 Assert.Equal("StartFreq", Value(host, "Span With"));
