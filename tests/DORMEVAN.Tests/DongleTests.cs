@@ -88,7 +88,7 @@ namespace DORMEVAN.Tests
             {
                 Assert.True(host.WaitUntil(() => host.Field<Label[]>("lblDeviceStatus")[0].Text == "Connected"));
                 var para = host.Field<DongleParameter.DORMEVANDongleInfo>("curDORMEVANDongle").DORMEVAN2012Para;
-                Run_And_Find_Tone(host, 1, para.Step);
+                Run_And_Find_Tone(host, 0.1, para.Step);
                 Assert.False(host.Field<System.Threading.Thread>("DORMEVAN2012ReceivingDataThread").IsAlive);
             }
         }
