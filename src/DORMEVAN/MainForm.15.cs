@@ -682,6 +682,8 @@ namespace DORMEVAN
         {
             // Peaks are found only over the active point count, not the full array length.
             int Points = DongleParameter.VSA2017.Get_Points(curDORMEVANDongle);
+            if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
+                Points = DataArrayMaxLength;
             double[] Curve = new double[Points];
 
             Get_DataArray(_seriesIndex, ref Curve);

@@ -130,7 +130,10 @@ namespace DORMEVAN
             OpenFileDialog openfile = FoldersOperation.OpenFileDialog_Initialize(FoldersOperation.LimitLineFolderPath + FoldersOperation.Get_SubDirectory_Path(string.Empty, curDORMEVANDongle), "Text File|*.txt");
             if (openfile.ShowDialog() == DialogResult.OK)
             {
-                bool Is10Format = LimitLineFunction.Make_LimitLine_Array_From_File(openfile.FileName, ref _LimitLineSourceArray, ref _LimitLineDestArray, VSA2017.Get_Points(curDORMEVANDongle));
+                uint Points = VSA2017.Get_Points(curDORMEVANDongle);
+                if (Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == Model.ProductName[(int)Model.AnalyzerName.DORMEVAN2012])
+                    Points = curDORMEVANDongle.DORMEVAN2012Para.Points;
+                bool Is10Format = LimitLineFunction.Make_LimitLine_Array_From_File(openfile.FileName, ref _LimitLineSourceArray, ref _LimitLineDestArray, Points);
                 if (Is10Format)
                 {
                     return Constant.MessageText[1];

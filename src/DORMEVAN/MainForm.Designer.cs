@@ -119,6 +119,14 @@ namespace DORMEVAN
                 {
                     if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
                     {
+                        if (tchSpectralAnalysis.Series((int)SpectrumAnalyzer.ReferenceLine.ReferenceLineFunction.TchReferenceLineIndex).Active)
+                        {
+                            SpectrumAnalyzer.ReferenceLine.ReferenceLineFunction.Update_ReferenceLine_DataArray(ref RefLine, Convert.ToUInt32(DataArrayMaxLength));
+                            double[] SourceArray = null;
+                            Get_DataArray(RefLine.SourceSeriesIndex, ref SourceArray);
+                            Array.Copy(SourceArray, RefLine.DataArray, RefLine.DataArray.Length);
+                            tchSpectralAnalysis.Series((int)SpectrumAnalyzer.ReferenceLine.ReferenceLineFunction.TchReferenceLineIndex).AddArray(RefLine.DataArray.Length, RefLine.DataArray);
+                        }
                     }
                     else if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.VSA2017])
                     {

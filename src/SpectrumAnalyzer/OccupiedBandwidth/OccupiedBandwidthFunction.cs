@@ -72,15 +72,13 @@ namespace SpectrumAnalyzer.OccupiedBandwidth
         public static void Calculate_OccupiedBandwidth(OccupiedBandwidthInfo _OccupiedBandwidth, double[] _rawData)
         {
             double TotalPower = 0.0, SumPower = 0.0;//not use PowerRatio, because SumPower is depend on data interval.
-            // The loop uses <= Points, so it reads Points+1 samples. _rawData must be at least
-            // that long.
-            for (int index = 0; index <= _OccupiedBandwidth.Points; index++)
+            for (int index = 0; index < _OccupiedBandwidth.Points; index++)
             {
                 TotalPower += Math.Pow(10.0, (_rawData[index] - rbwFactor) / 10.0);
             }
             //Calculate the Central Region of _rawData
             int RoughCenter = 0;
-            for (int index = 0; index <= _OccupiedBandwidth.Points; index++)
+            for (int index = 0; index < _OccupiedBandwidth.Points; index++)
             {
                 SumPower += Math.Pow(10.0, (_rawData[index] - rbwFactor) / 10.0);
                 if (SumPower > TotalPower / 2)
