@@ -192,25 +192,29 @@ namespace DORMEVAN.Tests
         [Fact]
         public void Max_hold_keeps_the_tone_level_after_the_tone_drops_and_Average_follows_slowly()
         {
-            using (var host = Running(FormHost.VSA2017Serial))
+            // Set before the dongle runs: changing a variable that exists is safe beside the
+            // stand-in's reads of it, adding one is not.
+            Environment.SetEnvironmentVariable("DORMEVAN_STUB_TONE", "1000.2e6,-30");
+            try
             {
-                Button[] traces = host.Field<Button[]>("btnAuxiliaryFuction");
-                traces.First(b => b.Text == "Max").PerformClick();
-                traces.First(b => b.Text == "Average").PerformClick();
-                Assert.True(host.WaitUntil(() => Trace(host, 4).Count > 0 && Level(host, 4) > -33 && Level(host, 3) > -33));
-                try
+                using (var host = Running(FormHost.VSA2017Serial))
                 {
+                    Button[] traces = host.Field<Button[]>("btnAuxiliaryFuction");
+                    traces.First(b => b.Text == "Max").PerformClick();
+                    traces.First(b => b.Text == "Average").PerformClick();
+                    Assert.True(host.WaitUntil(() => Trace(host, 4).Count > 0 && Level(host, 4) > -33 && Level(host, 3) > -33));
                     Environment.SetEnvironmentVariable("DORMEVAN_STUB_TONE", "1000.2e6,-50");
                     Assert.True(host.WaitUntil(() => Level(host, 2) < -45));
                     Assert.InRange(Level(host, 4), -33, -27);
                     Assert.True(Level(host, 3) > Level(host, 2) + 3);
+
+                    traces.First(b => b.Text == "Density").PerformClick();
+                    Assert.True(host.WaitUntil(() => Trace(host, 1).Active && Trace(host, 1).Count > 0));
                 }
-                finally
-                {
-                    Environment.SetEnvironmentVariable("DORMEVAN_STUB_TONE", null);
-                }
-                traces.First(b => b.Text == "Density").PerformClick();
-                Assert.True(host.WaitUntil(() => Trace(host, 1).Active && Trace(host, 1).Count > 0));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("DORMEVAN_STUB_TONE", null);
             }
         }
 
