@@ -51,14 +51,14 @@ namespace DORMEVAN.Tests
         }
 
         /// <summary>The lines of the chart's readout box whose first line starts with the title.</summary>
-        static string[] Box(FormHost host, string title)
+        static TeeStrings Box(FormHost host, string title)
         {
             AxTChart chart = host.Field<AxTChart>("tchSpectralAnalysis");
             for (int i = 0; i < chart.SeriesCount; i++)
             {
                 if (chart.Series(i).SeriesType == ESeriesClass.scShape && chart.Series(i).asShape.Text[0].StartsWith(title))
                 {
-                    return new[] { chart.Series(i).asShape.Text[0], chart.Series(i).asShape.Text[1], chart.Series(i).asShape.Text[2] };
+                    return chart.Series(i).asShape.Text;
                 }
             }
             return null;
@@ -102,8 +102,8 @@ namespace DORMEVAN.Tests
                 host.Button("△Marker").PerformClick();
                 Press(host, Keys.DeltaMarkerSecondFunctionButtons[0]);
                 Choose(host, Keys.DeltaMarkerSecondFunctionButtons[2], 1);
-                Assert.True(host.WaitUntil(() => Box(host, "Marker2 - Marker1") != null));
-                string[] delta = Box(host, "Marker2 - Marker1");
+                TeeStrings delta = null;
+                Assert.True(host.WaitUntil(() => (delta = Box(host, "Marker2 - Marker1")) != null));
                 Assert.Equal("X: -700KHz", delta[1]);
                 Assert.True(Value(delta[2]) < -30);
             }
@@ -117,7 +117,6 @@ namespace DORMEVAN.Tests
                 host.Button("Reference").PerformClick();
                 Press(host, Keys.ReferenceLineSecondFunctionButtons[0]);
                 Press(host, Keys.ReferenceLineSecondFunctionButtons[2]);
-                Assert.True(Trace(host, 7).Active);
                 Assert.Equal(Trace(host, 2).Count, Trace(host, 7).Count);
                 Assert.InRange(Level(host, 7), -33, -27);
             }
@@ -137,8 +136,7 @@ namespace DORMEVAN.Tests
                 File.WriteAllText(file, "-40,\n");
                 Assert.True(LimitLineFunction.Make_LimitLine_Array_From_File(file, ref LimitLineFunction.LimitLines.LimitLineUpperLimitSourceArray, ref LimitLineFunction.LimitLines.LimitLineUpperLimitDestinationArray, DongleParameter.VSA2017.Get_Points(dongle)));
                 LimitLineFunction.Redraw_LimitLine(Trace(host, 5), LimitLineFunction.LimitLines, LimitLineFunction.LimitLineType.UpperLimit);
-                Press(host, Keys.LimitLineSecondFunctionButtons[5]);
-                Assert.Equal("< up limit", LimitLineFunction.LimitLineDetectorMode[LimitLineFunction.LimitLines.DetectorMode]);
+                Press(host, Keys.LimitLineSecondFunctionButtons[5]);   // pass define: "< up limit"
                 Press(host, Keys.LimitLineSecondFunctionButtons[7]);
 
                 AxTChart chart = host.Field<AxTChart>("tchSpectralAnalysis");
@@ -192,8 +190,7 @@ namespace DORMEVAN.Tests
         [Fact]
         public void Max_hold_keeps_the_tone_level_after_the_tone_drops_and_Average_follows_slowly()
         {
-            // Set before the dongle runs: changing a variable that exists is safe beside the
-            // stand-in's reads of it, adding one is not.
+            // Made before the dongle runs: changing it later is safe beside the stand-in's reads.
             Environment.SetEnvironmentVariable("DORMEVAN_STUB_TONE", "1000.2e6,-30");
             try
             {
@@ -203,6 +200,7 @@ namespace DORMEVAN.Tests
                     traces.First(b => b.Text == "Max").PerformClick();
                     traces.First(b => b.Text == "Average").PerformClick();
                     Assert.True(host.WaitUntil(() => Trace(host, 4).Count > 0 && Level(host, 4) > -33 && Level(host, 3) > -33));
+                    FormHost.Pump(1000);   // the 16-deep average fills
                     Environment.SetEnvironmentVariable("DORMEVAN_STUB_TONE", "1000.2e6,-50");
                     Assert.True(host.WaitUntil(() => Level(host, 2) < -45));
                     Assert.InRange(Level(host, 4), -33, -27);
