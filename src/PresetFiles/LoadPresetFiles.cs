@@ -220,7 +220,7 @@ namespace PresetFiles
                 {
                     // Preset files are named after the folder itself, e.g. folder "A" gives
                     // "A\A_<suffix>.txt".
-                    string file_name = _FolderPath.Substring(_FolderPath.LastIndexOf(@"\") + 1);
+                    string file_name = Path.GetFileName(_FolderPath);
                     string[] full_path_and_name_array = new string[Constant.PresetFileNameSuffix.Length];
                     // Carries over between iterations, so it must be set in every branch that
                     // counts a file.
@@ -621,6 +621,14 @@ namespace PresetFiles
                         // defaults.
                         proceed_reading = false;
                     }
+                }
+
+                // The settings the dongle is sent (mode, step, points, RBW, attenuation) are
+                // derived from the values read, as when they are entered.
+                if (proceed_reading)
+                {
+                    DongleParameter.VSA2017.Set_Parameter_from_Frequency(ref _DORMEVANDongle, DongleParameter.VSA2017.Return_Updated_Frequency_Type(_DORMEVANDongle));
+                    DongleParameter.VSA2017.Set_Amplitude(ref _DORMEVANDongle, _DORMEVANDongle.VSA2017Para.Amplitude);
                 }
 
                 //若有問題則將Para_Points內容清除 並重設Default內容

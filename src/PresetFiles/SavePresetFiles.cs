@@ -102,9 +102,8 @@ namespace PresetFiles
                 // The last path segment becomes the file-name prefix. For example,
                 // "D:\Presets\Run1" gives "Run1", and each file becomes
                 // "D:\Presets\Run1\Run1_<suffix>.txt". A path ending in a backslash gives an empty
-                // prefix, so names start with "_". A path with no backslash gives the whole path,
-                // because LastIndexOf returns -1 and the substring then starts at index 0.
-                string FolderName = _FolderPath.Substring(_FolderPath.LastIndexOf("\\") + 1);
+                // prefix, so names start with "_". A path with no separator gives the whole path.
+                string FolderName = Path.GetFileName(_FolderPath);
                 // There is one path per entry in Constant.PresetFileNameSuffix. The
                 // PresetFilesDescriptionList values used below index into this array, so they must
                 // stay within its length.

@@ -66,7 +66,8 @@ namespace ScreenCapture
         public static void CaptureWindowToFile(int _handle, string _filename, ImageFormat _format)
         {
             Image img = CaptureWindow(_handle);
-            img.Save(_filename, _format);
+            // GDI+ opens the file by the name it is given, so the name is made full by the runtime first.
+            img.Save(System.IO.Path.GetFullPath(_filename), _format);
         }
         /// <summary>
         /// Captures a screen shot of the entire desktop, and saves it to a file
