@@ -265,9 +265,8 @@ namespace DORMEVAN
                         }
                         else if (functionID == CustomizeButtons.SecondFunctionButtonsDefine.GeneralSettingsSecondFunctionButtons[2].ID)
                         {
-                            // The offset takes the raw typed number, ignoring the pressed unit
-                            // key. Convert.ToInt32 rounds, and throws outside the int range.
-                            curDORMEVANDongle.VSA2017Para.FrequencyOffset = Convert.ToInt32(inputValue);
+                            // Convert.ToInt32 rounds, and throws outside the int range.
+                            curDORMEVANDongle.VSA2017Para.FrequencyOffset = Convert.ToInt32(convertedValue);
                             playSound = true;
                             updatePanel = true;
                         }

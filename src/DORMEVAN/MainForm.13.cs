@@ -704,7 +704,10 @@ namespace DORMEVAN
             }
 
             /* Limit line */
-            LimitLineFunction.Update_LimitLine(LimitLineFunction.LimitLines, DongleParameter.VSA2017.Get_Points(curDORMEVANDongle), tchSpectralAnalysis.Series(5), tchSpectralAnalysis.Series(6));
+            uint LimitLinePoints = DongleParameter.VSA2017.Get_Points(curDORMEVANDongle);
+            if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
+                LimitLinePoints = curDORMEVANDongle.DORMEVAN2012Para.Points;
+            LimitLineFunction.Update_LimitLine(LimitLineFunction.LimitLines, LimitLinePoints, tchSpectralAnalysis.Series(5), tchSpectralAnalysis.Series(6));
 
             /* Density */
             DensityFunction.Density_Parameter_Initialize(tchSpectralAnalysis.Axis.Bottom.Maximum, tchSpectralAnalysis.Axis.Left.Maximum);

@@ -233,7 +233,7 @@ namespace DORMEVAN
                         UInt64 Step = Convert.ToUInt64(curDORMEVANDongle.DORMEVAN2012Para.Step);
                         UInt32 Points = curDORMEVANDongle.DORMEVAN2012Para.Points;
                         UInt64 Span = ulong.MaxValue;
-                        UInt64 CenterFreq = FrequencyArray[MarkFunction.MarkerOfSpectrumAnalyzer[CurrentMarksIndex].ValueIndex];
+                        UInt64 CenterFreq = FrequencyArray[MarkFunction.MarkerOfSpectrumAnalyzer[CurrentMarksIndex].ValueIndex] / DongleParameter.VSA2017.FrequencyResolutionRatio;
                         DongleParameter.DORMEVAN2012.Calculate_Frequency(ref StartFreq, ref MaxFreq, ref CenterFreq, ref Span, ref Step, ref Points, DongleParameter.DORMEVAN2012.FrequencyBand);
                         curDORMEVANDongle.DORMEVAN2012Para.StartFrequency = Convert.ToUInt32(StartFreq / 10);
                         curDORMEVANDongle.DORMEVAN2012Para.Step = Convert.ToUInt32(Step);
