@@ -93,7 +93,7 @@ namespace DORMEVAN
 
             // Clears both directions, so the next bytes read belong to the acknowledgement and not
             // to earlier traffic.
-            Win32.Kernel.PurgeComm(_DORMEVANDongle.USBDongleInfo.DeviceHandle, Win32.COM.PURGE_RXABORT | Win32.COM.PURGE_RXCLEAR | Win32.COM.PURGE_TXABORT | Win32.COM.PURGE_TXCLEAR);
+            Win32.Kernel.PurgeComm(_DORMEVANDongle.USBDongleInfo.DeviceHandle, Win32.Kernel.PURGE_RXABORT | Win32.Kernel.PURGE_RXCLEAR | Win32.Kernel.PURGE_TXABORT | Win32.Kernel.PURGE_TXCLEAR);
 
                 if (CalibrationFile.VSA2017.Read_Calibration_File(_FilePath, ref txBuffer)) 
                 {
