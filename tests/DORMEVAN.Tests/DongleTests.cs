@@ -116,5 +116,35 @@ namespace DORMEVAN.Tests
                 Assert.Equal(0, para.ptlMode & 0x8000);
             }
         }
+
+        [Fact]
+        public void Single_on_the_VSA2017_takes_one_frame_per_press_of_Run()
+        {
+            Environment.SetEnvironmentVariable("DORMEVAN_STUB_TONE", "1000200000,-30");
+            try
+            {
+                using (var host = new FormHost(FormHost.VSA2017Serial))
+                {
+                    Assert.True(host.WaitUntil(() => host.Field<Label[]>("lblDeviceStatus")[0].Text == "Connected"));
+                    Switch_To(host, "Run");
+                    var trace = host.Field<AxTChart>("tchSpectralAnalysis").Series(2);
+                    Assert.True(host.WaitUntil(() => trace.Count > 0 && trace.get_PointValue(Peak_Index(host)) > -35));
+                    Button[] system = host.Field<Button[]>("btnSystem");
+                    system[7].PerformClick();
+                    Assert.StartsWith("Single", system[7].Text);
+                    FormHost.Pump(1000);
+
+                    Environment.SetEnvironmentVariable("DORMEVAN_STUB_TONE", "1000200000,-50");
+                    FormHost.Pump(1500);
+                    Assert.True(trace.get_PointValue(Peak_Index(host)) > -35);
+                    system[8].PerformClick();
+                    Assert.True(host.WaitUntil(() => trace.get_PointValue(Peak_Index(host)) < -45));
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("DORMEVAN_STUB_TONE", null);
+            }
+        }
     }
 }
