@@ -7,18 +7,31 @@
  *   - PLL paths (mode low bits 0x102/0x162/0x182) with txPoints == points: stage 1, one u32 power
  *     per point at start + i*step, in counts such that 10*log10(v) - ReferenceValue = dBm;
  *   - otherwise: stage 0, txPoints I/Q pairs (i16) whose FFT (as the host computes it) shows the
- *     tone at its frequency and level.
- * The input signal is a noise floor and one tone (TONE_HZ_DEFAULT, TONE_DBM_DEFAULT).
+ *     tone at its frequency and level, or, in the demodulation set-ups, the tone mixed down to the
+ *     frequency the host tuned to.
+ * The input signal is a noise floor and one tone (TONE_HZ_DEFAULT, TONE_DBM_DEFAULT), which the I/Q
+ * frames carry with the modulation that DORMEVAN_STUB_MODULATION names (read at every frame).
  */
 #include "winstub.h"
 #include <math.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <strings.h>
 
 #define QMAX (1 << 18)
 #define VSA_NOISE_FIGURE_DB 28.0
 #define FFT_N 1024
+
+/* The modulation of the tone (DORMEVAN_STUB_MODULATION): AM/FM/PM by a slow tone, or a repeating
+ * symbol sequence (PRBS7) at the symbol rate of symbol_rate(). */
+#define MOD_TONE_HZ     1000.0      /* the modulating tone of AM, FM and PM */
+#define AM_DEPTH        0.5
+#define FM_DEVIATION_HZ 5000.0
+#define PM_DEVIATION    1.0         /* radians */
+#define SYMBOL_RATE     101000.0    /* used where the host sends no symbol rate */
+#define DEMOD_REF       107.0       /* demodulation set-ups: 20*log10|I + jQ| - DEMOD_REF = dBm */
+enum { MOD_NONE, MOD_AM, MOD_FM, MOD_PM, MOD_BPSK, MOD_QPSK, MOD_8PSK, MOD_MSK };
 
 struct vsa_state {
     /* configuration, as last sent (fields keep their value when a SubID bit leaves them out) */
@@ -190,6 +203,76 @@ static void power_frame(device *d, vsa_state *s, uint8_t *out)
     }
 }
 
+static int modulation(void)
+{
+    static const char *names[] = { "none", "AM", "FM", "PM", "BPSK", "QPSK", "8PSK", "MSK" };
+    const char *env = getenv("DORMEVAN_STUB_MODULATION");
+    for (int i = 0; env && i < (int)(sizeof names / sizeof *names); i++)
+        if (!strcasecmp(env, names[i])) return i;
+    return MOD_NONE;
+}
+
+/* Bit j (mod 127) of the PRBS7 sequence x^7 + x^6 + 1 that the symbols repeat. */
+static int prbs7(long j)
+{
+    static int bits[127], made;
+    if (!made) {
+        unsigned r = 0x7F;
+        for (int i = 0; i < 127; i++) {
+            int b = ((r >> 6) ^ (r >> 5)) & 1;
+            r = ((r << 1) | b) & 0x7F;
+            bits[i] = b;
+        }
+        made = 1;
+    }
+    return bits[((j % 127) + 127) % 127];
+}
+
+/* Symbol k: the next bits of the sequence, bps at a time. */
+static int symbol(double k, int bps)
+{
+    long kk = (long)fmod(k, 127.0);                   /* 127 is prime: the symbols repeat every 127 */
+    int v = 0;
+    for (int b = 0; b < bps; b++) v = (v << 1) | prbs7(kk * bps + b);
+    return v;
+}
+
+/* Phase (rad) that the modulation adds at time t, and its amplitude factor. The PSK symbols sit at
+ * 0/180 (BPSK), 45 + 90*v (QPSK) or 45*v (8PSK) degrees; MSK moves the phase by +-90 degrees over
+ * each symbol, linearly, starting from 45 degrees. */
+static double modulate(int mod, double t, double rs, double *gain)
+{
+    *gain = 1;
+    double k = floor(t * rs), frac = t * rs - k;
+    switch (mod) {
+    case MOD_AM: *gain = 1 + AM_DEPTH * cos(2 * M_PI * MOD_TONE_HZ * t); return 0;
+    case MOD_FM: return FM_DEVIATION_HZ / MOD_TONE_HZ * sin(2 * M_PI * MOD_TONE_HZ * t);
+    case MOD_PM: return PM_DEVIATION * sin(2 * M_PI * MOD_TONE_HZ * t);
+    case MOD_BPSK: return M_PI * symbol(k, 1);
+    case MOD_QPSK: return M_PI / 4 + M_PI / 2 * symbol(k, 2);
+    case MOD_8PSK: return M_PI / 4 * symbol(k, 3);
+    case MOD_MSK: {
+        /* the phase at symbol k: +-90 degrees for each earlier symbol (one period of 127 adds up to
+         * +90 degrees: 64 ones, 63 zeros) */
+        double period = floor(k / 127), quarter = period;
+        long kk = (long)(k - 127 * period);
+        for (long j = 0; j < kk; j++) quarter += prbs7(j) ? 1 : -1;
+        quarter += (prbs7(kk) ? 1 : -1) * frac;
+        return M_PI / 4 + M_PI / 2 * fmod(quarter, 4);
+    }
+    default: return 0;
+    }
+}
+
+/* Symbols per second: sent by the host on the DDS path (DDS increment = 2^29 + 1173450 per 10000
+ * symbols/s, src/DongleParameter/VSA2017.cs Set_Digital_Demodulation_RBW), else SYMBOL_RATE. */
+static double symbol_rate(const vsa_state *s, int demod)
+{
+    if (demod && path_of(s->mode) == 0x078 && s->dds_inc > 536870912u)
+        return (s->dds_inc - 536870912u) * 10000.0 / 1173450.0;
+    return SYMBOL_RATE;
+}
+
 static void iq_frame(device *d, vsa_state *s, uint8_t *out)
 {
     double tone_hz, tone_dbm;
@@ -226,11 +309,11 @@ static void iq_frame(device *d, vsa_state *s, uint8_t *out)
             start = f_sent - ((span == 100 || span == 300) ? 23333 : (span == 200 || span == 400) ? 23111 : 0);
         } else if (p == 0x0EC || p == 0x0E4) start = 0;                              /* low band: direct */
     } else {
-        /* demodulation: the ADC runs at clock / trigger period; the band sent (start frequency,
-         * one sample rate wide) is mixed down so that its middle is at 0 Hz */
+        /* demodulation: the ADC runs at clock / trigger period, and the frequency the host tunes
+         * to is mixed down to 0 Hz: the frequency sent on the direct paths, the middle of the band
+         * sent (one sample rate wide from it) on the DDS path 0x078 */
         fs = (clock && s->adc_period) ? clock / s->adc_period : 1e6;
-        start = f_sent + fs / 2;
-        ref = 107;
+        start = p == 0x078 ? f_sent + fs / 2 : f_sent;
     }
 
     double bin = fs / FFT_N;
@@ -239,19 +322,28 @@ static void iq_frame(device *d, vsa_state *s, uint8_t *out)
     int reverse = spectrum && s->start < 3100000000ull;   /* the host reads bin N-1-i for point i below 3.1 GHz */
     double m = reverse ? -(k + 1) : k;                /* host FFT bin of the tone */
 
-    double S1 = window_sum();
-    double amp = present ? pow(10, (tone_dbm + ref) / 20) / S1 : 0;
+    /* In the spectrum set-ups the host's FFT window (sum S1) is calibrated out; in the demodulation
+     * set-ups the samples themselves carry the level. */
+    double S1 = spectrum ? window_sum() : 1, level_ref = spectrum ? ref : DEMOD_REF;
+    double amp = present ? pow(10, (tone_dbm + level_ref) / 20) / S1 : 0;
     /* thermal noise over fs plus converter noise of 0.7 LSB (rms, per component) */
-    double sig_th = sqrt(pow(10, (-174 + VSA_NOISE_FIGURE_DB + input_attenuation(s) + 10 * log10(fs) + ref) / 10) / 2) / S1;
+    double sig_th = sqrt(pow(10, (-174 + VSA_NOISE_FIGURE_DB + input_attenuation(s) + 10 * log10(fs) + level_ref) / 10) / 2) / S1;
     double sigma = sqrt(sig_th * sig_th + 0.49);
-    double phase0 = 2 * M_PI * ws_uniform(d);
+
+    /* The tone runs on the stand-in's clock: at 0 Hz after mixing its phase stays put from frame
+     * to frame; in the spectrum set-ups any phase will do. */
+    double t0 = ws_now();
+    double phase0 = spectrum ? 2 * M_PI * ws_uniform(d) : fmod(2 * M_PI * (tone_hz - start) * t0, 2 * M_PI);
+    int mod = modulation();
+    double rs = symbol_rate(s, !spectrum);
 
     for (int i = 0; i < n; i++) {
-        /* host complex sample x = Q + jI */
-        double ph = phase0 + 2 * M_PI * m * i / FFT_N;
-        double re = amp * cos(ph) + sigma * ws_gauss(d);
-        double im = amp * sin(ph) + sigma * ws_gauss(d);
-        long qv = lround(re), iv = lround(im);
+        double gain, psi = modulate(mod, t0 + i / fs, rs, &gain);
+        double ph = phase0 + 2 * M_PI * m * i / FFT_N + (reverse ? -psi : psi);
+        double re = amp * gain * cos(ph) + sigma * ws_gauss(d);
+        double im = amp * gain * sin(ph) + sigma * ws_gauss(d);
+        /* the host's complex sample: x = Q + jI for the FFT, I + jQ when it demodulates */
+        long qv = lround(spectrum ? re : im), iv = lround(spectrum ? im : re);
         qv = qv > 32767 ? 32767 : qv < -32768 ? -32768 : qv;
         iv = iv > 32767 ? 32767 : iv < -32768 ? -32768 : iv;
         out[4 * i] = (uint8_t)iv; out[4 * i + 1] = (uint8_t)(iv >> 8);
