@@ -577,7 +577,7 @@ namespace DORMEVAN
                     double[] dblEyeData = new double[iEyeDisplayLength];
 
 
-                    for (int i = 0; i < ((int)wPoints - iInitializeEyeIndex) / iEyeDisplayLength; i++)
+                    for (int i = 0; i < ((int)wPoints - iInitializeEyeIndex / 8) / iEyeDisplayLength; i++)
                     {
                         System.Runtime.InteropServices.Marshal.Copy(pIPointObject + i * iEyeInterval + iInitializeEyeIndex, dblEyeData, 0, iEyeDisplayLength);
                         tchEye.Series(iEyeDataIndex++).AddArray(iEyeDisplayLength, dblEyeData);
