@@ -178,15 +178,11 @@ namespace DORMEVAN.Tests
             Assert.InRange(filtered(0.2).Max(y => Math.Abs(y)), 0, 1e-3);
         }
 
-        /// <summary>Symbols at the given angles, 8 samples a symbol moving straight from one to the next.</summary>
+        /// <summary>Symbols at the given angles, each a pulse over 8 samples from 0 out to 8000 and back.</summary>
         static void Symbols(double[] degrees, double rotate, out short[] i, out short[] q)
         {
-            var z = Enumerable.Range(0, 8 * (degrees.Length - 1)).Select(n =>
-            {
-                Complex a = Complex.FromPolarCoordinates(8000, (degrees[n / 8] + rotate) * Math.PI / 180);
-                Complex b = Complex.FromPolarCoordinates(8000, (degrees[n / 8 + 1] + rotate) * Math.PI / 180);
-                return a + (b - a) * (n % 8) / 8.0;
-            }).ToArray();
+            var z = Enumerable.Range(0, 8 * degrees.Length).Select(n =>
+                Complex.FromPolarCoordinates(8000 * (1 - Math.Abs(n % 8 - 4) / 4.0), (degrees[n / 8] + rotate) * Math.PI / 180)).ToArray();
             i = Short(z.Select(c => c.Real).ToArray());
             q = Short(z.Select(c => c.Imaginary).ToArray());
         }
