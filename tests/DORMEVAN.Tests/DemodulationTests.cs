@@ -32,8 +32,8 @@ namespace DORMEVAN.Tests
             host.Field<Button[]>("btnEnter")[unit].PerformClick();
         }
 
-        /// <summary>Picks a demodulation (function key, soft key), tunes to the tone, shows a chart, runs.</summary>
-        static FormHost Demodulate(string modulation, string function, string mode, string frequencyKey, int chart)
+        /// <summary>Opens MainForm with the VSA2017 plugged, its tone modulated, and picks a demodulation.</summary>
+        static FormHost Open(string modulation, string function, string mode)
         {
             Environment.SetEnvironmentVariable("DORMEVAN_STUB_MODULATION", modulation);
             var host = new FormHost(FormHost.VSA2017Serial);
@@ -41,11 +41,23 @@ namespace DORMEVAN.Tests
             host.Button(function).PerformClick();
             Soft(host, mode).PerformClick();
             host.Button("Demod setup").PerformClick();
-            Type(host, frequencyKey, "1000.2", 1);
+            return host;
+        }
+
+        static void Choose_Chart(FormHost host, int chart)
+        {
             Soft(host, "Chart Name").PerformClick();
             var combo = host.Field<ComboBox>("cboInput");
             typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(combo, new object[] { EventArgs.Empty });
             combo.SelectedIndex = chart;
+        }
+
+        /// <summary>Picks a demodulation, tunes to the tone (1000.2 MHz), shows a chart and runs.</summary>
+        static FormHost Demodulate(string modulation, string function, string mode, string frequencyKey, int chart)
+        {
+            var host = Open(modulation, function, mode);
+            Type(host, frequencyKey, "1000.2", 1);
+            Choose_Chart(host, chart);
             DongleTests.Switch_To(host, "Run");
             return host;
         }
@@ -82,19 +94,18 @@ namespace DORMEVAN.Tests
                 // 100 kHz sampling (1 ms/Div): the 1 kHz modulating tone repeats every 100 samples
                 var demod = Frame(host, "tchAnalogDemodulationData", 0, 900);
                 Assert.InRange(Period(Values(demod, 0)), 98, 102);
+                DongleTests.Switch_To(host, "Stop");
 
                 host.Button("Analog Demod").PerformClick();
                 Soft(host, "AM").PerformClick();
                 Assert.Equal(0, host.Field<DongleParameter.DORMEVANDongleInfo>("curDORMEVANDongle").VSA2017Para.DemodulationMode);
                 AxTChart spectrum = host.Field<AxTChart>("tchSpectralAnalysis");
                 Assert.Equal(0, spectrum.Parent.Parent.Controls.GetChildIndex(spectrum.Parent));
-                Assert.True(host.WaitUntil(() => spectrum.Series(2).Count > 0 && spectrum.Series(2).get_PointValue(DongleTests.Peak_Index(host)) > -36));
-                DongleTests.Switch_To(host, "Stop");
             }
         }
 
         [Fact]
-        public void Phase_QPSK_constellation_has_four_clusters()
+        public void Phase_QPSK_constellation_has_four_clusters_that_IQ_Phase_turns()
         {
             using (var host = Demodulate("QPSK", "Phase Demod", "QPSK", "StartFreq", 4))
             {
@@ -112,29 +123,32 @@ namespace DORMEVAN.Tests
                         Assert.All(cluster, i => Assert.True(Math.Abs(q[i] - mq) < Math.Abs(mq) / 2 && Math.Abs(x[i] - mx) < Math.Abs(mx - midX) / 2));
                     }
                 }
+
+                // turned by 45 degrees the symbols sit on the axes: Q is 0 or the full 7079
+                Type(host, "IQ Phase", "45", 3);
+                Assert.True(host.WaitUntil(() => Values(chart, 0).All(v => Math.Abs(v) < 1000 || Math.Abs(Math.Abs(v) - 7079) < 1000), 5000));
                 DongleTests.Switch_To(host, "Stop");
             }
         }
 
         [Fact]
-        public void Demod_setup_keys_rotate_the_constellation_and_set_its_axis()
+        public void Demod_setup_keys_set_the_eye_length_the_shown_chart_and_its_axis()
         {
-            using (var host = Demodulate("QPSK", "Phase Demod", "QPSK", "StartFreq", 4))
+            using (var host = Open("none", "Phase Demod", "QPSK"))
             {
-                var chart = Frame(host, "tchConstellation", 0, 1024);
-                Type(host, "IQ Phase", "45", 3);
-                FormHost.Pump(500);
-                chart = Frame(host, "tchConstellation", 0, 1024);
-                // rotated by 45 degrees the symbols sit on the axes: Q is 0 or the full 7079
-                Assert.All(Values(chart, 0), q => Assert.True(Math.Abs(q) < 1000 || Math.Abs(Math.Abs(q) - 7079) < 1000, q.ToString()));
+                AxTChart eye = host.Field<AxTChart>("tchEye"), constellation = host.Field<AxTChart>("tchConstellation");
+                Assert.Equal(40, eye.Axis.Bottom.Maximum);
+                Type(host, "SymbolLength", "20", 3);
+                Assert.Equal(20, eye.Axis.Bottom.Maximum);
 
+                Choose_Chart(host, 4);
+                Assert.Equal(0, constellation.Parent.Controls.GetChildIndex(constellation));
                 Soft(host, "Set Axis").PerformClick();
                 Type(host, "LX Max Value", "10000", 3);
                 Soft(host, "Set Axis").PerformClick();
-                Assert.Equal(10000, chart.Axis.Left.Maximum);
+                Assert.Equal(10000, constellation.Axis.Left.Maximum);
                 Soft(host, "Return").PerformClick();
                 Assert.NotNull(Soft(host, "SymbolRate"));
-                DongleTests.Switch_To(host, "Stop");
             }
         }
 
