@@ -32,12 +32,13 @@ namespace DORMEVAN.Tests
             host.Field<Button[]>("btnEnter")[unit].PerformClick();
         }
 
-        /// <summary>Opens MainForm with the VSA2017 plugged, its tone modulated, and picks a demodulation.</summary>
+        /// <summary>Opens MainForm with the VSA2017 plugged, its tone modulated, and picks a demodulation (stopped).</summary>
         static FormHost Open(string modulation, string function, string mode)
         {
             Environment.SetEnvironmentVariable("DORMEVAN_STUB_MODULATION", modulation);
             var host = new FormHost(FormHost.VSA2017Serial);
             Assert.True(host.WaitUntil(() => host.Field<Label[]>("lblDeviceStatus")[0].Text == "Connected"));
+            DongleTests.Switch_To(host, "Stop");        // the VSA2017 streams once connected
             host.Button(function).PerformClick();
             Soft(host, mode).PerformClick();
             host.Button("Demod setup").PerformClick();
