@@ -19,6 +19,7 @@ namespace DORMEVAN.Tests
         static FormHost()
         {
             Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
         }
 
         public readonly MainForm Form;
