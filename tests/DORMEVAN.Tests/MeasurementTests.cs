@@ -149,10 +149,12 @@ namespace DORMEVAN.Tests
             }
         }
 
-        [Fact]
-        public void The_occupied_bandwidth_of_the_VSA2017_tone_is_narrow_and_centred_on_it()
+        [Theory]
+        [InlineData(FormHost.VSA2017Serial)]
+        [InlineData(FormHost.DORMEVAN2012Serial)]
+        public void The_occupied_bandwidth_of_the_tone_is_narrow_and_centred_on_it(string serial)
         {
-            using (var host = Running(FormHost.VSA2017Serial))
+            using (var host = Running(serial))
             {
                 host.Button("Occupied Bandwidth").PerformClick();
                 Press(host, Keys.OccupiedBandwidthSecondFunctionButtons[0]);
