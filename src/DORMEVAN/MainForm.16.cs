@@ -254,7 +254,10 @@ namespace DORMEVAN
         private void Start_ChannelPower_Function(AxTeeChart.AxTChart _TeeChart, DongleParameter.DORMEVANDongleInfo _DORMEVANDongle, ChannelPowerInfo _ChannelPower)
         {
             ChannelPower_Function_Initialize(_TeeChart);
-            if (ChannelPowerFunction.IsChannelPowerValid(curDORMEVANDongle.VSA2017Para.SpanFrequency, ChannelPowerFunction.ChannelPower))
+            ulong SpanFrequency = curDORMEVANDongle.VSA2017Para.SpanFrequency;
+            if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
+                SpanFrequency = System.Convert.ToUInt64(_DORMEVANDongle.DORMEVAN2012Para.Step) * (_DORMEVANDongle.DORMEVAN2012Para.Points - 1);
+            if (ChannelPowerFunction.IsChannelPowerValid(SpanFrequency, ChannelPowerFunction.ChannelPower))
             {
                 double PointsDivider = VSA2017.FFTDisplayPoints;
 
@@ -267,6 +270,8 @@ namespace DORMEVAN
                 // in place of the FFT display points.
                 double AxisFrequency = System.Convert.ToDouble(_DORMEVANDongle.VSA2017Para.SpanFrequency) / (PointsDivider - 1);
                 ChannelPowerFunction.ChannelPower.rbwFactor = ChannelPowerFunction.Return_RBW_Factor(_DORMEVANDongle.VSA2017Para.RBW, AxisFrequency);
+                if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
+                    ChannelPowerFunction.ChannelPower.rbwFactor = ChannelPowerFunction.Return_RBW_Factor(DORMEVAN2012.Return_RBW_Value(DORMEVAN2012.Return_RBW_Index(_DORMEVANDongle), true), _DORMEVANDongle.DORMEVAN2012Para.Step);
                 Make_ChannelPower_Chart_Areas(_TeeChart, _ChannelPower);
             }
         }
@@ -280,7 +285,28 @@ namespace DORMEVAN
                     // Span is forced to bandwidth times channel count, e.g. 3 MHz with N=2 gives
                     // 15 MHz.
                     ulong SpanFrequency = System.Convert.ToUInt64(ChannelPowerFunction.ChannelPower.ChannelBandWidth * (ChannelPowerFunction.ChannelPower.AdjacentPairNumber * 2 + 1));
-                    if (SpanFrequency != _DORMEVANDongle.VSA2017Para.SpanFrequency)
+                    if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
+                    {
+                        // The span is set as its Span Enter key sets it: the centre (start + step
+                        // * (points - 1) / 2 for its odd point counts) stays and the step becomes
+                        // span / (points - 1). It is kept only if the band holds that exact span
+                        // around the same centre.
+                        ulong startFrequency = System.Convert.ToUInt64(_DORMEVANDongle.DORMEVAN2012Para.StartFrequency) * 10;
+                        ulong stepFrequency = _DORMEVANDongle.DORMEVAN2012Para.Step;
+                        uint points = _DORMEVANDongle.DORMEVAN2012Para.Points;
+                        ulong centerfrequency = startFrequency + stepFrequency * (points - 1) / 2;
+                        ulong stopFrequency = 0, newCenterFrequency = 0, spanFrequency = SpanFrequency;
+                        DORMEVAN2012.Calculate_Frequency(ref startFrequency, ref stopFrequency, ref newCenterFrequency, ref spanFrequency, ref stepFrequency, ref points, DORMEVAN2012.FrequencyBand);
+                        if (centerfrequency == newCenterFrequency && SpanFrequency == spanFrequency)
+                        {
+                            _DORMEVANDongle.DORMEVAN2012Para.StartFrequency = System.Convert.ToUInt32(startFrequency / 10);
+                            _DORMEVANDongle.DORMEVAN2012Para.Step = System.Convert.ToUInt32(stepFrequency);
+                            DORMEVAN2012.AmplitudeArray = DORMEVAN2012.Make_Amplitude_Array(_DORMEVANDongle);
+                            DORMEVAN2012.Adjust_Amplitude_Index(ref _DORMEVANDongle);
+                            return true;
+                        }
+                    }
+                    else if (SpanFrequency != _DORMEVANDongle.VSA2017Para.SpanFrequency)
                     {
                         ulong centerfrequency = _DORMEVANDongle.VSA2017Para.CenterFrequency;
                         _DORMEVANDongle.VSA2017Para.SpanFrequency = SpanFrequency;

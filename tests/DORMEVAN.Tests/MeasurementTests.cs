@@ -174,18 +174,27 @@ namespace DORMEVAN.Tests
             }
         }
 
-        [Fact]
-        public void Channel_power_sets_the_span_and_the_tone_channel_reads_highest()
+        [Theory]
+        [InlineData(FormHost.VSA2017Serial)]
+        [InlineData(FormHost.DORMEVAN2012Serial)]
+        public void Channel_power_sets_the_span_and_the_tone_channel_reads_highest(string serial)
         {
-            using (var host = Running(FormHost.VSA2017Serial))
+            using (var host = Running(serial))
             {
                 host.Button("Channel Power").PerformClick();
                 Press(host, Keys.ChannelPowerSecondFunctionButtons[0]);
-                Assert.Equal(3000000UL, host.Field<DongleParameter.DORMEVANDongleInfo>("curDORMEVANDongle").VSA2017Para.SpanFrequency);
+                Assert.Equal("3MHz", host.Field<Label[]>("lblSignalContent")[4].Text);
                 Assert.True(host.WaitUntil(() => Box(host, "Channel0") != null && Box(host, "Channel1") != null && Value(Box(host, "Channel0")[1]) > -35));
                 double centre = Value(Box(host, "Channel0")[1]);
+                Assert.InRange(centre, -33, -27);
                 Assert.True(centre > Value(Box(host, "Channel-1")[1]) + 20);
                 Assert.True(centre > Value(Box(host, "Channel1")[1]) + 20);
+
+                Press(host, Keys.ChannelPowerSecondFunctionButtons[2]);   // 3 channels of 1.5 GHz do not fit around 1 GHz
+                host.Field<TextBox>("txtInput").Text = "1500";
+                host.Field<Button[]>("btnEnter").First(b => b.Text.StartsWith("MHz")).PerformClick();
+                Assert.Equal("Channel power parameter error happened!", host.Field<Label>("lblMessage").Text);
+                Assert.Equal("3MHz", host.Field<Label[]>("lblSignalContent")[4].Text);
             }
         }
 
