@@ -5,7 +5,8 @@
  * run bit (mode bit 15) is set the dongle streams data frames of 16 + 4*txPoints bytes, computed
  * from the last configuration:
  *   - PLL paths (mode low bits 0x102/0x162/0x182) with txPoints == points: stage 1, one u32 power
- *     per point at start + i*step, in counts such that 10*log10(v) - ReferenceValue = dBm;
+ *     per point at start + i*step, in counts such that 10*log10(v) - ReferenceValue = dBm minus
+ *     the reference level;
  *   - otherwise: stage 0, txPoints I/Q pairs (i16) whose FFT (as the host computes it) shows the
  *     tone at its frequency and level, or, in the demodulation set-ups, the tone mixed down to the
  *     frequency the host tuned to.
@@ -30,7 +31,7 @@
 #define FM_DEVIATION_HZ 5000.0
 #define PM_DEVIATION    1.0         /* radians */
 #define SYMBOL_RATE     101000.0    /* used where the host sends no symbol rate */
-#define DEMOD_REF       107.0       /* demodulation set-ups: 20*log10|I + jQ| - DEMOD_REF = dBm */
+#define DEMOD_REF       107.0       /* demodulation set-ups: 20*log10|I + jQ| - DEMOD_REF = dBm at Ref 0 dBm */
 enum { MOD_NONE, MOD_AM, MOD_FM, MOD_PM, MOD_BPSK, MOD_QPSK, MOD_8PSK, MOD_MSK };
 
 struct vsa_state {
@@ -112,9 +113,9 @@ static void hex(char *out, const uint8_t *p, int n)
 static int path_of(uint16_t mode) { return mode & 0x1FF; }
 static int is_pll_path(int p) { return p == 0x102 || p == 0x162 || p == 0x182; }
 
-/* The level (dBm) that one count stands for: 10*log10(count) - ref = dBm for power words,
- * 20*log10|FFT| - ref = dBm for I/Q. These are the dongle's calibration per signal path and
- * equal the host's ReferenceValue table (src/DongleParameter/VSA2017.cs). */
+/* The level (dB relative to the reference level) that one count stands for: 10*log10(count) - ref
+ * for power words, 20*log10|FFT| - ref for I/Q. These are the dongle's calibration per signal path
+ * and equal the host's ReferenceValue table (src/DongleParameter/VSA2017.cs). */
 static double path_ref(int p)
 {
     switch (p) {
@@ -148,15 +149,21 @@ static double window_sum(void)
 }
 
 /* The reference level the amplitude fields were set for (attn in 0.25 dB steps, the amplitude pin
- * and the VGC step, as src/DongleParameter/VSA2017.cs Set_Amplitude sets them); the input
- * attenuation, and with it the noise floor, follows it as on the DORMEVAN2012. */
-static double input_attenuation(const vsa_state *s)
+ * and the VGC step, as src/DongleParameter/VSA2017.cs Set_Amplitude sets them). The gain before
+ * the converter is minus this level: what the dongle sends is relative to it, and the host adds
+ * it back. */
+static double reference_level(const vsa_state *s)
 {
     int pin = s->attn_pin >> 7, attn = s->attn_pin & 0x7F;
-    double ref;
-    if (pin) ref = (s->vgc == 201 || s->vgc == 0) ? attn / 4.0 : -s->vgc / 4.0;
-    else ref = -70 + (206 - (int)s->vgc) * 10 + attn / 4.0;
-    double a = ref + 30;
+    if (pin) return (s->vgc == 201 || s->vgc == 0) ? attn / 4.0 : -s->vgc / 4.0;
+    return -70 + (206 - (int)s->vgc) * 10 + attn / 4.0;
+}
+
+/* The input attenuation, and with it the noise floor, follows the reference level as on the
+ * DORMEVAN2012. */
+static double input_attenuation(const vsa_state *s)
+{
+    double a = reference_level(s) + 30;
     return a < 0 ? 0 : a > 40 ? 40 : a;
 }
 
@@ -195,8 +202,9 @@ static void power_frame(device *d, vsa_state *s, uint8_t *out)
         double f = (double)s->start + (double)s->step * i;
         double df = (f - tone_hz) / rbw;
         double mw = noise_mw * exp(0.25 * ws_gauss(d)) + tone_mw * exp(-4 * M_LN2 * df * df);
-        /* a few counts of converter noise: the smallest level a power word can show is -ref dBm */
-        double v = mw * pow(10, ref / 10) + 1 + 3 * ws_uniform(d);
+        /* a few counts of converter noise: the smallest level a power word can show is ref dB
+         * below the reference level */
+        double v = mw * pow(10, (ref - reference_level(s)) / 10) + 1 + 3 * ws_uniform(d);
         uint32_t w = v >= 4294967295.0 ? 0xFFFFFFFFu : (uint32_t)llround(v);
         out[4 * i] = (uint8_t)w; out[4 * i + 1] = (uint8_t)(w >> 8);
         out[4 * i + 2] = (uint8_t)(w >> 16); out[4 * i + 3] = (uint8_t)(w >> 24);
@@ -323,8 +331,8 @@ static void iq_frame(device *d, vsa_state *s, uint8_t *out)
     double m = reverse ? -(k + 1) : k;                /* host FFT bin of the tone */
 
     /* In the spectrum set-ups the host's FFT window (sum S1) is calibrated out; in the demodulation
-     * set-ups the samples themselves carry the level. */
-    double S1 = spectrum ? window_sum() : 1, level_ref = spectrum ? ref : DEMOD_REF;
+     * set-ups the samples themselves carry the level. Both are relative to the reference level. */
+    double S1 = spectrum ? window_sum() : 1, level_ref = (spectrum ? ref : DEMOD_REF) - reference_level(s);
     double amp = present ? pow(10, (tone_dbm + level_ref) / 20) / S1 : 0;
     /* thermal noise over fs plus converter noise of 0.7 LSB (rms, per component) */
     double sig_th = sqrt(pow(10, (-174 + VSA_NOISE_FIGURE_DB + input_attenuation(s) + 10 * log10(fs) + level_ref) / 10) / 2) / S1;

@@ -44,7 +44,7 @@ namespace DORMEVAN.Tests
             Assert.StartsWith(state, run.Text);
         }
 
-        static void Run_And_Find_Tone(FormHost host, double hzPerFrequencyUnit, double stepHz)
+        internal static void Run_And_Find_Tone(FormHost host, double hzPerFrequencyUnit, double stepHz)
         {
             Switch_To(host, "Run");
             AxTChart chart = host.Field<AxTChart>("tchSpectralAnalysis");

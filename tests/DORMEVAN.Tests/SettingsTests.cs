@@ -232,6 +232,7 @@ namespace DORMEVAN.Tests
                 Keys(host, "BB5");
                 Enter(host, "Enter");
                 Assert.Equal(new[] { -60.25, -20.25 }, new[] { chart.Axis.Left.Minimum, chart.Axis.Left.Maximum });
+                DongleTests.Run_And_Find_Tone(host, 0.1, 1e6 / 460);   // the -30 dBm tone keeps its level
                 Pick(host, "Unit", 2);
                 Assert.Equal("86.75", Value(host, "Amplitude"));
                 Assert.Equal(86.75, chart.Axis.Left.Maximum);
