@@ -182,6 +182,7 @@ namespace DORMEVAN.Tests
                 Assert.Equal(3000000UL, host.Field<DongleParameter.DORMEVANDongleInfo>("curDORMEVANDongle").VSA2017Para.SpanFrequency);
                 Assert.True(host.WaitUntil(() => Box(host, "Channel0") != null && Box(host, "Channel1") != null && Value(Box(host, "Channel0")[1]) > -35));
                 double centre = Value(Box(host, "Channel0")[1]);
+                Assert.InRange(centre, -31, -29);   // the -30 dBm tone, in PLL Scan at this span
                 Assert.True(centre > Value(Box(host, "Channel-1")[1]) + 20);
                 Assert.True(centre > Value(Box(host, "Channel1")[1]) + 20);
             }
