@@ -186,7 +186,7 @@ namespace DORMEVAN.Tests
                 Assert.Equal("3MHz", host.Field<Label[]>("lblSignalContent")[4].Text);
                 Assert.True(host.WaitUntil(() => Box(host, "Channel0") != null && Box(host, "Channel1") != null && Value(Box(host, "Channel0")[1]) > -35));
                 double centre = Value(Box(host, "Channel0")[1]);
-                Assert.InRange(centre, -33, -27);
+                Assert.InRange(centre, -31, -29);   // the -30 dBm tone, in PLL Scan at this span on both dongles
                 Assert.True(centre > Value(Box(host, "Channel-1")[1]) + 20);
                 Assert.True(centre > Value(Box(host, "Channel1")[1]) + 20);
 
