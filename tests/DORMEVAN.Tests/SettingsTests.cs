@@ -138,7 +138,7 @@ namespace DORMEVAN.Tests
                 Assert.Equal(stops, Sent(D12, null, "stop"));
                 Assert.Equal("3.5KHz", Value(host, "Span"));
                 Keys(host, "E");
-                Assert.False(box.Visible);
+                Assert.True(host.WaitUntil(() => !box.Visible));   // the key goes through the X server
             }
         }
 
