@@ -188,13 +188,7 @@ namespace DORMEVAN
                 // channel power
                 SpectrumAnalyzer.ChannelPower.ChannelPowerFunction.Calculate_ChannelPower(SpectrumAnalyzer.ChannelPower.ChannelPowerFunction.ChannelPower, dblRawData);
                 // occupied bandwidth
-                if (OccupiedBandwidthIsEnable() == true)
-                {
-                    double[] _dblRawData = new double[1000];
-
-                    Get_DataArray(SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.OccupiedBandwidth.SeriesIndex, ref _dblRawData);
-                    SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.Calculate_OccupiedBandwidth(SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.OccupiedBandwidth, _dblRawData);
-                }
+                Calculate_OccupiedBandwidth_Of_Trace();
             }
         }
 

@@ -382,15 +382,7 @@ namespace DORMEVAN
                 Update_Header_Text();
                 Update_SubFooter_Text();
 
-                if (OccupiedBandwidthIsEnable() == true)
-                {
-                    // The last two series are the occupied-bandwidth edge lines, as on the VSA2017.
-                    tchSpectralAnalysis.Series(tchSpectralAnalysis.SeriesCount - 1).asShape.X0 = Convert.ToDouble(SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.OccupiedBandwidth.Coordinate[0]);
-                    tchSpectralAnalysis.Series(tchSpectralAnalysis.SeriesCount - 1).asShape.X1 = Convert.ToDouble(SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.OccupiedBandwidth.Coordinate[0]);
-
-                    tchSpectralAnalysis.Series(tchSpectralAnalysis.SeriesCount - 2).asShape.X0 = Convert.ToDouble(SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.OccupiedBandwidth.Coordinate[1]);
-                    tchSpectralAnalysis.Series(tchSpectralAnalysis.SeriesCount - 2).asShape.X1 = Convert.ToDouble(SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.OccupiedBandwidth.Coordinate[1]);
-                }
+                Locate_OccupiedBandwidth_Lines();
 
                 // This runs only when stopped, so the last system button shows the stopped state.
                 if (!curDORMEVANDongle.DORMEVAN2012Para.Run)

@@ -358,15 +358,7 @@ namespace DORMEVAN
                             #endregion Channel Power
 
                             #region Occupied Bandwidth
-                            if (OccupiedBandwidthIsEnable() == true)
-                            {
-                                // The occupied-bandwidth input is a fixed 1000-element buffer that
-                                // Get_DataArray fills from the chosen series.
-                                double[] _dblRawData = new double[1000];
-
-                                Get_DataArray(SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.OccupiedBandwidth.SeriesIndex, ref _dblRawData);
-                                SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.Calculate_OccupiedBandwidth(SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.OccupiedBandwidth, _dblRawData);
-                            }
+                            Calculate_OccupiedBandwidth_Of_Trace();
                             #endregion Occupied Bandwidth
 
 
@@ -417,6 +409,33 @@ namespace DORMEVAN
                 }
             } while (bRefreshChartThread == true);
            
+        }
+
+        private void Calculate_OccupiedBandwidth_Of_Trace()
+        {
+            if (OccupiedBandwidthIsEnable() == true)
+            {
+                // The occupied-bandwidth input is a fixed 1000-element buffer that
+                // Get_DataArray fills from the chosen series.
+                double[] _dblRawData = new double[1000];
+
+                Get_DataArray(SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.OccupiedBandwidth.SeriesIndex, ref _dblRawData);
+                SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.Calculate_OccupiedBandwidth(SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.OccupiedBandwidth, _dblRawData);
+            }
+        }
+
+        private void Locate_OccupiedBandwidth_Lines()
+        {
+            if (OccupiedBandwidthIsEnable() == true)
+            {
+                // The last two series are the occupied-bandwidth edge lines. Each is a
+                // vertical line with X0 equal to X1, at Coordinate[0] and Coordinate[1].
+                tchSpectralAnalysis.Series(tchSpectralAnalysis.SeriesCount - 1).asShape.X0 = Convert.ToDouble(SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.OccupiedBandwidth.Coordinate[0]);
+                tchSpectralAnalysis.Series(tchSpectralAnalysis.SeriesCount - 1).asShape.X1 = Convert.ToDouble(SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.OccupiedBandwidth.Coordinate[0]);
+
+                tchSpectralAnalysis.Series(tchSpectralAnalysis.SeriesCount - 2).asShape.X0 = Convert.ToDouble(SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.OccupiedBandwidth.Coordinate[1]);
+                tchSpectralAnalysis.Series(tchSpectralAnalysis.SeriesCount - 2).asShape.X1 = Convert.ToDouble(SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.OccupiedBandwidth.Coordinate[1]);
+            }
         }
 
         /// <summary>
@@ -491,16 +510,7 @@ namespace DORMEVAN
 
 
 
-                    if (OccupiedBandwidthIsEnable() == true)
-                    {
-                        // The last two series are the occupied-bandwidth edge lines. Each is a
-                        // vertical line with X0 equal to X1, at Coordinate[0] and Coordinate[1].
-                        tchSpectralAnalysis.Series(tchSpectralAnalysis.SeriesCount - 1).asShape.X0 = Convert.ToDouble(SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.OccupiedBandwidth.Coordinate[0]);
-                        tchSpectralAnalysis.Series(tchSpectralAnalysis.SeriesCount - 1).asShape.X1 = Convert.ToDouble(SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.OccupiedBandwidth.Coordinate[0]);
-
-                        tchSpectralAnalysis.Series(tchSpectralAnalysis.SeriesCount - 2).asShape.X0 = Convert.ToDouble(SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.OccupiedBandwidth.Coordinate[1]);
-                        tchSpectralAnalysis.Series(tchSpectralAnalysis.SeriesCount - 2).asShape.X1 = Convert.ToDouble(SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.OccupiedBandwidth.Coordinate[1]);
-                    }
+                    Locate_OccupiedBandwidth_Lines();
                 }
             }
 
