@@ -254,24 +254,28 @@ namespace DORMEVAN
         private void Start_ChannelPower_Function(AxTeeChart.AxTChart _TeeChart, DongleParameter.DORMEVANDongleInfo _DORMEVANDongle, ChannelPowerInfo _ChannelPower)
         {
             ChannelPower_Function_Initialize(_TeeChart);
+            bool isDORMEVAN2012 = SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012];
             ulong SpanFrequency = curDORMEVANDongle.VSA2017Para.SpanFrequency;
-            if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
+            if (isDORMEVAN2012)
                 SpanFrequency = System.Convert.ToUInt64(_DORMEVANDongle.DORMEVAN2012Para.Step) * (_DORMEVANDongle.DORMEVAN2012Para.Points - 1);
             if (ChannelPowerFunction.IsChannelPowerValid(SpanFrequency, ChannelPowerFunction.ChannelPower))
             {
-                double PointsDivider = VSA2017.FFTDisplayPoints;
-
-                if (VSA2017.Get_Dongle_Working_Mode(_DORMEVANDongle) == VSA2017.DongleWorkingMode.PLL)
-                {
-                    PointsDivider = _DORMEVANDongle.VSA2017Para.ptlTxPoints;
-                }
-        
-                // Frequency step between points; in PLL mode the transmitted point count is used
-                // in place of the FFT display points.
-                double AxisFrequency = System.Convert.ToDouble(_DORMEVANDongle.VSA2017Para.SpanFrequency) / (PointsDivider - 1);
-                ChannelPowerFunction.ChannelPower.rbwFactor = ChannelPowerFunction.Return_RBW_Factor(_DORMEVANDongle.VSA2017Para.RBW, AxisFrequency);
-                if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
+                if (isDORMEVAN2012)
                     ChannelPowerFunction.ChannelPower.rbwFactor = ChannelPowerFunction.Return_RBW_Factor(DORMEVAN2012.Return_RBW_Value(DORMEVAN2012.Return_RBW_Index(_DORMEVANDongle), true), _DORMEVANDongle.DORMEVAN2012Para.Step);
+                else
+                {
+                    double PointsDivider = VSA2017.FFTDisplayPoints;
+
+                    if (VSA2017.Get_Dongle_Working_Mode(_DORMEVANDongle) == VSA2017.DongleWorkingMode.PLL)
+                    {
+                        PointsDivider = _DORMEVANDongle.VSA2017Para.ptlTxPoints;
+                    }
+
+                    // Frequency step between points; in PLL mode the transmitted point count is used
+                    // in place of the FFT display points.
+                    double AxisFrequency = System.Convert.ToDouble(_DORMEVANDongle.VSA2017Para.SpanFrequency) / (PointsDivider - 1);
+                    ChannelPowerFunction.ChannelPower.rbwFactor = ChannelPowerFunction.Return_RBW_Factor(_DORMEVANDongle.VSA2017Para.RBW, AxisFrequency);
+                }
                 Make_ChannelPower_Chart_Areas(_TeeChart, _ChannelPower);
             }
         }
