@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace SpectrumAnalyzer.Marker
@@ -232,14 +233,20 @@ namespace SpectrumAnalyzer.Marker
                     peak.Add(new Tuple<int, double>(index, _dataArray[index]));
                 }
             }
+            if (peak.Count == 0)
+            {
+                // No strict peak, as on a flat trace: the first highest sample is the peak.
+                int top = Array.IndexOf(_dataArray, _dataArray.Take(_dataArrayLength).Max());
+                peak.Add(new Tuple<int, double>(top, _dataArray[top]));
+            }
             // Sorting by value loses index order; callers that need neighbouring peaks use
             // Get_Peak_Item1 with a direction.
             peak.Sort((a, b) => b.Item2.CompareTo(a.Item2)); //Sort from big to small
             //Find all peaks bigger than a certain value
             double PeakBiggerThanCertainValue = (peak[0].Item2 - peak[peak.Count - 1].Item2) * _peakDefinitionCoefficient + peak[peak.Count - 1].Item2; //Just means "_peakDefinitionCoefficient " percent of the difference between the maximum and minimum values.
-            // Stays 0 if every peak meets the threshold. In that case RemoveRange clears the whole
-            // list rather than keeping it.
-            int IndexPittal = 0;
+            // Stays at the peak count if every peak meets the threshold, so RemoveRange keeps the
+            // whole list.
+            int IndexPittal = peak.Count;
             for (int index = 0; index < peak.Count; index++) // Get the index where the value first is smaller the value
             {
                 if (peak[index].Item2 < PeakBiggerThanCertainValue)
