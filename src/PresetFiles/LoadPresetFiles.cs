@@ -335,82 +335,89 @@ namespace PresetFiles
             /// <param name="_DORMEVANDongle">讀完後要寫入裡面的class</param>
             static public bool Read_Parameter_File(string _FilePath, ref DongleParameter.DORMEVANDongleInfo _DORMEVANDongle)
             {
-                // Unlike the other readers there is no catch here, so an exception from opening or
-                // converting propagates to the caller.
+                // A file that cannot be opened, or a value too large for its field, lands in the
+                // catch and resets the parameters as a failed check does.
                 bool proceed_reading = true;
                 int parameter_table_count = 0;
-                using (StreamReader flReader = new StreamReader(_FilePath))
+                try
                 {
-                    do
+                    using (StreamReader flReader = new StreamReader(_FilePath))
                     {
-                        string read_string = flReader.ReadLine();
-                        // An empty line stops reading; the line order must match
-                        // ParameterTableDescription one-to-one.
-                        if (!string.IsNullOrEmpty(read_string))
+                        do
                         {
-                            string[] _NameAndValue = read_string.Split(Common.Constant.SplitChar);
-                            if (parameter_table_count < DongleParameter.DORMEVAN2012.ParameterTableDescription.Length)
+                            string read_string = flReader.ReadLine();
+                            // An empty line stops reading; the line order must match
+                            // ParameterTableDescription one-to-one.
+                            if (!string.IsNullOrEmpty(read_string))
                             {
-                                if (_NameAndValue[0] == DongleParameter.DORMEVAN2012.ParameterTableDescription[parameter_table_count] && _NameAndValue.Length == 2)
+                                string[] _NameAndValue = read_string.Split(Common.Constant.SplitChar);
+                                if (parameter_table_count < DongleParameter.DORMEVAN2012.ParameterTableDescription.Length)
                                 {
-                                    // Entry 7 (antenna factor) is the only value allowed to be
-                                    // signed or fractional; all others must be unsigned.
-                                    if (parameter_table_count != 7)
+                                    if (_NameAndValue[0] == DongleParameter.DORMEVAN2012.ParameterTableDescription[parameter_table_count] && _NameAndValue.Length == 2)
                                     {
-                                        if (!Common.Function.IsUnsign(_NameAndValue[1]))
+                                        // Entry 7 (antenna factor) is the only value allowed to be
+                                        // signed or fractional; all others must be unsigned.
+                                        if (parameter_table_count != 7)
                                         {
-                                            proceed_reading = false;
+                                            if (!Common.Function.IsUnsign(_NameAndValue[1]))
+                                            {
+                                                proceed_reading = false;
+                                            }
+                                        }
+                                        else
+                                        {
+                                            if (!Common.Function.IsNumber(_NameAndValue[1]))
+                                            {
+                                                proceed_reading = false;
+                                            }
+                                        }
+                                        if (proceed_reading)
+                                        {
+                                            if (parameter_table_count == 0)
+                                            {
+                                                _DORMEVANDongle.DORMEVAN2012Para.StartFrequency = Convert.ToUInt32(_NameAndValue[1]);
+                                            }
+                                            else if (parameter_table_count == 1)
+                                            {
+                                                _DORMEVANDongle.DORMEVAN2012Para.Step = Convert.ToUInt32(_NameAndValue[1]);
+                                            }
+                                            else if (parameter_table_count == 2)
+                                            {
+                                                _DORMEVANDongle.DORMEVAN2012Para.Points = Convert.ToUInt32(_NameAndValue[1]);
+                                            }
+                                            else if (parameter_table_count == 3)
+                                            {
+                                                _DORMEVANDongle.DORMEVAN2012Para.Amplitude = Convert.ToInt32(_NameAndValue[1]);
+                                            }
+                                            else if (parameter_table_count == 4)
+                                            {
+                                                _DORMEVANDongle.DORMEVAN2012Para.ResolutionBandWidth = Convert.ToUInt32(_NameAndValue[1]);
+                                            }
+                                            else if (parameter_table_count == 5)
+                                            {
+                                                _DORMEVANDongle.DORMEVAN2012Para.SweepTime = Convert.ToUInt32(_NameAndValue[1]);
+                                            }
+                                            else if (parameter_table_count == 6)
+                                            {
+                                                _DORMEVANDongle.DORMEVAN2012Para.AmplitudeUnitIndex = Convert.ToInt32(_NameAndValue[1]);
+                                            }
+                                            else if (parameter_table_count == 7)
+                                            {
+                                                _DORMEVANDongle.DORMEVAN2012Para.AntennaFactor = Convert.ToDouble(_NameAndValue[1]);
+                                            }
+                                            else if (parameter_table_count == 8)
+                                            {
+                                                _DORMEVANDongle.DORMEVAN2012Para.ExternalAttenuator = Convert.ToBoolean(Convert.ToInt32(_NameAndValue[1]));
+                                            }
+                                            else if (parameter_table_count == 9)
+                                            {
+                                                _DORMEVANDongle.DORMEVAN2012Para.Run = Convert.ToBoolean(Convert.ToInt32(_NameAndValue[1]));
+                                            }
                                         }
                                     }
                                     else
                                     {
-                                        if (!Common.Function.IsNumber(_NameAndValue[1]))
-                                        {
-                                            proceed_reading = false;
-                                        }
-                                    }
-                                    if (proceed_reading)
-                                    {
-                                        if (parameter_table_count == 0)
-                                        {
-                                            _DORMEVANDongle.DORMEVAN2012Para.StartFrequency = Convert.ToUInt32(_NameAndValue[1]);
-                                        }
-                                        else if (parameter_table_count == 1)
-                                        {
-                                            _DORMEVANDongle.DORMEVAN2012Para.Step = Convert.ToUInt32(_NameAndValue[1]);
-                                        }
-                                        else if (parameter_table_count == 2)
-                                        {
-                                            _DORMEVANDongle.DORMEVAN2012Para.Points = Convert.ToUInt32(_NameAndValue[1]);
-                                        }
-                                        else if (parameter_table_count == 3)
-                                        {
-                                            _DORMEVANDongle.DORMEVAN2012Para.Amplitude = Convert.ToInt32(_NameAndValue[1]);
-                                        }
-                                        else if (parameter_table_count == 4)
-                                        {
-                                            _DORMEVANDongle.DORMEVAN2012Para.ResolutionBandWidth = Convert.ToUInt32(_NameAndValue[1]);
-                                        }
-                                        else if (parameter_table_count == 5)
-                                        {
-                                            _DORMEVANDongle.DORMEVAN2012Para.SweepTime = Convert.ToUInt32(_NameAndValue[1]);
-                                        }
-                                        else if (parameter_table_count == 6)
-                                        {
-                                            _DORMEVANDongle.DORMEVAN2012Para.AmplitudeUnitIndex = Convert.ToInt32(_NameAndValue[1]);
-                                        }
-                                        else if (parameter_table_count == 7)
-                                        {
-                                            _DORMEVANDongle.DORMEVAN2012Para.AntennaFactor = Convert.ToDouble(_NameAndValue[1]);
-                                        }
-                                        else if (parameter_table_count == 8)
-                                        {
-                                            _DORMEVANDongle.DORMEVAN2012Para.ExternalAttenuator = Convert.ToBoolean(Convert.ToInt32(_NameAndValue[1]));
-                                        }
-                                        else if (parameter_table_count == 9)
-                                        {
-                                            _DORMEVANDongle.DORMEVAN2012Para.Run = Convert.ToBoolean(Convert.ToInt32(_NameAndValue[1]));
-                                        }
+                                        proceed_reading = false;
                                     }
                                 }
                                 else
@@ -422,13 +429,13 @@ namespace PresetFiles
                             {
                                 proceed_reading = false;
                             }
-                        }
-                        else
-                        {
-                            proceed_reading = false;
-                        }
-                        ++parameter_table_count;
-                    } while (!flReader.EndOfStream && proceed_reading);
+                            ++parameter_table_count;
+                        } while (!flReader.EndOfStream && proceed_reading);
+                    }
+                }
+                catch
+                {
+                    proceed_reading = false;
                 }
                 if (proceed_reading)
                 {
@@ -458,9 +465,9 @@ namespace PresetFiles
             {
                 bool proceed_reading = true;
                 int parameter_table_count = 0;
-                using (StreamReader flReader = new StreamReader(_FilePath))
+                try
                 {
-                    try
+                    using (StreamReader flReader = new StreamReader(_FilePath))
                     {
                         do
                         {
@@ -615,12 +622,12 @@ namespace PresetFiles
                             ++parameter_table_count;
                         } while (!flReader.EndOfStream && proceed_reading);
                     }
-                    catch
-                    {
-                        // No range validation follows; only format errors reset the parameters to
-                        // defaults.
-                        proceed_reading = false;
-                    }
+                }
+                catch
+                {
+                    // No range validation follows; only format errors and a file that cannot be
+                    // opened reset the parameters to defaults.
+                    proceed_reading = false;
                 }
 
                 // The settings the dongle is sent (mode, step, points, RBW, attenuation) are

@@ -262,6 +262,8 @@ namespace DORMEVAN.Tests
             Edit(folder + "/R_Para.txt", "Points,", "Points,-");
             Assert.Equal(0, LoadPresetFiles.General.Read_Preset_File(folder, ref option));
             Assert.Equal(0, dormevan.DORMEVAN2012Para.AntennaFactor);
+            Edit(folder + "/R_Para.txt", "Points,-", "Points,99999999999");   // too large for its field
+            Assert.Equal(0, LoadPresetFiles.General.Read_Preset_File(folder, ref option));
 
             // settings.dat: anything but "LastSettings,<bool>" reads as off and is written anew.
             File.WriteAllText(folder + "/settings.dat", "LastSettings,yes\n");
