@@ -289,6 +289,12 @@ namespace CalibrationFile
                 } while (SRD_StreamReader.EndOfStream ? false : BOO_DataValidated);
 
                 SRD_StreamReader.Close();
+
+                // A file that ends before its eighth line of values leaves the data short.
+                if (INT_For_Loop < 9)
+                {
+                    BOO_DataValidated = false;
+                }
             }
             else
             {

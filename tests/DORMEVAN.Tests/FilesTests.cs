@@ -291,6 +291,17 @@ namespace DORMEVAN.Tests
             }
             File.Delete(file);
             Assert.False(CalibrationFile.VSA2017.Read_Calibration_File(file, ref buffer));
+
+            // The DORMEVAN2012 files in the master folder: the serial line and eight lines of values.
+            FormHost.CalibrationFilesInstalled(true);
+            string amp = Unix(Folders.MasterFolderPath) + "/amp_ofst.dat";
+            var data = new System.Collections.Generic.List<byte>();
+            Assert.True(CalibrationFile.DORMEVAN2012.Read_Calibration_File(ref data));
+            Assert.Equal(2078, data.Count);
+            File.WriteAllLines(amp, File.ReadAllLines(amp).Take(3));
+            Assert.False(CalibrationFile.DORMEVAN2012.Read_Calibration_File(ref data));
+            Assert.Empty(data);
+            FormHost.CalibrationFilesInstalled(true);
         }
     }
 }
