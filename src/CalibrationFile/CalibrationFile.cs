@@ -318,6 +318,8 @@ namespace CalibrationFile
     {
         public static bool Read_Calibration_File(string _FilePath, ref byte[] _txBuffer)
         {
+            System.IO.StreamReader SRD_StreamReader = null;
+
             try
             {
                 bool BOO_DataValidated = true;
@@ -331,7 +333,7 @@ namespace CalibrationFile
                 // Any exception, such as a missing file, an empty file that makes ReadLine return
                 // null, non-numeric text or a buffer that is too small, makes the method return
                 // false.
-                var SRD_StreamReader = new System.IO.StreamReader(_FilePath);
+                SRD_StreamReader = new System.IO.StreamReader(_FilePath);
 
                 do
                 {
@@ -387,6 +389,11 @@ namespace CalibrationFile
             }
             catch
             {
+                if (SRD_StreamReader != null)
+                {
+                    SRD_StreamReader.Close();
+                }
+
                 return false;
             }
         }
