@@ -68,6 +68,7 @@ namespace ScreenCapture
             Image img = CaptureWindow(_handle);
             // GDI+ opens the file by the name it is given, so the name is made full by the runtime first.
             img.Save(System.IO.Path.GetFullPath(_filename), _format);
+            img.Dispose();
         }
         /// <summary>
         /// Captures a screen shot of the entire desktop, and saves it to a file
@@ -78,6 +79,7 @@ namespace ScreenCapture
         {
             Image img = CaptureScreen();
             img.Save(_filename, _format);
+            img.Dispose();
         }            
     }
 }
