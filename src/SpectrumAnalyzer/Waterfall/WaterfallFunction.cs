@@ -29,7 +29,7 @@ namespace SpectrumAnalyzer.Waterfall
         private static GCHandle hZWaterfallObject;
         private static byte Get_zWaterfall_Initial_Value(byte _index)
         {
-            return Convert.ToByte(WaterfallFunction.WaterfallDepth - _index);
+            return Convert.ToByte((WaterfallFunction.WaterfallDepth - _index) % WaterfallFunction.WaterfallDepth);
         }
         public static void Waterfall_Parameter_Initialize(double _bottomAxisMaximum)
         {
@@ -52,9 +52,9 @@ namespace SpectrumAnalyzer.Waterfall
                 }
             }
             yWaterfall.Add(0.0);
-            // Builds 80 frames, each shifted by one row. Frame k starts its rows at 80-k and wraps
-            // at 80, so showing frame CurrentWaterfallIndex scrolls the picture without moving the
-            // y data.
+            // Builds 80 frames, each shifted by one row. Frame k starts its rows at (80-k) mod 80
+            // and wraps at 80, so showing frame CurrentWaterfallIndex scrolls the picture without
+            // moving the y data.
             for (byte index = 0; index < WaterfallDepth; index++)
             {
                 byte rollingCounter = WaterfallFunction.Get_zWaterfall_Initial_Value(index);
