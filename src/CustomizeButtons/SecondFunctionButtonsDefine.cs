@@ -144,7 +144,7 @@ namespace CustomizeButtons
             new SecondFunctionButtonInfo("Ant Gain", SecondFunctionButtonInfo.Function.TextBox,
                                          SecondFunctionButtonInfo.Unit.AntennaGain, VSA2017AmplitudeSecondFunctionButtonsBaseID + 3),
             new SecondFunctionButtonInfo("Div", SecondFunctionButtonInfo.Function.TextBox,
-                                         SecondFunctionButtonInfo.Unit.Null, DORMEVAN2012AmplitudeSecondFunctionButtonsBaseID + 4),
+                                         SecondFunctionButtonInfo.Unit.Null, VSA2017AmplitudeSecondFunctionButtonsBaseID + 4),
         };
         public readonly static SecondFunctionButtonInfo[] DORMEVAN2012ResolutionBandWidthSecondFunctionButtons =
         {
@@ -383,9 +383,9 @@ namespace CustomizeButtons
             new SecondFunctionButtonInfo("CenterFreq", SecondFunctionButtonInfo.Function.TextBox,
                                          SecondFunctionButtonInfo.Unit.Frequency, VSA2017AnalogDemodulationSetupSecondFunctionButtonsBaseID + 2),
             new SecondFunctionButtonInfo("Auto Phase", SecondFunctionButtonInfo.Function.Switch,
-                                         SecondFunctionButtonInfo.Unit.Null, VSA2017DigitalDemodulationSetupSecondFunctionButtonsBaseID + 3),
+                                         SecondFunctionButtonInfo.Unit.Null, VSA2017AnalogDemodulationSetupSecondFunctionButtonsBaseID + 3),
             new SecondFunctionButtonInfo("IQ Phase", SecondFunctionButtonInfo.Function.TextBox,
-                                         SecondFunctionButtonInfo.Unit.Null, VSA2017DigitalDemodulationSetupSecondFunctionButtonsBaseID + 4),
+                                         SecondFunctionButtonInfo.Unit.Null, VSA2017AnalogDemodulationSetupSecondFunctionButtonsBaseID + 4),
             new SecondFunctionButtonInfo("SAMP/SYM", SecondFunctionButtonInfo.Function.TextBox,
                                          SecondFunctionButtonInfo.Unit.Null, VSA2017AnalogDemodulationSetupSecondFunctionButtonsBaseID + 5),
             new SecondFunctionButtonInfo("ms/Div", SecondFunctionButtonInfo.Function.TextBox,
