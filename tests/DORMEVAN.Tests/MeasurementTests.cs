@@ -312,10 +312,12 @@ namespace DORMEVAN.Tests
             Assert.Equal(7, MarkFunction.Get_Peak_Item1(peaks, false, 3));
             Assert.Equal(1, MarkFunction.Get_Peak_Item1(peaks, true, 1));
 
-            // A lone peak stays listed; a trace without a strict peak gives its first highest point.
+            // A lone peak stays listed; a trace without a strict peak (flat, or not swept yet as on
+            // a DORMEVAN2012 before Run) gives its first highest point.
             Assert.Equal(new[] { 1 }, MarkFunction.Make_Peak_List(new double[] { 0, 5, 0, 0 }, 4, 0.3).Select(p => p.Item1));
             Assert.Equal(new[] { 1 }, MarkFunction.Make_Peak_List(new double[] { 0, 5, 5, 0 }, 4, 0.3).Select(p => p.Item1));
             Assert.Equal(new[] { 0 }, MarkFunction.Make_Peak_List(new double[] { -50, -50, -50 }, 3, 0.3).Select(p => p.Item1));
+            Assert.Equal(new[] { 0 }, MarkFunction.Make_Peak_List(new double[] { -50, -50, -50 }, 0, 0.3).Select(p => p.Item1));
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows.Forms;
 
 namespace SpectrumAnalyzer.Marker
@@ -235,8 +234,16 @@ namespace SpectrumAnalyzer.Marker
             }
             if (peak.Count == 0)
             {
-                // No strict peak, as on a flat trace: the first highest sample is the peak.
-                int top = Array.IndexOf(_dataArray, _dataArray.Take(_dataArrayLength).Max());
+                // No strict peak, as on a flat trace: the first highest sample is the peak (the
+                // first point on a trace not swept yet).
+                int top = _dataArray.GetLowerBound(0);
+                for (int index = top; index < _dataArrayLength; index++)
+                {
+                    if (_dataArray[index] > _dataArray[top])
+                    {
+                        top = index;
+                    }
+                }
                 peak.Add(new Tuple<int, double>(top, _dataArray[top]));
             }
             // Sorting by value loses index order; callers that need neighbouring peaks use
