@@ -173,11 +173,10 @@ namespace DORMEVAN
 
 
             
+            // rxBuffer stays pinned while ReadFile writes into it; Close_DORMEVAN2015_Receive_Data_Thread
+            // frees the handle once this thread has ended.
             hRxDataBufferObject = GCHandle.Alloc(rxBuffer, GCHandleType.Pinned);
             pRxDataBufferObject = hRxDataBufferObject.AddrOfPinnedObject();
-            
-            if (hRxDataBufferObject.IsAllocated)
-                hRxDataBufferObject.Free();               
 
 
             
@@ -671,6 +670,9 @@ namespace DORMEVAN
                 }
 
             }
+
+            if (hRxDataBufferObject.IsAllocated)
+                hRxDataBufferObject.Free();
             
         }
         //=======================================================================

@@ -114,6 +114,12 @@ namespace DORMEVAN.Tests
                 var para = host.Field<DongleParameter.DORMEVANDongleInfo>("curDORMEVANDongle").VSA2017Para;
                 Run_And_Find_Tone(host, 0.1, para.SpanFrequency / 460.0);
                 Assert.Equal(0, para.ptlMode & 0x8000);
+
+                // the receive buffer stays pinned while the capture thread reads into it, until Stop
+                Switch_To(host, "Run");
+                Assert.True(host.WaitUntil(() => host.Field<System.Runtime.InteropServices.GCHandle>("hRxDataBufferObject").IsAllocated));
+                Switch_To(host, "Stop");
+                Assert.False(host.Field<System.Runtime.InteropServices.GCHandle>("hRxDataBufferObject").IsAllocated);
             }
         }
 
