@@ -30,8 +30,8 @@ namespace DORMEVAN
         //analyse ACK packet
         ushort Analyse_Ack_Packet(IntPtr _handle, byte _ID, byte[] _rxBuffer)
         {
-            // Reads one 12-byte reply and returns its 15-bit status, or 0xFFFF when the frame or
-            // the reply ID does not match.
+            // Reads one 12-byte reply and returns its 15-bit status, or 0xFFFF when no full reply
+            // comes or the frame or the reply ID does not match.
             Win32.OVERLAPPED overLapEvent = new Win32.OVERLAPPED();
 
             // The buffer is pinned so the native ReadFile can write into it at a fixed address.
@@ -39,14 +39,18 @@ namespace DORMEVAN
             IntPtr sbuft = hBuffer.AddrOfPinnedObject();
             int bytes = 0;
             // A read that returns fewer than 12 bytes is repeated into the start of the same
-            // buffer. Partial bytes are overwritten, not appended.
+            // buffer. Partial bytes are overwritten, not appended. A read that brings nothing
+            // within the port's read timeout ends the wait: the device has not replied.
             while (bytes != 12)
             {
                 Win32.Kernel.ReadFile(_handle, sbuft, 12, ref bytes, ref overLapEvent);
+                if (bytes == 0)
+                    break;
             }
+            hBuffer.Free();
 
             // Expected frame: DLE at byte 0, then DLE and ETX as the last two of the 12 bytes.
-            if (_rxBuffer[0] == Convert.ToByte(VSA2017VirtualCOM.RegularByte.DLE))
+            if (bytes == 12 && _rxBuffer[0] == Convert.ToByte(VSA2017VirtualCOM.RegularByte.DLE))
             {
                 if (_rxBuffer[10] == Convert.ToByte(VSA2017VirtualCOM.RegularByte.DLE))
                 {

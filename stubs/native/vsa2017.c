@@ -88,11 +88,15 @@ static void q_push(vsa_state *s, const uint8_t *b, int n)
     s->q_len += n;
 }
 
+/* DORMEVAN_STUB_ACK_BYTES (read at every ack, default 12) sends only the first n bytes of it: a
+ * dongle that answers short, or not at all with 0. */
 static void ack(vsa_state *s, uint8_t id, uint16_t status)
 {
     uint8_t a[12] = { 0x10, (uint8_t)(id | 0x80), (uint8_t)status, (uint8_t)(status >> 8), 0, 0,
                       0xAA, 0xAA, 0xAA, 0xAA, 0x10, 0x03 };
-    q_push(s, a, 12);
+    const char *env = getenv("DORMEVAN_STUB_ACK_BYTES");
+    int n = env ? atoi(env) : 12;
+    q_push(s, a, n < 0 ? 0 : n > 12 ? 12 : n);
 }
 
 static uint64_t le(const uint8_t *p, int n)

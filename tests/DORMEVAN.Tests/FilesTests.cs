@@ -194,6 +194,22 @@ namespace DORMEVAN.Tests
                 Press(host, "System", "Load Cal File");
                 Assert.Equal("file error happened!!!", host.Field<Label>("lblMessage").Text);
                 File.Copy(shipped, file, true);
+
+                // an ack that comes short, or not at all: the wait for it ends, and it reads as an error
+                DongleTests.Switch_To(host, "Stop");
+                Func<string, object[], object> call = (name, args) => typeof(MainForm).GetMethod(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(host.Form, args);
+                var dongle = host.Field<DORMEVANDongleInfo>("curDORMEVANDongle");
+                foreach (string length in new[] { "6", "0" })
+                {
+                    Environment.SetEnvironmentVariable("DORMEVAN_STUB_ACK_BYTES", length);
+                    call("Stop_DORMEVAN2015_Dongle", new object[] { dongle });
+                    object ack = null;
+                    var reader = new System.Threading.Thread(() => ack = call("Analyse_Ack_Packet", new object[] { dongle.USBDongleInfo.DeviceHandle, (byte)0x10, host.Field<byte[]>("rxBuffer") })) { IsBackground = true };
+                    reader.Start();
+                    Environment.SetEnvironmentVariable("DORMEVAN_STUB_ACK_BYTES", null);
+                    Assert.True(reader.Join(5000));
+                    Assert.Equal((ushort)0xFFFF, ack);
+                }
             }
         }
 
