@@ -517,10 +517,14 @@ namespace DORMEVAN
                         SerialDevice.Get_Virtual_SerialPort_Handle(DeviceManagement.USBDongle.VendorID[1], DeviceManagement.USBDongle.ProductID[1], USBDongle, count);
                     }
 
-                    Write_to_DORMEVANDongle(DORMEVANDongle, USBDongle);
+                    // The UI thread reads DORMEVANDongle under the same lock.
+                    lock (DORMEVANDongle)
+                    {
+                        Write_to_DORMEVANDongle(DORMEVANDongle, USBDongle);
+                    }
                     // The combo box must be updated on the UI thread, so this uses BeginInvoke,
                     // which does not wait for the update to finish.
-                    this.BeginInvoke(new UpdateHIDInvoke(this.Refresh_DORMEVAN_SerialNumber_ComboBox), new object[]{DORMEVANDongle});
+                    this.BeginInvoke(new UpdateHIDInvoke(_DORMEVANDongle => { lock (_DORMEVANDongle) Refresh_DORMEVAN_SerialNumber_ComboBox(_DORMEVANDongle); }), new object[]{DORMEVANDongle});
                 }                
             }while (bDongleCaptureThreadRunning);
         }
@@ -646,34 +650,37 @@ namespace DORMEVAN
         /// </summary>
         private Protocol.DORMEVAN2012.ErrorType Switch_Dongle(DORMEVANDongleInfo _DORMEVANDongle)
         {
-            int iIndex = Return_DORMEVANDongle_SelectedIndex(_DORMEVANDongle.USBDongleInfo.SerialNumber);
-            Close_DORMEVAN2012_Receiving_Data_Thread();
-
-            Protocol.DORMEVAN2012.ErrorType eResult = DORMEVAN2012API.Stop_Dongle(_DORMEVANDongle);
-            if (eResult == Protocol.DORMEVAN2012.ErrorType.Everything_OK)
+            lock (DORMEVANDongle)
             {
-                if (_DORMEVANDongle.DORMEVAN2012Para.Run)
+                int iIndex = Return_DORMEVANDongle_SelectedIndex(_DORMEVANDongle.USBDongleInfo.SerialNumber);
+                Close_DORMEVAN2012_Receiving_Data_Thread();
+
+                Protocol.DORMEVAN2012.ErrorType eResult = DORMEVAN2012API.Stop_Dongle(_DORMEVANDongle);
+                if (eResult == Protocol.DORMEVAN2012.ErrorType.Everything_OK)
                 {
-                    eResult = DORMEVAN2012API.Run_Dongle(_DORMEVANDongle);
-                    if (eResult == Protocol.DORMEVAN2012.ErrorType.Everything_OK)
+                    if (_DORMEVANDongle.DORMEVAN2012Para.Run)
                     {
-                        Start_DORMEVAN2012_Receiving_Data_Thread();
+                        eResult = DORMEVAN2012API.Run_Dongle(_DORMEVANDongle);
+                        if (eResult == Protocol.DORMEVAN2012.ErrorType.Everything_OK)
+                        {
+                            Start_DORMEVAN2012_Receiving_Data_Thread();
+                        }
                     }
                 }
-            }
 
-            // The stored dongle entry is replaced only on full success, so a failed switch leaves
-            // DORMEVANDongle[iIndex] with its previous settings.
-            if (eResult == Protocol.DORMEVAN2012.ErrorType.Everything_OK)
-            {
-                DORMEVANDongle[iIndex] = _DORMEVANDongle;
-            }
-            else
-            {
-                _DORMEVANDongle = DORMEVANDongle[iIndex];
-            }
+                // The stored dongle entry is replaced only on full success, so a failed switch leaves
+                // DORMEVANDongle[iIndex] with its previous settings.
+                if (eResult == Protocol.DORMEVAN2012.ErrorType.Everything_OK)
+                {
+                    DORMEVANDongle[iIndex] = _DORMEVANDongle;
+                }
+                else
+                {
+                    _DORMEVANDongle = DORMEVANDongle[iIndex];
+                }
 
-            return eResult;
+                return eResult;
+            }
         }
 
         private void Dongle_Launch_Initialize(DORMEVANDongleInfo _DORMEVANDongle)

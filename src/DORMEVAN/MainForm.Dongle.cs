@@ -46,8 +46,12 @@ namespace DORMEVAN
 
             // Maps the serial number shown in the combo box to its slot in DORMEVANDongle, so the rest
             // of this handler works on that device's parameter set.
-            int iDORMEVANDongleListBoxIndex = Return_DORMEVANDongle_SelectedIndex(((ComboBox)sender).Text);
-            curDORMEVANDongle = DORMEVANDongle[iDORMEVANDongleListBoxIndex];
+            // The dongle capture thread rebuilds DORMEVANDongle under this lock.
+            lock (DORMEVANDongle)
+            {
+                int iDORMEVANDongleListBoxIndex = Return_DORMEVANDongle_SelectedIndex(((ComboBox)sender).Text);
+                curDORMEVANDongle = DORMEVANDongle[iDORMEVANDongleListBoxIndex];
+            }
             // ------------------------------------------------------------------------------------
             // Set current dongle paremeter to defalt value
 
