@@ -244,7 +244,7 @@ namespace DORMEVAN
                                     // The 4 bytes form a little-endian magnitude that is converted
                                     // to dB, then shifted by the reference value and the user
                                     // amplitude offset. A zero word gives negative infinity.
-                                    double currentPówer = 10 * Math.Log10(rxBuffer[i * 4 + iOffset] + (rxBuffer[i * 4 + 1 + iOffset] * 256) + (rxBuffer[i * 4 + 2 + iOffset] * 256 * 256) + (rxBuffer[i * 4 + 3 + iOffset] * 256 * 256 * 256)) - fReferenceValue + curDORMEVANDongle.VSA2017Para.AmplitudeOffset;
+                                    double currentPówer = 10 * Math.Log10(rxBuffer[i * 4 + iOffset] + (rxBuffer[i * 4 + 1 + iOffset] * 256) + (rxBuffer[i * 4 + 2 + iOffset] * 256 * 256) + ((uint)rxBuffer[i * 4 + 3 + iOffset] * 256 * 256 * 256)) - fReferenceValue + curDORMEVANDongle.VSA2017Para.AmplitudeOffset;
                                     
                                    
                                     // With the waterfall active, points feed only the waterfall.
@@ -956,7 +956,9 @@ namespace DORMEVAN
 
 
 
-            return Win32.Kernel.WriteFile(_handle, p_TxDataBufferObject, _txBufferSize, ref nBytesWritten, ref ovlInfo);
+            int iResult = Win32.Kernel.WriteFile(_handle, p_TxDataBufferObject, _txBufferSize, ref nBytesWritten, ref ovlInfo);
+            h_TxDataBufferObject.Free();
+            return iResult;
         }
     }
 
