@@ -46,8 +46,12 @@ namespace DORMEVAN
 
             // Maps the serial number shown in the combo box to its slot in DORMEVANDongle, so the rest
             // of this handler works on that device's parameter set.
-            int iDORMEVANDongleListBoxIndex = Return_DORMEVANDongle_SelectedIndex(((ComboBox)sender).Text);
-            curDORMEVANDongle = DORMEVANDongle[iDORMEVANDongleListBoxIndex];
+            // The dongle capture thread rebuilds DORMEVANDongle under this lock.
+            lock (DORMEVANDongle)
+            {
+                int iDORMEVANDongleListBoxIndex = Return_DORMEVANDongle_SelectedIndex(((ComboBox)sender).Text);
+                curDORMEVANDongle = DORMEVANDongle[iDORMEVANDongleListBoxIndex];
+            }
             // ------------------------------------------------------------------------------------
             // Set current dongle paremeter to defalt value
 
@@ -173,11 +177,10 @@ namespace DORMEVAN
 
 
             
+            // rxBuffer stays pinned while ReadFile writes into it; Close_DORMEVAN2015_Receive_Data_Thread
+            // frees the handle once this thread has ended.
             hRxDataBufferObject = GCHandle.Alloc(rxBuffer, GCHandleType.Pinned);
             pRxDataBufferObject = hRxDataBufferObject.AddrOfPinnedObject();
-            
-            if (hRxDataBufferObject.IsAllocated)
-                hRxDataBufferObject.Free();               
 
 
             
@@ -241,7 +244,7 @@ namespace DORMEVAN
                                     // The 4 bytes form a little-endian magnitude that is converted
                                     // to dB, then shifted by the reference value and the user
                                     // amplitude offset. A zero word gives negative infinity.
-                                    double currentPówer = 10 * Math.Log10(rxBuffer[i * 4 + iOffset] + (rxBuffer[i * 4 + 1 + iOffset] * 256) + (rxBuffer[i * 4 + 2 + iOffset] * 256 * 256) + (rxBuffer[i * 4 + 3 + iOffset] * 256 * 256 * 256)) - fReferenceValue + curDORMEVANDongle.VSA2017Para.AmplitudeOffset;
+                                    double currentPówer = 10 * Math.Log10(rxBuffer[i * 4 + iOffset] + (rxBuffer[i * 4 + 1 + iOffset] * 256) + (rxBuffer[i * 4 + 2 + iOffset] * 256 * 256) + ((uint)rxBuffer[i * 4 + 3 + iOffset] * 256 * 256 * 256)) - fReferenceValue + curDORMEVANDongle.VSA2017Para.AmplitudeOffset;
                                     
                                    
                                     // With the waterfall active, points feed only the waterfall.
@@ -671,6 +674,9 @@ namespace DORMEVAN
                 }
 
             }
+
+            if (hRxDataBufferObject.IsAllocated)
+                hRxDataBufferObject.Free();
             
         }
         //=======================================================================
@@ -950,7 +956,9 @@ namespace DORMEVAN
 
 
 
-            return Win32.Kernel.WriteFile(_handle, p_TxDataBufferObject, _txBufferSize, ref nBytesWritten, ref ovlInfo);
+            int iResult = Win32.Kernel.WriteFile(_handle, p_TxDataBufferObject, _txBufferSize, ref nBytesWritten, ref ovlInfo);
+            h_TxDataBufferObject.Free();
+            return iResult;
         }
     }
 
