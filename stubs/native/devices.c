@@ -395,8 +395,10 @@ WS_EXPORT BOOL SetupDiDestroyDeviceInfoList(void *set)
     return 1;
 }
 
-/* SP_DEVICE_INTERFACE_DATA: cbSize, InterfaceClassGuid, Flags, Reserved (ULONG_PTR: 28 bytes in a
- * 32-bit process, 32 in a 64-bit one). Only as many bytes as cbSize says are written. */
+/* SP_DEVICE_INTERFACE_DATA and SP_DEVINFO_DATA: cbSize, a GUID, a DWORD, Reserved (ULONG_PTR): 28
+ * bytes in a 32-bit process, 32 in a 64-bit one. cbSize must say the size of this process. */
+#define SP_DATA_SIZE (24 + (int32_t)sizeof(uintptr_t))
+
 WS_EXPORT BOOL SetupDiEnumDeviceInterfaces(void *set, void *devinfo, const uint8_t *guid, DWORD index, uint8_t *data)
 {
     devinfo_set *s = set;
@@ -405,27 +407,27 @@ WS_EXPORT BOOL SetupDiEnumDeviceInterfaces(void *set, void *devinfo, const uint8
     int32_t cb;
     if (!data || !guid) { errno = ERROR_INVALID_PARAMETER; return 0; }
     memcpy(&cb, data, 4);
-    if (cb != 28 && cb != 32) { errno = ERROR_INVALID_USER_BUFFER; return 0; }
+    if (cb != SP_DATA_SIZE) { errno = ERROR_INVALID_USER_BUFFER; return 0; }
     if ((int)index >= s->count) { errno = ERROR_NO_MORE_ITEMS; return 0; }
     int32_t flags = 1 /* SPINT_ACTIVE */;
     memcpy(data + 4, guid, 16);
     memcpy(data + 20, &flags, 4);
-    uint64_t reserved = index + 1;
-    memcpy(data + 24, &reserved, cb - 24);
+    uintptr_t reserved = index + 1;
+    memcpy(data + 24, &reserved, sizeof reserved);
     errno = 0;
     return 1;
 }
 
 /* SP_DEVICE_INTERFACE_DETAIL_DATA: cbSize (the fixed part: 8 in a 64-bit process, 5 or 6 in a
  * 32-bit one), then the path as 8-bit characters (the ANSI form, which is what CharSet.Auto means
- * under Mono on Unix). */
+ * under Mono on Unix). A SP_DEVINFO_DATA given has its cbSize checked; nothing is written to it. */
 WS_EXPORT BOOL SetupDiGetDeviceInterfaceDetail(void *set, const uint8_t *data, uint8_t *detail, int32_t size,
                                                int32_t *required, void *devinfo)
 {
     devinfo_set *s = set;
-    (void)devinfo;
     if (!s || (intptr_t)s == INVALID_HANDLE || s->magic != 0x53444931) { errno = ERROR_INVALID_HANDLE; return 0; }
     if (!data) { errno = ERROR_INVALID_PARAMETER; return 0; }
+    if (devinfo && *(const int32_t *)devinfo != SP_DATA_SIZE) { errno = ERROR_INVALID_USER_BUFFER; return 0; }
     uint32_t reserved = 0;
     memcpy(&reserved, data + 24, 4);
     if (reserved < 1 || (int)reserved > s->count) { errno = ERROR_INVALID_PARAMETER; return 0; }
@@ -473,25 +475,35 @@ WS_EXPORT BOOL HidD_GetSerialNumberString(intptr_t h, uint8_t *buf, int32_t len)
     return 1;
 }
 
-/* The preparsed data is a token; HidP_GetCaps reports the 64-byte reports of the dongle. */
-WS_EXPORT BOOL HidD_GetPreparsedData(intptr_t h, int32_t *pp)
+/* The preparsed data is a pointer to a byte of the stand-in's own, one per handle, set while the
+ * data is held; HidP_GetCaps reports the 64-byte reports of the dongle. */
+static uint8_t g_preparsed[MAX_HANDLES];
+
+static int preparsed_held(intptr_t pp)
+{
+    return pp >= (intptr_t)g_preparsed && pp < (intptr_t)(g_preparsed + MAX_HANDLES) && *(uint8_t *)pp;
+}
+
+WS_EXPORT BOOL HidD_GetPreparsedData(intptr_t h, intptr_t *pp)
 {
     device *d = ws_handle_device(h, DEV_D2012);
     if (!d || !pp) return 0;
-    *pp = 0x50500000 | (int32_t)((h - HANDLE_BASE) / 4);
+    uint8_t *held = &g_preparsed[(h - HANDLE_BASE) / 4];
+    *held = 1;
+    *pp = (intptr_t)held;
     return 1;
 }
 
-WS_EXPORT BOOL HidD_FreePreparsedData(int32_t *pp)
+WS_EXPORT BOOL HidD_FreePreparsedData(intptr_t pp)
 {
-    if (!pp || (*pp & 0xFFFF0000) != 0x50500000) return 0;
-    *pp = 0;
+    if (!preparsed_held(pp)) return 0;
+    *(uint8_t *)pp = 0;
     return 1;
 }
 
-WS_EXPORT int32_t HidP_GetCaps(int32_t pp, uint16_t *caps)
+WS_EXPORT int32_t HidP_GetCaps(intptr_t pp, uint16_t *caps)
 {
-    if ((pp & 0xFFFF0000) != 0x50500000 || !caps) return (int32_t)0xC0110001; /* HIDP_STATUS_INVALID_PREPARSED_DATA */
+    if (!preparsed_held(pp) || !caps) return (int32_t)0xC0110001; /* HIDP_STATUS_INVALID_PREPARSED_DATA */
     memset(caps, 0, 64);
     caps[0] = 0x0001;       /* Usage */
     caps[1] = 0xFF00;       /* UsagePage: vendor defined */

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using AxTeeChart;
+using DeviceManagement;
 using Xunit;
 
 namespace DORMEVAN.Tests
@@ -78,6 +80,30 @@ namespace DORMEVAN.Tests
                 Assert.False(host.Field<Panel>("pnlFunctionButtons").Enabled);
                 Assert.Equal("DORMEVAN USB Spectrum Analyzer", host.Field<Label>("lblSummary").Text);
             }
+        }
+
+        [Fact]
+        public void The_HID_dongle_is_enumerated_and_its_capabilities_read_with_the_sizes_of_this_process()
+        {
+            Environment.SetEnvironmentVariable("DORMEVAN_STUB_DONGLES", FormHost.DORMEVAN2012Serial);
+            Guid hid = HIDDevice.Interface_Guid();
+            string path = Assert.Single(USBDongle.Enumerate_Device_Paths(hid, 0x0483, 0x5750));
+            IntPtr set = USBAPI.SetupDiGetClassDevs(ref hid, null, IntPtr.Zero, USBAPI.DIGCF.DIGCF_PRESENT | USBAPI.DIGCF.DIGCF_DEVICEINTERFACE);
+            var data = new USBAPI.SP_DEVICE_INTERFACE_DATA { cbSize = Marshal.SizeOf(typeof(USBAPI.SP_DEVICE_INTERFACE_DATA)) };
+            int size = 0;
+            Assert.True(USBAPI.SetupDiEnumDeviceInterfaces(set, IntPtr.Zero, ref hid, 0, ref data));
+            USBAPI.SetupDiGetDeviceInterfaceDetail(set, ref data, IntPtr.Zero, 0, ref size, new USBAPI.SP_DEVINFO_DATA());
+            Assert.Equal(4 + path.Length + 1, size);
+            USBAPI.SetupDiDestroyDeviceInfoList(set);
+
+            IntPtr handle = Win32.Kernel.CreateFile(path, Win32.Kernel.GENERIC_READ, Win32.Kernel.FILE_SHARE_READ | Win32.Kernel.FILE_SHARE_WRITE, IntPtr.Zero, Win32.Kernel.OPEN_EXISTING, 0, IntPtr.Zero);
+            IntPtr preparsed = IntPtr.Zero;
+            var caps = new USBAPI.HIDP_CAPS();
+            Assert.True(USBAPI.HidD_GetPreparsedData(handle, ref preparsed));
+            Assert.Equal(0x00110000, USBAPI.HidP_GetCaps(preparsed, ref caps));
+            Assert.Equal(65, caps.InputReportByteLength);
+            Assert.True(USBAPI.HidD_FreePreparsedData(preparsed));
+            Win32.Kernel.CloseHandle(handle);
         }
 
         [Fact]
