@@ -694,11 +694,17 @@ namespace DongleParameter
             {
                 // In low band the sweep starts at 0, so the span is twice the centre. Example:
                 // centre 800000 gives span 1600000; because that lies inside (1 MHz, 2 MHz] it
-                // becomes 2000000, and the centre becomes 1000000.
+                // becomes 2000000, and the centre becomes 1000000. A span below 1000 becomes 1000,
+                // and the centre 500.
                 _DORMEVANDongle.VSA2017Para.SpanFrequency = _DORMEVANDongle.VSA2017Para.CenterFrequency * 2;
                 if (_DORMEVANDongle.VSA2017Para.SpanFrequency > LowBandSpan[1] && _DORMEVANDongle.VSA2017Para.SpanFrequency <= LowBandSpan[2])
                 {
                     _DORMEVANDongle.VSA2017Para.SpanFrequency = LowBandSpan[2];
+                    _DORMEVANDongle.VSA2017Para.CenterFrequency = _DORMEVANDongle.VSA2017Para.SpanFrequency / 2;
+                }
+                else if (_DORMEVANDongle.VSA2017Para.SpanFrequency < LowBandSpan[0])
+                {
+                    _DORMEVANDongle.VSA2017Para.SpanFrequency = LowBandSpan[0];
                     _DORMEVANDongle.VSA2017Para.CenterFrequency = _DORMEVANDongle.VSA2017Para.SpanFrequency / 2;
                 }
                 // The start comes out as 0 whenever the span equals twice the centre.

@@ -342,6 +342,7 @@ namespace DORMEVAN.Tests
             Assert.StartsWith("FFT 0x088 6199000000 ", set(6200000000, 1000000));             // held below the top
             Assert.StartsWith("LowBand 0x0E4 0 ", set(1000000, 1000000));                     // centre of 1 MHz or less: low band, from 0
             Assert.StartsWith("LowBand 0x0EC 0 ", set(400000, 1000000));
+            Assert.StartsWith("LowBand 0x0EC 0 ", set(300, 1000000));                          // the least low-band span, 1 kHz
         }
     }
 }
