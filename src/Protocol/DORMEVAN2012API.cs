@@ -45,9 +45,9 @@ namespace Protocol
 
 	    private static bool Match_Serial_Number(DongleParameter.DORMEVANDongleInfo _DORMEVANDongle)
 	    {
-	        // The path is passed to native code as a pointer to its first byte; GetBytes adds no
+	        // The path is passed to native code as a pointer to its first byte, so it carries a
 	        // terminating zero.
-	        var _InBuffer = System.Text.Encoding.ASCII.GetBytes(SystemFolder.FoldersOperation.MasterFolderPath);
+	        var _InBuffer = System.Text.Encoding.ASCII.GetBytes(SystemFolder.FoldersOperation.MasterFolderPath + "\0");
 	        // The native call writes the serial number into this 10-byte buffer.
 	        var _OutBuffer = new byte[10];
 	        var _ReturnCode = Output_Serial_Number(ref _InBuffer[0], ref _OutBuffer[0]);
@@ -88,7 +88,7 @@ namespace Protocol
 
 		    if (!Match_Serial_Number(_DORMEVANDongle)) return DORMEVAN2012.ErrorType.CalibrationFile_Inexistence;
 
-		    byte[] _MasterFolderPath = System.Text.Encoding.ASCII.GetBytes(SystemFolder.FoldersOperation.MasterFolderPath);
+		    byte[] _MasterFolderPath = System.Text.Encoding.ASCII.GetBytes(SystemFolder.FoldersOperation.MasterFolderPath + "\0");
 		    return (DORMEVAN2012.ErrorType) Start_Dongle(_DORMEVANDongle.USBDongleInfo.DeviceHandle, _CenterFreq, _FreqSpan,
 		        _ResolutionBandwidth, _SweepsPoints, _RefLevel, _SweepTime, _Attenuation, ref _MasterFolderPath[0]);
         }

@@ -46,24 +46,21 @@ void d2012_flush(device *d)
 
 /* ---------------------------------------------------------------- calibration files */
 
-/* The folder path comes as ASCII with no terminating zero: take the longest run of printable
- * characters, and the longest prefix of it that is a folder holding amp_ofst.dat (backslashes
- * are tried as they are and as '/'). */
+/* The folder path comes as an ASCII C string: it names the folder holding amp_ofst.dat
+ * (backslashes are tried as they are and as '/'). */
 static int cal_folder(const uint8_t *p, char *out, size_t n)
 {
     char text[1024], try_[1024];
     struct stat sb;
     size_t len = 0;
     if (!p) return 0;
-    while (len < sizeof text - 1 && p[len] >= 0x20 && p[len] < 0x7F) { text[len] = (char)p[len]; len++; }
-    for (; len > 0; len--) {
-        for (int conv = 0; conv < 2; conv++) {
-            for (size_t i = 0; i < len; i++) try_[i] = (conv && text[i] == '\\') ? '/' : text[i];
-            try_[len] = 0;
-            char f[1200];
-            snprintf(f, sizeof f, "%s/amp_ofst.dat", try_);
-            if (stat(f, &sb) == 0 && S_ISREG(sb.st_mode)) { snprintf(out, n, "%s", try_); return 1; }
-        }
+    while (len < sizeof text - 1 && p[len]) { text[len] = (char)p[len]; len++; }
+    for (int conv = 0; conv < 2; conv++) {
+        for (size_t i = 0; i < len; i++) try_[i] = (conv && text[i] == '\\') ? '/' : text[i];
+        try_[len] = 0;
+        char f[1200];
+        snprintf(f, sizeof f, "%s/amp_ofst.dat", try_);
+        if (stat(f, &sb) == 0 && S_ISREG(sb.st_mode)) { snprintf(out, n, "%s", try_); return 1; }
     }
     return 0;
 }
