@@ -69,15 +69,22 @@ namespace DeviceManagement
         {
             // Enum-to-string concatenation yields the member name, for example "select * from
             // Win32_Processor".
-            ManagementObjectSearcher searcher = new ManagementObjectSearcher("select * from " + _HardwareType);
-            foreach (ManagementObject mo in searcher.Get())
-            {                
-                foreach (PropertyData proper in mo.Properties)
-                {                    
-                    // Properties with no value are skipped, and output goes only to the console.
-                    if (proper.Value != null)
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("select * from " + _HardwareType))
+            using (ManagementObjectCollection collection = searcher.Get())
+            {
+                foreach (ManagementObject mo in collection)
+                {
+                    using (mo)
                     {
-                        Console.WriteLine(proper.Name + ":" + proper.Value.ToString());
+                        foreach (PropertyData proper in mo.Properties)
+                        {
+                            // Properties with no value are skipped, and output goes only to the
+                            // console.
+                            if (proper.Value != null)
+                            {
+                                Console.WriteLine(proper.Name + ":" + proper.Value.ToString());
+                            }
+                        }
                     }
                 }
             }

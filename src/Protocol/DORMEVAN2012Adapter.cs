@@ -371,7 +371,7 @@ namespace Protocol
                     }
                 }
 				// Check Last return
-				if (_Buffer.Count >= PacketMinLength)
+				if (_Buffer.Count >= PacketMinLength - 1)
 				{
 					// The second-to-last byte must be DLE and the last byte must be ETX. The 0xAA
 					// bytes are not checked.
