@@ -557,7 +557,7 @@ namespace DORMEVAN
         {
             if (SpectrumAnalyzer.Model.Return_Product_Name(_DongleSerialNumber) == SpectrumAnalyzer.Model.ProductName[0])
             {
-                byte[] bytPath = Encoding.ASCII.GetBytes(FoldersOperation.MasterFolderPath);
+                byte[] bytPath = Encoding.ASCII.GetBytes(FoldersOperation.MasterFolderPath + "\0");
                 byte[] bytSerialNumber = new byte[10];
                 string strTrackingGeneratorSerialNumber = _DongleSerialNumber.Substring(0, 5) + "00001" + _DongleSerialNumber.Substring(10);
                 byte bResult = DORMEVAN2012API.Output_Serial_Number(ref bytPath[0], ref bytSerialNumber[0]);
