@@ -653,6 +653,7 @@ namespace DORMEVAN
             // throws for anything outside that range, including the Int32.MaxValue no-match
             // result.
             Win32.User.keybd_event(Convert.ToByte(((Button)sender).Tag), 0, 0, 0);
+            Win32.User.keybd_event(Convert.ToByte(((Button)sender).Tag), 0, Win32.User.KEYEVENTF_KEYUP, 0);
         }
         #endregion
     }

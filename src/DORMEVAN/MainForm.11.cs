@@ -154,10 +154,15 @@ namespace DORMEVAN
       }
       else if (e.KeyValue == Convert.ToInt32(Keys.Right))
       {
-        // Right at the end appends a zero, which makes room for a new lower digit.
+        // Right at the end appends a zero, which makes room for a new lower digit. An integer gets
+        // the dot first, so "12" becomes "12.0" and keeps its value.
         if (((TextBox)sender).SelectionStart == ((TextBox)sender).Text.Length)
         {
           e.Handled = true;
+          if (((TextBox)sender).Text.IndexOf(CustomizeButtons.AllButtons.KeyButtonsDescription[10]) < 0)
+          {
+            ((TextBox)sender).Text = ((TextBox)sender).Text + CustomizeButtons.AllButtons.KeyButtonsDescription[10];
+          }
           ((TextBox)sender).Text = ((TextBox)sender).Text + "0";
           ((TextBox)sender).SelectionStart = ((TextBox)sender).Text.Length;
         }

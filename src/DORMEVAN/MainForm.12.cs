@@ -15,8 +15,8 @@ namespace DORMEVAN
         /// <summary>
         /// Applies a typed value to whichever setting opened the input box. The setting is
         /// identified by the ID in txtInput.Tag, and the unit comes from the text of the key that
-        /// was pressed. An empty text box does nothing. A combo-box input only hides the input
-        /// controls.
+        /// was pressed. A text box that holds no number (empty, or only a sign or a dot) does
+        /// nothing. A combo-box input only hides the input controls.
         /// </summary>
         private void btnEnter_Click(object sender, EventArgs e)
         {
@@ -31,9 +31,9 @@ namespace DORMEVAN
 
             if (txtInput.Visible == true)
             {
-                if (txtInput.Text != string.Empty)
+                double inputValue;
+                if (double.TryParse(txtInput.Text, out inputValue))
                 {
-                    double inputValue = Convert.ToDouble(txtInput.Text);
                     // If the pressed key's text is not a frequency or time unit, the index falls
                     // outside the unit arrays and the unit already shown in lblInputUnit is kept.
                     int unitIndex = Return_Enter_Button_Index(((Button)sender).Text);

@@ -120,6 +120,9 @@ namespace DORMEVAN.Tests
 
                 Keys(host, "BB1500");
                 Assert.Equal("1500", box.Text);
+                Keys(host, "R");      // → at the end of an integer opens the tenths, the value stays
+                Assert.Equal("1500.0", box.Text);
+                Keys(host, "BB");
                 Enter(host, "Hz");
                 Got(host, D12, "step", "3");
 
@@ -136,6 +139,10 @@ namespace DORMEVAN.Tests
                 Assert.Equal("", box.Text);
                 Enter(host, "MHz");
                 Assert.Equal(stops, Sent(D12, null, "stop"));
+                Assert.Equal("3.5KHz", Value(host, "Span"));
+                Keys(host, "-");      // a sign alone is no number either
+                Assert.Equal("-", box.Text);
+                Enter(host, "MHz");
                 Assert.Equal("3.5KHz", Value(host, "Span"));
                 Keys(host, "E");
                 Assert.True(host.WaitUntil(() => !box.Visible));   // the key goes through the X server
