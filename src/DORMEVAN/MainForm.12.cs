@@ -43,8 +43,7 @@ namespace DORMEVAN
                     int functionID = ((CustomizeButtons.SecondFunctionButtonInfo)txtInput.Tag).ID;
 
                     // Every setting in this list is entered as a frequency and converted through
-                    // FrequencyUnit. The frequency offset is the exception: it is listed here but
-                    // stores the raw typed number further down.
+                    // FrequencyUnit.
                     if (functionID == CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012FrequencySecondFunctionButtons[0].ID ||
                         functionID == CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012FrequencySecondFunctionButtons[1].ID ||
                         functionID == CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012FrequencySecondFunctionButtons[2].ID ||

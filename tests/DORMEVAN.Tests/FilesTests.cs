@@ -206,6 +206,9 @@ namespace DORMEVAN.Tests
                 Press(host, "System", "Freq Offset");
                 Enter(host, "2500", "Hz");
                 Assert.Contains(";start=" + (para.ptlFrequency + 2500) + ";", Last_Command("config"));
+                Press(host, "System", "Freq Offset");
+                Enter(host, "3", "KHz");
+                Assert.Contains(";start=" + (para.ptlFrequency + 3000) + ";", Last_Command("config"));
 
                 Press(host, "System", "Amp Offset");
                 Enter(host, "10", "Enter");
