@@ -588,9 +588,9 @@ namespace DORMEVAN
 					tchWaterfallSpectralAnalysis.Axis.Left.Labels.Clear();
 					for (int i = 0; i < _Value.Length; i++)
 					{
-						// Label positions use the main chart's left-axis increment, not the
-						// waterfall's own value of 10.
-						tchWaterfallSpectralAnalysis.Axis.Left.Labels.Add(i * tchSpectralAnalysis.Axis.Left.Increment, _Value[i]);
+						// Label positions step by the waterfall's own increment of 10, whatever
+						// the main chart's left axis is divided by.
+						tchWaterfallSpectralAnalysis.Axis.Left.Labels.Add(i * tchWaterfallSpectralAnalysis.Axis.Left.Increment, _Value[i]);
 						tchWaterfallSpectralAnalysis.Axis.Left.Labels[tchWaterfallSpectralAnalysis.Axis.Left.Labels.Count() - 1].Font.Size = tchSpectralAnalysis.Axis.Left.Labels.Font.Size;
 					}
 					tchWaterfallSpectralAnalysis.Series(0).Clear();

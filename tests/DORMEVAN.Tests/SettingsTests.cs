@@ -244,6 +244,10 @@ namespace DORMEVAN.Tests
                 Assert.Equal("86.75", Value(host, "Amplitude"));
                 Assert.Equal(86.75, chart.Axis.Left.Maximum);
                 Assert.EndsWith("[dBuV]", chart.SubHeader.Text[0]);
+
+                host.Field<Button[]>("btnAuxiliaryFuction").First(b => b.Text == "WaterFall").PerformClick();
+                var level = host.Field<AxTChart>("tchWaterfallSpectralAnalysis").Axis.Left.Labels[8];   // the last of 0..80, whatever Div is
+                Assert.Equal(80.0, level.GetType().GetField("Value", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(level));
             }
         }
 
