@@ -153,8 +153,11 @@ namespace DORMEVAN
 
             do
             {
-                siDeviceDescriptionMinSize = Return_Device_Description_Label_MinSize(new Font(Common.Constant.DefaultFontName, curFontSize));
-                siDeviceContentMinSize = Return_Device_Content_Label_MinSize(new Font(Common.Constant.DefaultFontName, curFontSize));
+                using (Font font = new Font(Common.Constant.DefaultFontName, curFontSize))
+                {
+                    siDeviceDescriptionMinSize = Return_Device_Description_Label_MinSize(font);
+                    siDeviceContentMinSize = Return_Device_Content_Label_MinSize(font);
+                }
                 // Estimates the width of the right panel group: two description/content label
                 // pairs side by side plus five horizontal gaps.
                 iRightPanelGroupWidth = (siDeviceDescriptionMinSize.Width + siDeviceContentMinSize.Width) * 2 + iHorizontalSpace * 5;
@@ -162,9 +165,9 @@ namespace DORMEVAN
             } while (iRightPanelGroupWidth < this.ClientRectangle.Width * 0.26);
 
             // The loop has already incremented one step past the size that crossed the limit, so
-            // subtract 2 to return the last size that stayed under it. When even 1pt crosses the
-            // limit, the result is 0.
-            return curFontSize - 2;
+            // subtract 2 to return the last size that stayed under it. It is never below 5pt, the
+            // least that Set_Controls_Font can take, as it makes the Enter keys' font 4pt smaller.
+            return Math.Max(5f, curFontSize - 2);
         }
 
         private void Locate_Message_Display_Panel()

@@ -30,6 +30,11 @@ namespace DORMEVAN.Tests
                 Assert.Equal("DORMEVAN USB Spectrum Analyzer", host.Field<Label>("lblSummary").Text);
                 Assert.Equal("Stop", host.Field<Button[]>("btnSystem").Last().Text);
                 Assert.True(System.IO.File.Exists(SystemFolder.FoldersOperation.AdapterFolderPath.Replace('\\', '/') + "/settings.dat"));
+
+                host.Form.ClientSize = new System.Drawing.Size(400, 300);   // narrow beside the screen: the font search ends at its least size
+                var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                object size = typeof(MainForm).GetMethod("Return_Best_FontSize", flags).Invoke(host.Form, null);
+                typeof(MainForm).GetMethod("Set_Controls_Font", flags).Invoke(host.Form, new[] { size });
             }
         }
     }
