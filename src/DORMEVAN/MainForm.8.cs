@@ -490,12 +490,11 @@ namespace DORMEVAN
                     cboDeviceSerialNumber[0].Items.Add(_DORMEVANDongle[i].USBDongleInfo.SerialNumber.Substring(0, 10));
                     FoldersOperation.Dongle_SubDirectories_Initialize(_DORMEVANDongle[i].USBDongleInfo.SerialNumber);
 
-                    // The earlier selection is kept by serial number when the list is rebuilt. The
-                    // index is i, which counts skipped empty entries, so it matches the combo
-                    // position only when nothing before it was skipped.
+                    // The earlier selection is kept by serial number when the list is rebuilt, at
+                    // the combo position of the entry just added; skipped empty entries have none.
                     if (strBeforeRefreshText == _DORMEVANDongle[i].USBDongleInfo.SerialNumber.Substring(0, 10))
                     {
-                        iBeforeRSelectedIndex = i;
+                        iBeforeRSelectedIndex = cboDeviceSerialNumber[0].Items.Count - 1;
                     }
                 }
             }

@@ -73,6 +73,11 @@ namespace DORMEVAN.Tests
                 Assert.Equal("VSA6G2A USB Vector Spectrum Analyer", host.Field<Label>("lblSummary").Text);
                 Assert.True(host.Field<Panel>("pnlFunctionButtons").Enabled);
 
+                // an empty entry before the selected dongle takes no place in the combo
+                var dongles = new List<DongleParameter.DORMEVANDongleInfo> { new DongleParameter.DORMEVANDongleInfo(), host.Field<List<DongleParameter.DORMEVANDongleInfo>>("DORMEVANDongle")[0] };
+                typeof(MainForm).GetMethod("Refresh_DORMEVAN_SerialNumber_ComboBox", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(host.Form, new object[] { dongles });
+                Assert.Equal(0, serials.SelectedIndex);
+
                 Environment.SetEnvironmentVariable("DORMEVAN_STUB_DONGLES", "");
                 Assert.True(host.WaitUntil(() => serials.Items.Count == 0));
                 Assert.False(host.Field<Panel>("pnlFunctionButtons").Enabled);
