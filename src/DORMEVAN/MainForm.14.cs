@@ -695,8 +695,9 @@ namespace DORMEVAN
                     //=== x axis start ===//
                     _TeeChart.Axis.Bottom.SetMinMax(0, TotalPoints);
                     // With TotalPoints 1001 the increment is (1001 - 1 - 0) / 10 = 100, giving
-                    // ticks 0, 100, …, 1000; the loop below indexes FrequencyArray at each tick,
-                    // so it must cover index 1000.
+                    // ticks 0, 100, …, 1000. The loop below labels each tick with start + tick *
+                    // step, as FrequencyArray is made, so the last tick of an even count (400 on
+                    // the axis of 401) gets its frequency though the list ends one point before.
                     _TeeChart.Axis.Bottom.Increment = (_TeeChart.Axis.Bottom.Maximum - 1 - _TeeChart.Axis.Bottom.Minimum) / 10; // 10 division of x axis
 
                     _TeeChart.Series((int)Constant.SpectralAnalysisNormalSeriesTitleIndex.SpectralAnalysis).Clear();
@@ -707,7 +708,7 @@ namespace DORMEVAN
                         // data.
                         _TeeChart.Series((int)Constant.SpectralAnalysisNormalSeriesTitleIndex.SpectralAnalysis).AddNullXY(i,
                                                                                                                            0,
-                                                   Convert.ToString(Unit.UnitConversion.ReturnValueWithUnit(Convert.ToDouble(FrequencyArray[i]) / Convert.ToDouble(DongleParameter.VSA2017.FrequencyResolutionRatio), FrequencyUnit)));
+                                                   Convert.ToString(Unit.UnitConversion.ReturnValueWithUnit(StartFrequency + Step * Convert.ToUInt64(i), FrequencyUnit)));
                     }
 
                     _TeeChart.Axis.Bottom.Title.Caption = Constant.SpectralAnalysisAxisTitle[(int)Constant.SpectralAnalysisAxisTitleIndex.Frequency] + "[" + FrequencyUnit + "]";
