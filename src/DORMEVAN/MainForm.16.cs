@@ -41,11 +41,10 @@ namespace DORMEVAN
         private string Get_Marks_Infomation_String()
         {
             string MarksInfomationString = string.Empty;
-            // Series index comes from the current marker only; a marker is skipped when that
-            // series has no points, whichever series the marker itself is on.
-            int SourceSeriesIndex = Get_tchSpectralAnalysis_Series_Index(MarkFunction.MarkerOfSpectrumAnalyzer[CurrentMarksIndex].SeriesIndex);
             for (int i=MarkFunction.MarkerOfSpectrumAnalyzer.GetLowerBound(0); i<MarkFunction.MarkerOfSpectrumAnalyzer.Length; i++)
             {
+                // A marker is skipped when the series it is on has no points.
+                int SourceSeriesIndex = Get_tchSpectralAnalysis_Series_Index(MarkFunction.MarkerOfSpectrumAnalyzer[i].SeriesIndex);
                 if (!Is_Marks_Visible(i) || tchSpectralAnalysis.Series(SourceSeriesIndex).Count == 0) continue;
                 double x = 0.0, y = 0.0;    // mark x, y
                 string baseunitname;
