@@ -731,9 +731,8 @@ namespace DORMEVAN
             if (SpectralAnalysisNormalSeriesActiveFlag[8] == true)
             {
                 WaterfallFunction.Waterfall_Parameter_Initialize(this.tchWaterfallSpectralAnalysis.Axis.Bottom.Maximum);
-                // There are nine labels, at left-axis positions 0 to 80 in steps of 10. The step
-                // is taken from the spectrum chart's left Increment, so that Increment must be 10
-                // for the labels to line up.
+                // There are nine labels, at left-axis positions 0 to 80 in steps of the
+                // waterfall's own increment of 10.
                 string[] strAmplitudeArray = new string[9];
                 string strRefLevel = string.Empty;
                 WaterfallFunction.Make_Left_Axis_Labels(curDORMEVANDongle, ref strAmplitudeArray, ref strRefLevel);
@@ -744,7 +743,7 @@ namespace DORMEVAN
                 tchWaterfallSpectralAnalysis.Axis.Left.Labels.Clear();
                 for (int i = 0; i < strAmplitudeArray.Length; i++)
                 {
-                    tchWaterfallSpectralAnalysis.Axis.Left.Labels.Add(i * this.tchSpectralAnalysis.Axis.Left.Increment, strAmplitudeArray[i]);
+                    tchWaterfallSpectralAnalysis.Axis.Left.Labels.Add(i * tchWaterfallSpectralAnalysis.Axis.Left.Increment, strAmplitudeArray[i]);
                     tchWaterfallSpectralAnalysis.Axis.Left.Labels[tchWaterfallSpectralAnalysis.Axis.Left.Labels.Count() - 1].Font.Size = tchSpectralAnalysis.Axis.Left.Labels.Font.Size;
                 }
                 tchWaterfallSpectralAnalysis.Series(0).Active = true;
