@@ -40,7 +40,7 @@ namespace DORMEVAN {
                 // constellation colour, whatever its position in the chart.
                 _TeeChart.AddSeries(ESeriesClass.scPoint);
                 _TeeChart.Series(_TeeChart.SeriesCount - 1).asPoint.Dark3D					= false;
-                _TeeChart.Series(_TeeChart.SeriesCount - 1).asPoint.Pointer.Style			= EPointerStyle.ptCircle;
+                _TeeChart.Series(_TeeChart.SeriesCount - 1).asPoint.Pointer.Style			= EPointerStyle.psCircle;
                 _TeeChart.Series(_TeeChart.SeriesCount - 1).asPoint.Pointer.Pen.Visible	= true;
                 _TeeChart.Series(_TeeChart.SeriesCount - 1).Active						= true;
                 _TeeChart.Series(_TeeChart.SeriesCount - 1).Color							= Constant.ConstellationChartSeriesColor;
@@ -106,7 +106,7 @@ namespace DORMEVAN {
                     _TeeChart.Series(_TeeChart.SeriesCount - 1).asShape.Pen.Width		= 1;
                     _TeeChart.Series(_TeeChart.SeriesCount - 1).asShape.Style			= EShapeStyle.chasRectangle;
                     _TeeChart.Series(_TeeChart.SeriesCount - 1).asShape.Transparent		= true;
-                    _TeeChart.Series(_TeeChart.SeriesCount - 1).asShape.VertAlign		= ETeeVertAlign.vaCenter;
+                    _TeeChart.Series(_TeeChart.SeriesCount - 1).asShape.VertAlign		= ETeeVertAlign.vtaCenter;
                     // Axis XY style places the rectangle in axis units, so the marker follows the
                     // data scale rather than the pixel layout.
                     _TeeChart.Series(_TeeChart.SeriesCount - 1).asShape.XYStyle			= EShapeXYStyle.xysAxis;
@@ -341,7 +341,7 @@ namespace DORMEVAN {
             if (_seriesClass == ESeriesClass.scPoint) {
                 _TeeChart.AddSeries(ESeriesClass.scPoint);
                 _TeeChart.Series(_TeeChart.SeriesCount - 1).asPoint.Dark3D				= false;
-                _TeeChart.Series(_TeeChart.SeriesCount - 1).asPoint.Pointer.Style		= EPointerStyle.ptCircle;
+                _TeeChart.Series(_TeeChart.SeriesCount - 1).asPoint.Pointer.Style		= EPointerStyle.psCircle;
                 _TeeChart.Series(_TeeChart.SeriesCount - 1).asPoint.Pointer.Pen.Visible= true;
                 _TeeChart.Series(_TeeChart.SeriesCount - 1).Active					= true;
                 _TeeChart.Series(_TeeChart.SeriesCount - 1).Color						= Constant.ConstellationChartSeriesColor;

@@ -147,7 +147,7 @@ namespace DORMEVAN
 
             /* Vertical Scroll, Disable Zoom, Clip Points */
             _TeeChart.Scroll.Enable = EChartScroll.pmVertical;
-            _TeeChart.Scroll.MouseButton = EMouseButton.embRight;
+            _TeeChart.Scroll.MouseButton = EMouseButton.mbRight;
             _TeeChart.Zoom.Enable = false;
             // Points outside the axis range are clipped to the plot area instead of being drawn
             // over the margins.
@@ -383,7 +383,7 @@ namespace DORMEVAN
 
             /* Vertical Scroll, Disable Zoom, Clip Points */
             _TeeChart.Scroll.Enable = EChartScroll.pmVertical;
-            _TeeChart.Scroll.MouseButton = EMouseButton.embRight;
+            _TeeChart.Scroll.MouseButton = EMouseButton.mbRight;
             _TeeChart.Zoom.Enable = false;
             _TeeChart.ClipPoints = true; // 2015.04.26
 
