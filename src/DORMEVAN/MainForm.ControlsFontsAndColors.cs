@@ -194,17 +194,17 @@ namespace DORMEVAN
                 tchSpectralAnalysis.Series(i).Marks.Font.Size = _FontSize - 4;
                 i++;
             }
-            while (i < 9);
+            while (i < Constant.SpectralAnalysisNormalSeriesAmount);
             i = 0;
             do
             {
                 // The offset of 9 skips the mark-bearing series. Changing either count means
                 // changing both loops.
-                tchSpectralAnalysis.Series(i + 9).asShape.Font.Name = Common.Constant.DefaultFontName;
-                tchSpectralAnalysis.Series(i + 9).asShape.Font.Size = _FontSize - 3;
+                tchSpectralAnalysis.Series(i + Constant.SpectralAnalysisNormalSeriesAmount).asShape.Font.Name = Common.Constant.DefaultFontName;
+                tchSpectralAnalysis.Series(i + Constant.SpectralAnalysisNormalSeriesAmount).asShape.Font.Size = _FontSize - 3;
                 i++;
             }
-            while (i < 20);
+            while (i < Constant.SpectralAnalysisDisplayAreaSeriesAmount);
         }
         private void Set_Controls_Font(float _FontSize)
         {

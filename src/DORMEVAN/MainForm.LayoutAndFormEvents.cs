@@ -230,7 +230,7 @@ namespace DORMEVAN
         {
             Size[] siDisplayAreasSize = new Size[4];
             // Series 9 to 28 must exist on the chart, four groups of five shape series.
-            int iseriesIndex = 9;
+            int iseriesIndex = Constant.SpectralAnalysisNormalSeriesAmount;
             // 取目前縮放大小
 
             if (_DisplayAreasSize == null) // Wheel
@@ -259,7 +259,7 @@ namespace DORMEVAN
             dMarginUp = _TeeChart.Axis.Left.Maximum;
 
             // Restart at the first group, because the read loop above may have moved the index.
-            iseriesIndex = 9;
+            iseriesIndex = Constant.SpectralAnalysisNormalSeriesAmount;
 
             for (int i = siDisplayAreasSize.GetLowerBound(0); i < siDisplayAreasSize.Length; i++)
             {

@@ -697,7 +697,7 @@ namespace DORMEVAN
                 else if (Index == CustomizeButtons.SecondFunctionButtonsDefine.RecordSecondFunctionButtons[6].ID)
                 {
                     PlaySpeedIndex = Common.Function.Variable_Increament_with_Loop(PlaySpeedIndex, 0, Constant.RecordSpeedDescriptionText.Length - 1, 1);
-                    tchSpectralAnalysis.TimerInterval = 1200 / Get_Speed_Value(Constant.RecordSpeedDescriptionText[PlaySpeedIndex]);
+                    tchSpectralAnalysis.TimerInterval = Constant.RecordTimerMaxInterval / Get_Speed_Value(Constant.RecordSpeedDescriptionText[PlaySpeedIndex]);
                     bUpdataUI = true;
                 }
                 else if (Index == CustomizeButtons.SecondFunctionButtonsDefine.GeneralSettingsSecondFunctionButtons[0].ID)

@@ -844,7 +844,7 @@ namespace DORMEVAN
                         ButtonAccessEnable [ 3 ] = true;
                         // Only chart index 4 unlocks the bottom-axis buttons 4 to 6. For every
                         // other chart they stay at the default of false.
-                        if ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation == 4 )//ConstellationDiagram，对之设置更多
+                        if ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation == ( int ) Constant.DigitalDemodulationChartType.Constellation )//ConstellationDiagram，对之设置更多
                         {
                             ButtonAccessEnable [ 4 ] = true;
                             ButtonAccessEnable [ 5 ] = true;

@@ -103,7 +103,7 @@ namespace DORMEVAN
 				{
 					palette = SpectrumAnalyzer.ColorGrid.Create_Palette(false);
 				}
-				else if (_TeeChart.Series(_TeeChart.SeriesCount - 1).Name == Constant.SpectralAnalysisSeriesName[8])
+				else if (_TeeChart.Series(_TeeChart.SeriesCount - 1).Name == Constant.SpectralAnalysisSeriesName[(int)Constant.SpectralAnalysisNormalSeriesTitleIndex.WaterfallSpectralAnalysis])
 				{
 					palette = SpectrumAnalyzer.ColorGrid.Create_Palette(false);
 				}
@@ -164,7 +164,7 @@ namespace DORMEVAN
 					// Y0 at double.MaxValue and Y1 at double.MinValue make the line reach past any
 					// axis range, so it always covers the full plot height whatever the left axis
 					// limits are.
-					_TeeChart.Series(_TeeChart.SeriesCount - 1).asShape.Y0 = 1.7976931348623157E+308;
+					_TeeChart.Series(_TeeChart.SeriesCount - 1).asShape.Y0 = double.MaxValue;
 					_TeeChart.Series(_TeeChart.SeriesCount - 1).asShape.Y1 = double.MinValue;
 					_TeeChart.Series(_TeeChart.SeriesCount - 1).Color = Constant.SpectralAnalysisSeriesColor[Constant.SpectralAnalysisSeriesColor.Length - 1];
 					_TeeChart.Series(_TeeChart.SeriesCount - 1).Name = this.Get_Series_Name(_TeeChart, Constant.SpectralAnalysisSeriesName[Constant.SpectralAnalysisSeriesName.Length - 1]);
@@ -184,7 +184,7 @@ namespace DORMEVAN
 					// after the nine normal series: the first rectangle sits at index 9, where
 					// SeriesCount is 10, giving suffix 1. The twentieth rectangle gets suffix 20.
 					// Adding or removing normal series shifts these names.
-					_TeeChart.Series(_TeeChart.SeriesCount - 1).Name = Constant.SpectralAnalysisSeriesName[Constant.SpectralAnalysisSeriesName.Length - 4] + Convert.ToString(_TeeChart.SeriesCount - 9);
+					_TeeChart.Series(_TeeChart.SeriesCount - 1).Name = Constant.SpectralAnalysisSeriesName[Constant.SpectralAnalysisSeriesName.Length - 4] + Convert.ToString(_TeeChart.SeriesCount - Constant.SpectralAnalysisNormalSeriesAmount);
 				}
 				else if ((EShapeStyle)_Property == EShapeStyle.chasCircle)
 				{
@@ -230,7 +230,7 @@ namespace DORMEVAN
 		/// </summary>
 		private void Add_Display_Areas_Series_to_SpectralAnalysis_TeeChart(AxTChart _TeeChart)
 		{
-			for (int i = 0; i < 20; i++)
+			for (int i = 0; i < Constant.SpectralAnalysisDisplayAreaSeriesAmount; i++)
 			{
 				this.Add_Series_to_SpectralAnalysis_TeeChart(_TeeChart, ESeriesClass.scShape, EShapeStyle.chasRectangle);
 			}

@@ -93,9 +93,9 @@ namespace DORMEVAN
         private TextBox txtInput = new TextBox();                       // string to store input content
         private Label lblInputUnit = new Label();                       // label for input unit
         private Label lblCornerUnit = new Label();                      // label for corner unit
-        private Label[] lblSignalDescription = new Label[8];
+        private Label[] lblSignalDescription = new Label[Constant.SignalInfoLabelAmount];
 
-        private Label[] lblSignalContent = new Label[8];
+        private Label[] lblSignalContent = new Label[Constant.SignalInfoLabelAmount];
 
         private Label lblMessage = new Label();                         // label for Message
         // timers
@@ -126,7 +126,7 @@ namespace DORMEVAN
         private Thread DORMEVAN2012ReceivingDataThread;                      // DORMEVAN2012 Receiving Data Thread
         private Thread RecordThread;                                    // record thread
         // rules
-        private bool[] SpectralAnalysisNormalSeriesActiveFlag = new Boolean[9];      // flag to record the series which is fill color, true for active, false for inactive
+        private bool[] SpectralAnalysisNormalSeriesActiveFlag = new Boolean[Constant.SpectralAnalysisNormalSeriesAmount];      // flag to record the series which is fill color, true for active, false for inactive
         private Constant.SpectralAnalysisMode CurrentSpectralAnalysisMode = Constant.SpectralAnalysisMode.Normal;    // current spectral analysis mode
 
         #region Chart Axis Parameter Array
@@ -289,7 +289,7 @@ namespace DORMEVAN
         /// buffer is full.
         /// </summary>
         private double[,] dblAverageArray =
-           new double[(int)DongleParameter.VSA2017.PointsMaxValue, 16];   //Average Array storage data
+           new double[(int)DongleParameter.VSA2017.PointsMaxValue, Constant.AverageArrayLength];   //Average Array storage data
         /// <summary>
         /// One count per point, kept within 0..16 to index the second dimension of dblAverageArray.
         /// </summary>
@@ -664,7 +664,7 @@ namespace DORMEVAN
             _TeeChart.ClipPoints = true;
             // A 1200 ms interval, left disabled; the chart's own timer does nothing until
             // TimerEnabled is set.
-            _TeeChart.TimerInterval = 1200;
+            _TeeChart.TimerInterval = Constant.RecordTimerMaxInterval;
             _TeeChart.TimerEnabled = false;
         }
         #endregion
