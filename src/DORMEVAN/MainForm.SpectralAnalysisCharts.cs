@@ -350,13 +350,7 @@ namespace DORMEVAN
 			_TeeChart.Axis.Bottom.Automatic = false;
 			_TeeChart.Axis.Bottom.AutomaticMaximum = false;
 			_TeeChart.Axis.Bottom.AutomaticMinimum = false;
-			_TeeChart.Axis.Bottom.Title.Caption = string.Concat(new string[]
-			{
-				Constant.SpectralAnalysisAxisTitle[1],
-				"[",
-				Unit.UnitConversion.FrequencyUnit[1],
-				"]"
-			});
+			_TeeChart.Axis.Bottom.Title.Caption = Constant.SpectralAnalysisAxisTitle[(int)Constant.SpectralAnalysisAxisTitleIndex.Frequency] + "[" + Unit.UnitConversion.FrequencyUnit[1] + "]";
 			_TeeChart.Axis.Bottom.Title.Visible = true;
 			_TeeChart.Axis.Bottom.TitleSize = 0;
 			_TeeChart.Axis.Bottom.Labels.Angle = 0;
@@ -373,13 +367,7 @@ namespace DORMEVAN
 			_TeeChart.Header.Text.Clear();
 			_TeeChart.Header.Visible = true;
 			_TeeChart.SubHeader.Text.Clear();
-			_TeeChart.SubHeader.Text.Add(string.Concat(new string[]
-			{
-				Constant.SpectralAnalysisAxisTitle[0],
-				"[",
-				Unit.UnitConversion.AmplitudeUnit[0],
-				"]"
-			}));
+			_TeeChart.SubHeader.Text.Add(Constant.SpectralAnalysisAxisTitle[(int)Constant.SpectralAnalysisAxisTitleIndex.Amplitude] + "[" + Unit.UnitConversion.AmplitudeUnit[(int)Unit.UnitIndex.AmplitudeIndex.dBm] + "]");
 			_TeeChart.SubHeader.Alignment = ETitleAlignment.taLeftJustify;
 			_TeeChart.SubHeader.Visible = true;
 			_TeeChart.Footer.Text.Clear();
