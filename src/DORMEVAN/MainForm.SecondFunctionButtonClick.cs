@@ -106,7 +106,7 @@ namespace DORMEVAN
                     if (Index == CustomizeButtons.SecondFunctionButtonsDefine.ReferenceLineSecondFunctionButtons[0].ID)
                     {
                         RefLine.Enable = !RefLine.Enable;
-                        Set_Series_Active_And_Flag((int)ReferenceLineFunction.TchReferenceLineIndex, RefLine.Enable);
+                        Set_Series_Active_And_Flag(ReferenceLineFunction.TchReferenceLineIndex, RefLine.Enable);
                         bMarkFlag = true;
                     }
                     else
@@ -119,18 +119,18 @@ namespace DORMEVAN
                 {
                     if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
                     {
-                        if (tchSpectralAnalysis.Series((int)SpectrumAnalyzer.ReferenceLine.ReferenceLineFunction.TchReferenceLineIndex).Active)
+                        if (tchSpectralAnalysis.Series(SpectrumAnalyzer.ReferenceLine.ReferenceLineFunction.TchReferenceLineIndex).Active)
                         {
                             SpectrumAnalyzer.ReferenceLine.ReferenceLineFunction.Update_ReferenceLine_DataArray(ref RefLine, Convert.ToUInt32(DataArrayMaxLength));
                             double[] SourceArray = null;
                             Get_DataArray(RefLine.SourceSeriesIndex, ref SourceArray);
                             Array.Copy(SourceArray, RefLine.DataArray, RefLine.DataArray.Length);
-                            tchSpectralAnalysis.Series((int)SpectrumAnalyzer.ReferenceLine.ReferenceLineFunction.TchReferenceLineIndex).AddArray(RefLine.DataArray.Length, RefLine.DataArray);
+                            tchSpectralAnalysis.Series(SpectrumAnalyzer.ReferenceLine.ReferenceLineFunction.TchReferenceLineIndex).AddArray(RefLine.DataArray.Length, RefLine.DataArray);
                         }
                     }
                     else if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.VSA2017])
                     {
-                        if (tchSpectralAnalysis.Series((int)SpectrumAnalyzer.ReferenceLine.ReferenceLineFunction.TchReferenceLineIndex).Active)
+                        if (tchSpectralAnalysis.Series(SpectrumAnalyzer.ReferenceLine.ReferenceLineFunction.TchReferenceLineIndex).Active)
                         {
                             SpectrumAnalyzer.ReferenceLine.ReferenceLineFunction.Update_ReferenceLine_DataArray(ref RefLine, curDORMEVANDongle.VSA2017Para.ptlTxPoints);
                             if (RefLine.SourceSeriesIndex == 0)
@@ -154,7 +154,7 @@ namespace DORMEVAN
                                     RefLine.DataArray[i] = dblMaxData[i];
                                 }
                             }
-                            tchSpectralAnalysis.Series((int)SpectrumAnalyzer.ReferenceLine.ReferenceLineFunction.TchReferenceLineIndex).AddArray(RefLine.DataArray.Length, RefLine.DataArray);
+                            tchSpectralAnalysis.Series(SpectrumAnalyzer.ReferenceLine.ReferenceLineFunction.TchReferenceLineIndex).AddArray(RefLine.DataArray.Length, RefLine.DataArray);
                         }
                     }
                 }

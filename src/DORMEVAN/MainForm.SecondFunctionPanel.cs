@@ -298,7 +298,7 @@ namespace DORMEVAN
                     object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012SweepTimeSecondFunctionButtons.Length ];
                     // SweepTime is cast to int and used as an index into DORMEVAN2012.SweepTime, so it
                     // must lie within that table.
-                    FreqButtons [ 0 ] = DongleParameter.DORMEVAN2012.SweepTime [ ( int ) ( DORMEVANDongleInfo_.DORMEVAN2012Para.SweepTime ) ];
+                    FreqButtons [ 0 ] = DongleParameter.DORMEVAN2012.SweepTime [ DORMEVANDongleInfo_.DORMEVAN2012Para.SweepTime ];
                     // Fast scan and single scan come from form fields, not from the dongle
                     // parameters.
                     FreqButtons [ 1 ] = CustomizeButtons.AllButtons.SwitchStatusText [ Convert.ToInt32 ( bFastScan ) ];
@@ -605,7 +605,7 @@ namespace DORMEVAN
                     object [] MeasureSetupFunctionButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AnalogDemodulationSetupSecondFunctionButtons.Length ];
                     // CurrentChartIndexOfDemodulation is a position in ChartArr, and its name is
                     // shown as the chart label.
-                    MeasureSetupFunctionButtons [ 0 ] = ChartArr.GetValue ( ( int ) ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ) ).ToString ();
+                    MeasureSetupFunctionButtons [ 0 ] = ChartArr.GetValue ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ).ToString ();
                     MeasureSetupFunctionButtons [ 1 ] = DORMEVANDongleInfo_.VSA2017Para.StartFrequency;
                     MeasureSetupFunctionButtons [ 2 ] = DORMEVANDongleInfo_.VSA2017Para.CenterFrequency;
                     MeasureSetupFunctionButtons [ 3 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(DORMEVANDongleInfo_.VSA2017Para.AutoPhaseShift)];
@@ -648,7 +648,7 @@ namespace DORMEVAN
                 {
                     Array ChartArr = Enum.GetValues ( typeof ( Constant.DigitalDemodulationChartType ) );
                     object [] MeasureSetupFunctionButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSetupSecondFunctionButtons.Length ];
-                    MeasureSetupFunctionButtons [ 0 ] = ChartArr.GetValue ( ( int ) ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ) ).ToString ();
+                    MeasureSetupFunctionButtons [ 0 ] = ChartArr.GetValue ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ).ToString ();
                     MeasureSetupFunctionButtons [ 1 ] = DORMEVANDongleInfo_.VSA2017Para.StartFrequency;
                     MeasureSetupFunctionButtons [ 2 ] = DORMEVANDongleInfo_.VSA2017Para.CenterFrequency;
                     MeasureSetupFunctionButtons [ 3 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(DORMEVANDongleInfo_.VSA2017Para.AutoPhaseShift)];
@@ -795,16 +795,16 @@ namespace DORMEVAN
                 {
                     Array ChartArr = Enum.GetValues ( typeof ( Constant.AnalogDemodulationChartType ) );
                     object [] MeasureSetupFunctionButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SetAxisSecondFunctionButtons.Length ];
-                    MeasureSetupFunctionButtons [ 0 ] = ChartArr.GetValue ( ( int ) ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ) ).ToString ();
+                    MeasureSetupFunctionButtons [ 0 ] = ChartArr.GetValue ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ).ToString ();
                     // Each per-chart axis array is indexed by the chart index. Every array needs
                     // one entry for each AnalogDemodulationChartType value, in the same sorted
                     // order as ChartArr.
-                    MeasureSetupFunctionButtons [ 1 ] = LeftAxisMaxValueOfAnalogDemodulation [ ( int ) ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ) ];
-                    MeasureSetupFunctionButtons [ 2 ] = LeftAxisIncrementOfAnalogDemodulation [ ( int ) ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ) ];
-                    MeasureSetupFunctionButtons [ 3 ] = LeftAxisGridPenCountOfAnalogDemodulation [ ( int ) ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ) ];
-                    MeasureSetupFunctionButtons [ 4 ] = BottomAxisMinValueOfAnalogDemodulation [ ( int ) ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ) ];
-                    MeasureSetupFunctionButtons [ 5 ] = BottomAxisIncrementOfAnalogDemodulation [ ( int ) ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ) ];
-                    MeasureSetupFunctionButtons [ 6 ] = BottomAxisGridPenCountOfAnalogDemodulation [ ( int ) ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ) ];
+                    MeasureSetupFunctionButtons [ 1 ] = LeftAxisMaxValueOfAnalogDemodulation [ DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ];
+                    MeasureSetupFunctionButtons [ 2 ] = LeftAxisIncrementOfAnalogDemodulation [ DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ];
+                    MeasureSetupFunctionButtons [ 3 ] = LeftAxisGridPenCountOfAnalogDemodulation [ DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ];
+                    MeasureSetupFunctionButtons [ 4 ] = BottomAxisMinValueOfAnalogDemodulation [ DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ];
+                    MeasureSetupFunctionButtons [ 5 ] = BottomAxisIncrementOfAnalogDemodulation [ DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ];
+                    MeasureSetupFunctionButtons [ 6 ] = BottomAxisGridPenCountOfAnalogDemodulation [ DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ];
 
                     bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SetAxisSecondFunctionButtons.Length ];
                     ButtonAccessEnable [ 0 ] = true;
@@ -824,15 +824,15 @@ namespace DORMEVAN
                 {
                     Array ChartArr = Enum.GetValues ( typeof ( Constant.DigitalDemodulationChartType ) );
                     object [] MeasureSetupFunctionButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SetAxisSecondFunctionButtons.Length ];
-                    MeasureSetupFunctionButtons [ 0 ] = ChartArr.GetValue ( ( int ) ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ) ).ToString ();
+                    MeasureSetupFunctionButtons [ 0 ] = ChartArr.GetValue ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ).ToString ();
                     // These are the digital counterparts of the analog axis arrays. Each needs one
                     // entry for each DigitalDemodulationChartType value, in ChartArr order.
-                    MeasureSetupFunctionButtons [ 1 ] = LeftAxisMaxValueOfDigitalDemodulation [ ( int ) ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ) ];
-                    MeasureSetupFunctionButtons [ 2 ] = LeftAxisIncrementOfDigitalDemodulation [ ( int ) ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ) ];
-                    MeasureSetupFunctionButtons [ 3 ] = LeftAxisGridPenCountOfDigitalDemodulation [ ( int ) ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ) ];
-                    MeasureSetupFunctionButtons [ 4 ] = BottomAxisMinValueOfDigitalDemodulation [ ( int ) ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ) ];
-                    MeasureSetupFunctionButtons [ 5 ] = BottomAxisIncrementOfDigitalDemodulation [ ( int ) ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ) ];
-                    MeasureSetupFunctionButtons [ 6 ] = BottomAxisGridPenCountOfDigitalDemodulation [ ( int ) ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ) ];
+                    MeasureSetupFunctionButtons [ 1 ] = LeftAxisMaxValueOfDigitalDemodulation [ DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ];
+                    MeasureSetupFunctionButtons [ 2 ] = LeftAxisIncrementOfDigitalDemodulation [ DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ];
+                    MeasureSetupFunctionButtons [ 3 ] = LeftAxisGridPenCountOfDigitalDemodulation [ DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ];
+                    MeasureSetupFunctionButtons [ 4 ] = BottomAxisMinValueOfDigitalDemodulation [ DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ];
+                    MeasureSetupFunctionButtons [ 5 ] = BottomAxisIncrementOfDigitalDemodulation [ DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ];
+                    MeasureSetupFunctionButtons [ 6 ] = BottomAxisGridPenCountOfDigitalDemodulation [ DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ];
 
                     bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SetAxisSecondFunctionButtons.Length ];
                     // Every axis button is enabled only when a demodulation mode is set.

@@ -250,51 +250,51 @@ namespace DORMEVAN
         private bool bRefreshChart = false;                //Run DORMEVAN2017 RefreshChart or not
         private Thread DORMEVAN2017RefreshChartThread;          // DORMEVAN2017 RereshChart Thread
         private Thread DORMEVAN2017CaptureIQThread;             // DORMEVAN2017 CaptureIQ Thread
-        private Int16[] iPoint = new Int16[(int)VSA2017.PointsMaxValue];
-        private Int16[] qPoint = new Int16[(int)VSA2017.PointsMaxValue];
-        private double[] iPhaseShiftPoint = new double[(int)VSA2017.PointsMaxValue];
-        private double[] qPhaseShiftPoint = new double[(int)VSA2017.PointsMaxValue];
+        private Int16[] iPoint = new Int16[VSA2017.PointsMaxValue];
+        private Int16[] qPoint = new Int16[VSA2017.PointsMaxValue];
+        private double[] iPhaseShiftPoint = new double[VSA2017.PointsMaxValue];
+        private double[] qPhaseShiftPoint = new double[VSA2017.PointsMaxValue];
         /// <summary>
         /// These arrays use FFTCaculationPoints rather than PointsMaxValue, so they must not be
         /// indexed with a raw-sample index.
         /// </summary>
-        private double[] AnalogDemodulationData = new double[(int)VSA2017.FFTCaculationPoints];
-        private double[] EVM = new double[(int)VSA2017.FFTCaculationPoints];
-        private bool[] EVMPointVisible = new bool[(int)VSA2017.FFTCaculationPoints];
-        private double[] EVM_AVE = new double[(int)VSA2017.FFTCaculationPoints];
+        private double[] AnalogDemodulationData = new double[VSA2017.FFTCaculationPoints];
+        private double[] EVM = new double[VSA2017.FFTCaculationPoints];
+        private bool[] EVMPointVisible = new bool[VSA2017.FFTCaculationPoints];
+        private double[] EVM_AVE = new double[VSA2017.FFTCaculationPoints];
         private double phase = 0.0;
 
         /// <summary>
         /// One block of the receive buffer, sized to match a single transfer.
         /// </summary>
-        private byte[] SingleDataBuffer = new byte[(int)Protocol.VSA2017VirtualCOM.SingleRxBufferMaxSize];   //single receive buffer
+        private byte[] SingleDataBuffer = new byte[Protocol.VSA2017VirtualCOM.SingleRxBufferMaxSize];   //single receive buffer
         private bool bRefreshChartThread = false;                     // Refresh Chart Screen
         private DateTime oldTime = DateTime.Now;
         #endregion
 
         #region Draw Array
 
-        private double[] dblRBW = new double[(int)DongleParameter.VSA2017.FFTCaculationPoints];
+        private double[] dblRBW = new double[DongleParameter.VSA2017.FFTCaculationPoints];
         private double[] dblRawData =
-            new double[(int)DongleParameter.VSA2017.PointsMaxValue];                 //Raw buffer data
+            new double[DongleParameter.VSA2017.PointsMaxValue];                 //Raw buffer data
 
         //For Trace2,trace3
         private double[] dblAverageData =
-            new double[(int)DongleParameter.VSA2017.PointsMaxValue];                  //Average data
+            new double[DongleParameter.VSA2017.PointsMaxValue];                  //Average data
         private double[] dblMaxData =
-            new double[(int)DongleParameter.VSA2017.PointsMaxValue];                  //Maximum data
+            new double[DongleParameter.VSA2017.PointsMaxValue];                  //Maximum data
         /// <summary>
         /// Holds up to 16 past samples per point for averaging; intAverageArrayDPTR gives, for each
         /// point, how many of those 16 slots are filled, so the average stays correct before the
         /// buffer is full.
         /// </summary>
         private double[,] dblAverageArray =
-           new double[(int)DongleParameter.VSA2017.PointsMaxValue, Constant.AverageArrayLength];   //Average Array storage data
+           new double[DongleParameter.VSA2017.PointsMaxValue, Constant.AverageArrayLength];   //Average Array storage data
         /// <summary>
         /// One count per point, kept within 0..16 to index the second dimension of dblAverageArray.
         /// </summary>
         private int[] intAverageArrayDPTR =
-           new int[(int)DongleParameter.VSA2017.PointsMaxValue];  //The number avereage array of each point
+           new int[DongleParameter.VSA2017.PointsMaxValue];  //The number avereage array of each point
 
         #endregion
 
@@ -306,7 +306,7 @@ namespace DORMEVAN
            new byte[(Protocol.VSA2017VirtualCOM.SingleRxBufferMaxSize *
                      Protocol.VSA2017VirtualCOM.RxBufferTotal)];   //receive buffer
         private byte[] txBuffer =
-            new byte[(int)Protocol.VSA2017VirtualCOM.txBufferMaxSize];  //transmit buffer
+            new byte[Protocol.VSA2017VirtualCOM.txBufferMaxSize];  //transmit buffer
 
         private byte ID = 0;
         private ushort SubID = 0;
