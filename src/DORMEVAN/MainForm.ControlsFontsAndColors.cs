@@ -225,52 +225,52 @@ namespace DORMEVAN
             tchEVM.Series(2).asShape.Font.Size = (int)_FontSize - 3;
             tchConstellation.Series(2).asShape.Font.Name = Common.Constant.DefaultFontName;
             tchConstellation.Series(2).asShape.Font.Size = (int)_FontSize - 3;
-            int lower1;
+            int i;
             int j;
-            for (lower1 = lblDeviceStatusDescription.GetLowerBound(0), j = lblDeviceStatusDescription.Length; lower1 < j; lower1++)
+            for (i = lblDeviceStatusDescription.GetLowerBound(0), j = lblDeviceStatusDescription.Length; i < j; i++)
             {
-                lblDeviceStatusDescription[lower1].Font = new Font(Common.Constant.DefaultFontName, _FontSize, FontStyle.Regular);
+                lblDeviceStatusDescription[i].Font = new Font(Common.Constant.DefaultFontName, _FontSize, FontStyle.Regular);
             }
-            for (lower1 = lblDeviceName.GetLowerBound(0), j = lblDeviceName.Length; lower1 < j; lower1++)
+            for (i = lblDeviceName.GetLowerBound(0), j = lblDeviceName.Length; i < j; i++)
             {
-                lblDeviceName[lower1].Font = new Font(Common.Constant.DefaultFontName, _FontSize, FontStyle.Regular);
+                lblDeviceName[i].Font = new Font(Common.Constant.DefaultFontName, _FontSize, FontStyle.Regular);
             }
-            for (lower1 = lblDeviceStatus.GetLowerBound(0), j = lblDeviceStatus.Length; lower1 < j; lower1++)
+            for (i = lblDeviceStatus.GetLowerBound(0), j = lblDeviceStatus.Length; i < j; i++)
             {
-                lblDeviceStatus[lower1].Font = new Font(Common.Constant.DefaultFontName, _FontSize, FontStyle.Regular);
+                lblDeviceStatus[i].Font = new Font(Common.Constant.DefaultFontName, _FontSize, FontStyle.Regular);
             }
-            for (lower1 = cboDeviceSerialNumber.GetLowerBound(0), j = cboDeviceSerialNumber.Length; lower1 < j; lower1++)
+            for (i = cboDeviceSerialNumber.GetLowerBound(0), j = cboDeviceSerialNumber.Length; i < j; i++)
             {
-                cboDeviceSerialNumber[lower1].Font = new Font(Common.Constant.DefaultFontName, _FontSize, FontStyle.Regular);
+                cboDeviceSerialNumber[i].Font = new Font(Common.Constant.DefaultFontName, _FontSize, FontStyle.Regular);
             }
-            for (lower1 = btnFunction.GetLowerBound(0), j = btnFunction.Length; lower1 < j; lower1++)
+            for (i = btnFunction.GetLowerBound(0), j = btnFunction.Length; i < j; i++)
             {
-                btnFunction[lower1].Font = new Font(Common.Constant.DefaultFontName, _FontSize - 2f, FontStyle.Regular);
+                btnFunction[i].Font = new Font(Common.Constant.DefaultFontName, _FontSize - 2f, FontStyle.Regular);
             }
-            for (lower1 = btnSystem.GetLowerBound(0), j = btnSystem.Length; lower1 < j; lower1++)
+            for (i = btnSystem.GetLowerBound(0), j = btnSystem.Length; i < j; i++)
             {
-                btnSystem[lower1].Font = new Font(Common.Constant.DefaultFontName, _FontSize - 2f, FontStyle.Regular);
+                btnSystem[i].Font = new Font(Common.Constant.DefaultFontName, _FontSize - 2f, FontStyle.Regular);
             }
-            for (lower1 = btnKey.GetLowerBound(0), j = btnKey.Length; lower1 < j; lower1++)
+            for (i = btnKey.GetLowerBound(0), j = btnKey.Length; i < j; i++)
             {
-                btnKey[lower1].Font = new Font(Common.Constant.DefaultFontName, _FontSize, FontStyle.Regular);
+                btnKey[i].Font = new Font(Common.Constant.DefaultFontName, _FontSize, FontStyle.Regular);
             }
             // The bound is Length-1, so every Enter button except the last gets the smaller font,
             // 4 points under base. The last one is set to full size just after the loop.
-            for (lower1 = btnEnter.GetLowerBound(0), j = btnEnter.Length - 1; lower1 < j; lower1++)
+            for (i = btnEnter.GetLowerBound(0), j = btnEnter.Length - 1; i < j; i++)
             {
-                btnEnter[lower1].Font = new Font(Common.Constant.DefaultFontName, _FontSize - 4f, FontStyle.Regular);
+                btnEnter[i].Font = new Font(Common.Constant.DefaultFontName, _FontSize - 4f, FontStyle.Regular);
             }
             btnEnter[btnEnter.GetUpperBound(0)].Font = new Font(Common.Constant.DefaultFontName, _FontSize, FontStyle.Regular);
             lblSummary.Font = new Font(Common.Constant.DefaultFontName, _FontSize, FontStyle.Bold);
             lblCornerUnit.Font = new Font(Common.Constant.DefaultFontName, _FontSize, FontStyle.Bold);
-            for (lower1 = btnAuxiliaryFuction.GetLowerBound(0), j = btnAuxiliaryFuction.Length; lower1 < j; lower1++)
+            for (i = btnAuxiliaryFuction.GetLowerBound(0), j = btnAuxiliaryFuction.Length; i < j; i++)
             {
-                btnAuxiliaryFuction[lower1].Font = new Font(Common.Constant.DefaultFontName, _FontSize, FontStyle.Bold);
+                btnAuxiliaryFuction[i].Font = new Font(Common.Constant.DefaultFontName, _FontSize, FontStyle.Bold);
             }
-            for (lower1 = btnSecondFunction.GetLowerBound(0), j = btnSecondFunction.Length; lower1 < j; lower1++)
+            for (i = btnSecondFunction.GetLowerBound(0), j = btnSecondFunction.Length; i < j; i++)
             {
-                btnSecondFunction[lower1].Font = new Font(Common.Constant.DefaultFontName, _FontSize - 3f, FontStyle.Regular);
+                btnSecondFunction[i].Font = new Font(Common.Constant.DefaultFontName, _FontSize - 3f, FontStyle.Regular);
             }
             // The input box, unit label and combo copy the second-function button font, so the
             // inline editor matches the buttons it covers. btnSecondFunction must hold a built
@@ -278,21 +278,21 @@ namespace DORMEVAN
             txtInput.Font = btnSecondFunction[0].Font;
             lblInputUnit.Font = txtInput.Font;
             cboInput.Font = txtInput.Font;
-            for (lower1 = btnHorizontalScroll.GetLowerBound(0), j = btnHorizontalScroll.Length; lower1 < j; lower1++)
+            for (i = btnHorizontalScroll.GetLowerBound(0), j = btnHorizontalScroll.Length; i < j; i++)
             {
-                btnHorizontalScroll[lower1].Font = new Font(Common.Constant.DefaultFontName, _FontSize, FontStyle.Regular);
+                btnHorizontalScroll[i].Font = new Font(Common.Constant.DefaultFontName, _FontSize, FontStyle.Regular);
             }
-            for (lower1 = btnVerticalScroll.GetLowerBound(0), j = btnVerticalScroll.Length; lower1 < j; lower1++)
+            for (i = btnVerticalScroll.GetLowerBound(0), j = btnVerticalScroll.Length; i < j; i++)
             {
-                btnVerticalScroll[lower1].Font = new Font(Common.Constant.DefaultFontName, _FontSize, FontStyle.Regular);
+                btnVerticalScroll[i].Font = new Font(Common.Constant.DefaultFontName, _FontSize, FontStyle.Regular);
             }
-            for (lower1 = lblSignalDescription.GetLowerBound(0), j = lblSignalDescription.Length; lower1 < j; lower1++)
+            for (i = lblSignalDescription.GetLowerBound(0), j = lblSignalDescription.Length; i < j; i++)
             {
-                lblSignalDescription[lower1].Font = new Font(Common.Constant.DefaultFontName, _FontSize, FontStyle.Regular);
+                lblSignalDescription[i].Font = new Font(Common.Constant.DefaultFontName, _FontSize, FontStyle.Regular);
             }
-            for (lower1 = lblSignalContent.GetLowerBound(0), j = lblSignalContent.Length; lower1 < j; lower1++)
+            for (i = lblSignalContent.GetLowerBound(0), j = lblSignalContent.Length; i < j; i++)
             {
-                lblSignalContent[lower1].Font = new Font(Common.Constant.DefaultFontName, _FontSize, FontStyle.Regular);
+                lblSignalContent[i].Font = new Font(Common.Constant.DefaultFontName, _FontSize, FontStyle.Regular);
             }
             // The message text is 4 points larger than base so it stands out in the message strip.
             lblMessage.Font = new Font(Common.Constant.DefaultFontName, _FontSize + 4f, FontStyle.Regular);
@@ -336,81 +336,81 @@ namespace DORMEVAN
             pnlSecondFunctionButtons.BackColor = Color.Gray;
             pnlBottomDisplay.BackColor = Color.DimGray;
             pnlMessageDisplay.BackColor = Color.DimGray;
-            int lower1;
+            int i;
             int j;
-            for (lower1 = pnlDiagramDisplay.GetLowerBound(0), j = pnlDiagramDisplay.GetLength(0); lower1 < j; lower1++)
+            for (i = pnlDiagramDisplay.GetLowerBound(0), j = pnlDiagramDisplay.GetLength(0); i < j; i++)
             {
-                pnlDiagramDisplay[lower1].BackColor = Color.LightGray;
+                pnlDiagramDisplay[i].BackColor = Color.LightGray;
             }
-            for (lower1 = btnKey.GetLowerBound(0), j = btnKey.GetUpperBound(0); lower1 <= j; lower1++)
+            for (i = btnKey.GetLowerBound(0), j = btnKey.GetUpperBound(0); i <= j; i++)
             {
-                btnKey[lower1].BackColor = Color.Silver;
-                btnKey[lower1].ForeColor = Color.Black;
+                btnKey[i].BackColor = Color.Silver;
+                btnKey[i].ForeColor = Color.Black;
             }
             // Counted from the end of btnKey, so these highlighted keys stay put when keys are
             // added at the front. btnKey needs at least six entries.
             btnKey[(btnKey.Length - 3)].BackColor = Color.WhiteSmoke;
             btnKey[(btnKey.Length - 4)].BackColor = Color.WhiteSmoke;
             btnKey[(btnKey.Length - 6)].BackColor = Color.WhiteSmoke;
-            for (lower1 = btnEnter.GetLowerBound(0), j = btnEnter.GetUpperBound(0); lower1 <= j; lower1++)
+            for (i = btnEnter.GetLowerBound(0), j = btnEnter.GetUpperBound(0); i <= j; i++)
             {
-                btnEnter[lower1].BackColor = Color.WhiteSmoke;
-                btnEnter[lower1].ForeColor = Color.Black;
+                btnEnter[i].BackColor = Color.WhiteSmoke;
+                btnEnter[i].ForeColor = Color.Black;
             }
-            for (lower1 = lblDeviceStatusDescription.GetLowerBound(0), j = lblDeviceStatusDescription.GetUpperBound(0); lower1 <= j; lower1++)
+            for (i = lblDeviceStatusDescription.GetLowerBound(0), j = lblDeviceStatusDescription.GetUpperBound(0); i <= j; i++)
             {
-                lblDeviceStatusDescription[lower1].BackColor = Color.DarkGray;
-                lblDeviceStatusDescription[lower1].ForeColor = Color.Black;
+                lblDeviceStatusDescription[i].BackColor = Color.DarkGray;
+                lblDeviceStatusDescription[i].ForeColor = Color.Black;
             }
-            for (lower1 = lblDeviceName.GetLowerBound(0), j = lblDeviceName.Length; lower1 < j; lower1++)
+            for (i = lblDeviceName.GetLowerBound(0), j = lblDeviceName.Length; i < j; i++)
             {
-                lblDeviceName[lower1].BackColor = Color.WhiteSmoke;
-                lblDeviceName[lower1].ForeColor = Color.Black;
+                lblDeviceName[i].BackColor = Color.WhiteSmoke;
+                lblDeviceName[i].ForeColor = Color.Black;
             }
-            for (lower1 = lblDeviceStatus.GetLowerBound(0), j = lblDeviceStatus.Length; lower1 < j; lower1++)
+            for (i = lblDeviceStatus.GetLowerBound(0), j = lblDeviceStatus.Length; i < j; i++)
             {
-                lblDeviceStatus[lower1].BackColor = Color.WhiteSmoke;
-                lblDeviceStatus[lower1].ForeColor = Color.Black;
+                lblDeviceStatus[i].BackColor = Color.WhiteSmoke;
+                lblDeviceStatus[i].ForeColor = Color.Black;
             }
-            for (lower1 = cboDeviceSerialNumber.GetLowerBound(0), j = cboDeviceSerialNumber.Length; lower1 < j; lower1++)
+            for (i = cboDeviceSerialNumber.GetLowerBound(0), j = cboDeviceSerialNumber.Length; i < j; i++)
             {
-                cboDeviceSerialNumber[lower1].BackColor = Color.WhiteSmoke;
-                cboDeviceSerialNumber[lower1].ForeColor = Color.Black;
+                cboDeviceSerialNumber[i].BackColor = Color.WhiteSmoke;
+                cboDeviceSerialNumber[i].ForeColor = Color.Black;
             }
-            for (lower1 = btnFunction.GetLowerBound(0), j = btnFunction.Length; lower1 < j; lower1++)
+            for (i = btnFunction.GetLowerBound(0), j = btnFunction.Length; i < j; i++)
             {
-                btnFunction[lower1].BackColor = Color.WhiteSmoke;
-                btnFunction[lower1].ForeColor = Color.Black;
+                btnFunction[i].BackColor = Color.WhiteSmoke;
+                btnFunction[i].ForeColor = Color.Black;
             }
-            for (lower1 = btnSystem.GetLowerBound(0), j = btnSystem.Length; lower1 < j; lower1++)
+            for (i = btnSystem.GetLowerBound(0), j = btnSystem.Length; i < j; i++)
             {
-                btnSystem[lower1].BackColor = Color.WhiteSmoke;
-                btnSystem[lower1].ForeColor = Color.Black;
+                btnSystem[i].BackColor = Color.WhiteSmoke;
+                btnSystem[i].ForeColor = Color.Black;
             }
-            for (lower1 = lblSignalDescription.GetLowerBound(0), j = lblSignalDescription.Length; lower1 < j; lower1++)
+            for (i = lblSignalDescription.GetLowerBound(0), j = lblSignalDescription.Length; i < j; i++)
             {
-                lblSignalDescription[lower1].BackColor = Color.DarkGray;
-                lblSignalDescription[lower1].ForeColor = Color.White;
+                lblSignalDescription[i].BackColor = Color.DarkGray;
+                lblSignalDescription[i].ForeColor = Color.White;
             }
-            for (lower1 = lblSignalContent.GetLowerBound(0), j = lblSignalContent.Length; lower1 < j; lower1++)
+            for (i = lblSignalContent.GetLowerBound(0), j = lblSignalContent.Length; i < j; i++)
             {
-                lblSignalContent[lower1].BackColor = Color.WhiteSmoke;
-                lblSignalContent[lower1].ForeColor = Color.Black;
+                lblSignalContent[i].BackColor = Color.WhiteSmoke;
+                lblSignalContent[i].ForeColor = Color.Black;
             }
-            for (lower1 = btnHorizontalScroll.GetLowerBound(0), j = btnHorizontalScroll.GetUpperBound(0); lower1 <= j; lower1++)
+            for (i = btnHorizontalScroll.GetLowerBound(0), j = btnHorizontalScroll.GetUpperBound(0); i <= j; i++)
             {
-                btnHorizontalScroll[lower1].BackColor = Color.WhiteSmoke;
-                btnHorizontalScroll[lower1].ForeColor = Color.Black;
+                btnHorizontalScroll[i].BackColor = Color.WhiteSmoke;
+                btnHorizontalScroll[i].ForeColor = Color.Black;
             }
-            for (lower1 = btnVerticalScroll.GetLowerBound(0), j = btnVerticalScroll.GetUpperBound(0); lower1 <= j; lower1++)
+            for (i = btnVerticalScroll.GetLowerBound(0), j = btnVerticalScroll.GetUpperBound(0); i <= j; i++)
             {
-                btnVerticalScroll[lower1].BackColor = Color.WhiteSmoke;
-                btnVerticalScroll[lower1].ForeColor = Color.Black;
+                btnVerticalScroll[i].BackColor = Color.WhiteSmoke;
+                btnVerticalScroll[i].ForeColor = Color.Black;
             }
-            for (lower1 = btnAuxiliaryFuction.GetLowerBound(0), j = btnAuxiliaryFuction.Length; lower1 < j; lower1++)
+            for (i = btnAuxiliaryFuction.GetLowerBound(0), j = btnAuxiliaryFuction.Length; i < j; i++)
             {
-                btnAuxiliaryFuction[lower1].BackColor = Color.WhiteSmoke;
-                btnAuxiliaryFuction[lower1].ForeColor = Color.Black;
+                btnAuxiliaryFuction[i].BackColor = Color.WhiteSmoke;
+                btnAuxiliaryFuction[i].ForeColor = Color.Black;
             }
             // The first five auxiliary buttons each get their own colour over the WhiteSmoke
             // default, so btnAuxiliaryFuction must have at least five entries.
@@ -419,10 +419,10 @@ namespace DORMEVAN
             btnAuxiliaryFuction[2].BackColor = Color.FromArgb(255, 125, 129);
             btnAuxiliaryFuction[3].BackColor = Color.FromArgb(255, 146, 0);
             btnAuxiliaryFuction[4].BackColor = Color.FromArgb(125, 146, 200);
-            for (lower1 = btnSecondFunction.GetLowerBound(0), j = btnSecondFunction.Length; lower1 < j; lower1++)
+            for (i = btnSecondFunction.GetLowerBound(0), j = btnSecondFunction.Length; i < j; i++)
             {
-                btnSecondFunction[lower1].BackColor = UnselectedColor;
-                btnSecondFunction[lower1].ForeColor = Color.Black;
+                btnSecondFunction[i].BackColor = UnselectedColor;
+                btnSecondFunction[i].ForeColor = Color.Black;
             }
             // The input box and its companions copy the second-function button colours, so the
             // editor blends in where it replaces a button.
