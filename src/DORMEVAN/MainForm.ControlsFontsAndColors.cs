@@ -468,9 +468,9 @@ namespace DORMEVAN
             aCtrl.FlatStyle = FlatStyle.Standard;
             // PreferredHeight is read before Dispose, so the measuring control is never shown or
             // parented.
-            int aRtH = aCtrl.PreferredHeight;
+            int preferredHeight = aCtrl.PreferredHeight;
             aCtrl.Dispose();
-            return aRtH;
+            return preferredHeight;
         }
         private Size Return_Lable_minSize(BorderStyle _LabelBorderStyle, Font _Font, string _Text)
         {
