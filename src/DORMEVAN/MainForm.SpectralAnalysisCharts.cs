@@ -103,7 +103,7 @@ namespace DORMEVAN
 				{
 					palette = SpectrumAnalyzer.ColorGrid.Create_Palette(false);
 				}
-				else if (_TeeChart.Series(_TeeChart.SeriesCount - 1).Name == Constant.SpectralAnalysisSeriesName[8])
+				else if (_TeeChart.Series(_TeeChart.SeriesCount - 1).Name == Constant.SpectralAnalysisSeriesName[(int)Constant.SpectralAnalysisNormalSeriesTitleIndex.WaterfallSpectralAnalysis])
 				{
 					palette = SpectrumAnalyzer.ColorGrid.Create_Palette(false);
 				}
@@ -164,7 +164,7 @@ namespace DORMEVAN
 					// Y0 at double.MaxValue and Y1 at double.MinValue make the line reach past any
 					// axis range, so it always covers the full plot height whatever the left axis
 					// limits are.
-					_TeeChart.Series(_TeeChart.SeriesCount - 1).asShape.Y0 = 1.7976931348623157E+308;
+					_TeeChart.Series(_TeeChart.SeriesCount - 1).asShape.Y0 = double.MaxValue;
 					_TeeChart.Series(_TeeChart.SeriesCount - 1).asShape.Y1 = double.MinValue;
 					_TeeChart.Series(_TeeChart.SeriesCount - 1).Color = Constant.SpectralAnalysisSeriesColor[Constant.SpectralAnalysisSeriesColor.Length - 1];
 					_TeeChart.Series(_TeeChart.SeriesCount - 1).Name = this.Get_Series_Name(_TeeChart, Constant.SpectralAnalysisSeriesName[Constant.SpectralAnalysisSeriesName.Length - 1]);
@@ -184,7 +184,7 @@ namespace DORMEVAN
 					// after the nine normal series: the first rectangle sits at index 9, where
 					// SeriesCount is 10, giving suffix 1. The twentieth rectangle gets suffix 20.
 					// Adding or removing normal series shifts these names.
-					_TeeChart.Series(_TeeChart.SeriesCount - 1).Name = Constant.SpectralAnalysisSeriesName[Constant.SpectralAnalysisSeriesName.Length - 4] + Convert.ToString(_TeeChart.SeriesCount - 9);
+					_TeeChart.Series(_TeeChart.SeriesCount - 1).Name = Constant.SpectralAnalysisSeriesName[Constant.SpectralAnalysisSeriesName.Length - 4] + Convert.ToString(_TeeChart.SeriesCount - Constant.SpectralAnalysisNormalSeriesAmount);
 				}
 				else if ((EShapeStyle)_Property == EShapeStyle.chasCircle)
 				{
@@ -230,7 +230,7 @@ namespace DORMEVAN
 		/// </summary>
 		private void Add_Display_Areas_Series_to_SpectralAnalysis_TeeChart(AxTChart _TeeChart)
 		{
-			for (int i = 0; i < 20; i++)
+			for (int i = 0; i < Constant.SpectralAnalysisDisplayAreaSeriesAmount; i++)
 			{
 				this.Add_Series_to_SpectralAnalysis_TeeChart(_TeeChart, ESeriesClass.scShape, EShapeStyle.chasRectangle);
 			}
@@ -350,13 +350,7 @@ namespace DORMEVAN
 			_TeeChart.Axis.Bottom.Automatic = false;
 			_TeeChart.Axis.Bottom.AutomaticMaximum = false;
 			_TeeChart.Axis.Bottom.AutomaticMinimum = false;
-			_TeeChart.Axis.Bottom.Title.Caption = string.Concat(new string[]
-			{
-				Constant.SpectralAnalysisAxisTitle[1],
-				"[",
-				Unit.UnitConversion.FrequencyUnit[1],
-				"]"
-			});
+			_TeeChart.Axis.Bottom.Title.Caption = Constant.SpectralAnalysisAxisTitle[(int)Constant.SpectralAnalysisAxisTitleIndex.Frequency] + "[" + Unit.UnitConversion.FrequencyUnit[1] + "]";
 			_TeeChart.Axis.Bottom.Title.Visible = true;
 			_TeeChart.Axis.Bottom.TitleSize = 0;
 			_TeeChart.Axis.Bottom.Labels.Angle = 0;
@@ -373,13 +367,7 @@ namespace DORMEVAN
 			_TeeChart.Header.Text.Clear();
 			_TeeChart.Header.Visible = true;
 			_TeeChart.SubHeader.Text.Clear();
-			_TeeChart.SubHeader.Text.Add(string.Concat(new string[]
-			{
-				Constant.SpectralAnalysisAxisTitle[0],
-				"[",
-				Unit.UnitConversion.AmplitudeUnit[0],
-				"]"
-			}));
+			_TeeChart.SubHeader.Text.Add(Constant.SpectralAnalysisAxisTitle[(int)Constant.SpectralAnalysisAxisTitleIndex.Amplitude] + "[" + Unit.UnitConversion.AmplitudeUnit[(int)Unit.UnitIndex.AmplitudeIndex.dBm] + "]");
 			_TeeChart.SubHeader.Alignment = ETitleAlignment.taLeftJustify;
 			_TeeChart.SubHeader.Visible = true;
 			_TeeChart.Footer.Text.Clear();
