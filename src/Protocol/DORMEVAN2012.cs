@@ -57,19 +57,19 @@ namespace Protocol
 
             // The start frequency is scaled by 10 before Calculate_Frequency. For example, 1000
             // becomes 10000.
-            UInt64 realFrequency = Convert.ToUInt64(_DORMEVANDongle.DORMEVAN2012Para.StartFrequency) * 10;
-            UInt64 midFrequency = 0;
-            UInt64 calStopFrequency = 0;
+            UInt64 startFrequency = Convert.ToUInt64(_DORMEVANDongle.DORMEVAN2012Para.StartFrequency) * 10;
+            UInt64 stopFrequency = 0;
+            UInt64 centerFrequency = 0;
             // Starts at the maximum and is passed by ref for Calculate_Frequency to set.
-            UInt64 preciseStopFrequency = UInt64.MaxValue;
+            UInt64 spanFrequency = UInt64.MaxValue;
             UInt64 preciseStep = Convert.ToUInt64(_DORMEVANDongle.DORMEVAN2012Para.Step);
             UInt32 preciseScanningPoints = _DORMEVANDongle.DORMEVAN2012Para.Points;
 
-            DongleParameter.DORMEVAN2012.Calculate_Frequency(ref realFrequency, ref midFrequency, ref calStopFrequency, ref preciseStopFrequency, ref preciseStep, ref preciseScanningPoints, DongleParameter.DORMEVAN2012.FrequencyBand);
+            DongleParameter.DORMEVAN2012.Calculate_Frequency(ref startFrequency, ref stopFrequency, ref centerFrequency, ref spanFrequency, ref preciseStep, ref preciseScanningPoints, DongleParameter.DORMEVAN2012.FrequencyBand);
             preciseScanningPoints = DORMEVAN2012.Get_Actual_Points(preciseScanningPoints);
             // Divided by 1e6 to give the returned centre value. For example, 2,400,000,000 gives
             // 2400.0.
-            _CenterFrequency = calStopFrequency / 1000000.0;
+            _CenterFrequency = centerFrequency / 1000000.0;
             _Step = Convert.ToUInt32(preciseStep);
             _iRBW = Convert.ToByte(DongleParameter.DORMEVAN2012.Return_RBW_Index(_DORMEVANDongle));
             // Convert.ToUInt16 and the Convert.ToByte calls around it throw OverflowException when
