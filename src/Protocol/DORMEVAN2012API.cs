@@ -73,7 +73,7 @@ namespace Protocol
 	    public static DORMEVAN2012.ErrorType Run_Dongle(DongleParameter.DORMEVANDongleInfo _DORMEVANDongle)
 		{
 			double _CenterFreq = 0.0;
-		    uint _FreqSpan = 0;
+		    uint _Step = 0;
 		    byte _ResolutionBandwidth = 0;
 		    ushort _SweepsPoints = 0;
 		    byte _RefLevel = 0;
@@ -82,14 +82,14 @@ namespace Protocol
 		    
 			// The call takes sweep time before attenuation, while Start_Dongle takes them the
 			// other way round. Keep each argument order as it is.
-			DORMEVAN2012.Get_Run_Command_Parameter(_DORMEVANDongle, ref _CenterFreq, ref _FreqSpan, 
+			DORMEVAN2012.Get_Run_Command_Parameter(_DORMEVANDongle, ref _CenterFreq, ref _Step, 
                 ref _ResolutionBandwidth, ref _SweepsPoints, ref _RefLevel,
                 ref _SweepTime, ref _Attenuation);
 
 		    if (!Match_Serial_Number(_DORMEVANDongle)) return DORMEVAN2012.ErrorType.CalibrationFile_Inexistence;
 
 		    byte[] _MasterFolderPath = System.Text.Encoding.ASCII.GetBytes(SystemFolder.FoldersOperation.MasterFolderPath + "\0");
-		    return (DORMEVAN2012.ErrorType) Start_Dongle(_DORMEVANDongle.USBDongleInfo.DeviceHandle, _CenterFreq, _FreqSpan,
+		    return (DORMEVAN2012.ErrorType) Start_Dongle(_DORMEVANDongle.USBDongleInfo.DeviceHandle, _CenterFreq, _Step,
 		        _ResolutionBandwidth, _SweepsPoints, _RefLevel, _SweepTime, _Attenuation, ref _MasterFolderPath[0]);
         }
 	}

@@ -137,20 +137,20 @@ namespace Protocol
         private static void Make_Run_Command_Packet(List<byte> _Buffer, DongleParameter.DORMEVANDongleInfo _DORMEVANDongle)
         {
             double _CenterFreq = 0.0f;
-            uint _FreqSpan = 0;
+            uint _Step = 0;
             byte _ResolutionBandwidth = 0;
             ushort _SweepsPoints = 0;
             byte _RefLevel = 0;
             byte _Attenuation = 0;
             byte _SweepTime = 0;
 
-            DORMEVAN2012.Get_Run_Command_Parameter(_DORMEVANDongle, ref _CenterFreq, ref _FreqSpan,
+            DORMEVAN2012.Get_Run_Command_Parameter(_DORMEVANDongle, ref _CenterFreq, ref _Step,
                 ref _ResolutionBandwidth, ref _SweepsPoints, ref _RefLevel,
                 ref _SweepTime, ref _Attenuation);
 
             Make_Minimum_Packet(_Buffer, CommandID.Run, 0x00);
 
-            // Payload layout: float centre frequency (4), uint span (4), RBW (1), ref level (1),
+            // Payload layout: float centre frequency (4), uint step (4), RBW (1), ref level (1),
             // ushort points (2), sweep time (1), attenuation (1), one zero pad byte (1), for 15 in
             // total.
             ushort _DataLength = 15;
@@ -168,7 +168,7 @@ namespace Protocol
             {
                 _DataBuffer[_DataBufferIndex++] = _Data;
             }
-            _TempByteArray = BitConverter.GetBytes((uint)_FreqSpan);                        // uint
+            _TempByteArray = BitConverter.GetBytes((uint)_Step);                            // uint
             foreach (var _Data in _TempByteArray)
             {
                 _DataBuffer[_DataBufferIndex++] = _Data;
