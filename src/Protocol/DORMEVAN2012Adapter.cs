@@ -375,14 +375,14 @@ namespace Protocol
 				{
 					// The second-to-last byte must be DLE and the last byte must be ETX. The 0xAA
 					// bytes are not checked.
-					if (_Buffer.Count == (_Buffer[4] * 256 + _Buffer[3] + 9 - 1))
+					if (_Buffer.Count == (_Buffer[4] * 256 + _Buffer[3] + PacketMinLength - 1))
 					{
 						if (_Buffer[_Buffer.Count - 1] != Convert.ToByte(RegularByte.DLE))
 						{
 							_Buffer.Clear();
 						}
 					}
-					else if (_Buffer.Count == (_Buffer[4] * 256 + _Buffer[3] + 9))
+					else if (_Buffer.Count == (_Buffer[4] * 256 + _Buffer[3] + PacketMinLength))
 					{
 						if (_Buffer[_Buffer.Count - 1] == Convert.ToByte(RegularByte.ETX))
 						{
