@@ -168,14 +168,14 @@ namespace Protocol
             {
                 _DataBuffer[_DataBufferIndex++] = _Data;
             }
-            _TempByteArray = BitConverter.GetBytes((uint)_Step);                            // uint
+            _TempByteArray = BitConverter.GetBytes(_Step);                                  // uint
             foreach (var _Data in _TempByteArray)
             {
                 _DataBuffer[_DataBufferIndex++] = _Data;
             }
             _DataBuffer[_DataBufferIndex++] = _ResolutionBandwidth;                         // byte
             _DataBuffer[_DataBufferIndex++] = _RefLevel;                                    // byte
-            _TempByteArray = BitConverter.GetBytes((ushort)_SweepsPoints);                  // ushort
+            _TempByteArray = BitConverter.GetBytes(_SweepsPoints);                          // ushort
             foreach (var _Data in _TempByteArray)
             {
                 _DataBuffer[_DataBufferIndex++] = _Data;

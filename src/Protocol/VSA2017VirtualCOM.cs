@@ -235,7 +235,7 @@ namespace Protocol {
 						// serialized. The division is integer: with the start bit also set it
 						// gives 121500000 / (900000 * 2) = 67, and without it 121500000 / 2000000
 						// = 60.
-						_DORMEVANDongle.VSA2017Para.ptlMainPeriod = Convert.ToUInt32(1457271);
+						_DORMEVANDongle.VSA2017Para.ptlMainPeriod = 1457271;
 						_DORMEVANDongle.VSA2017Para.ptlADCTrgoPeriod = Convert.ToUInt16(121500000 / (_DORMEVANDongle.VSA2017Para.ptlFrequency * 2)); 						
 					}
 
@@ -274,23 +274,23 @@ namespace Protocol {
 					_txBuffer[txNumber++] = Convert.ToByte( (_DORMEVANDongle.VSA2017Para.ptlTxPoints >> 8)  & 0xff);
 					dataLength++;
 					//CICLoopCount
-					_txBuffer[txNumber++] = Convert.ToByte(  _DORMEVANDongle.VSA2017Para.ptlCICLoopCount);
+					_txBuffer[txNumber++] = _DORMEVANDongle.VSA2017Para.ptlCICLoopCount;
 					dataLength++;
 					//CICDelayCount
-					_txBuffer[txNumber++] = Convert.ToByte(  _DORMEVANDongle.VSA2017Para.ptlCICDelayCount);
+					_txBuffer[txNumber++] = _DORMEVANDongle.VSA2017Para.ptlCICDelayCount;
 					dataLength++;
 					//CICShiftCount
-					_txBuffer[txNumber++] = Convert.ToByte(  _DORMEVANDongle.VSA2017Para.ptlCICShiftCount);
+					_txBuffer[txNumber++] = _DORMEVANDongle.VSA2017Para.ptlCICShiftCount;
 					dataLength++;
 					//RBWTableIndex
-					_txBuffer[txNumber++] = Convert.ToByte(  _DORMEVANDongle.VSA2017Para.ptlRBWTableIndex);
+					_txBuffer[txNumber++] = _DORMEVANDongle.VSA2017Para.ptlRBWTableIndex;
 					dataLength++;
 				}
 					
 				//VBW
 				if ( (_SubID & Convert.ToUInt16(SubIDMask.VBWBitMask)) != 0 )
 				{
-					_txBuffer[txNumber++] = Convert.ToByte(  _DORMEVANDongle.VSA2017Para.ptlVBWTableIndex);
+					_txBuffer[txNumber++] = _DORMEVANDongle.VSA2017Para.ptlVBWTableIndex;
 					dataLength++;
 				}				
 
@@ -302,7 +302,7 @@ namespace Protocol {
 					// overlaps the flag.
 					_txBuffer[txNumber++] = Convert.ToByte( _DORMEVANDongle.VSA2017Para.ptlAttn | Convert.ToByte(_DORMEVANDongle.VSA2017Para.ptlSetAmplitudePin) << 7); 
 					dataLength++;
-					_txBuffer[txNumber++] = Convert.ToByte( _DORMEVANDongle.VSA2017Para.ptlVGCPara);
+					_txBuffer[txNumber++] = _DORMEVANDongle.VSA2017Para.ptlVGCPara;
 					dataLength++;
 				}
 				
@@ -350,14 +350,14 @@ namespace Protocol {
 				//Max2112LowpassFilterRegister
 				if ( (_SubID & Convert.ToUInt16(SubIDMask.Max2112LowpassFilterRegisterBitMask)) != 0 ) 
 				{
-					_txBuffer[txNumber++] = Convert.ToByte( _DORMEVANDongle.VSA2017Para.ptlMax2112LowpassFilterRegister);
+					_txBuffer[txNumber++] = _DORMEVANDongle.VSA2017Para.ptlMax2112LowpassFilterRegister;
 					dataLength++;
 				}
 					
 				//Max2112ControlRegister
 				if ( (_SubID & Convert.ToUInt16(SubIDMask.Max2112ControlRegisterBitMask)) != 0 ) 
 				{
-					_txBuffer[txNumber++] = Convert.ToByte( _DORMEVANDongle.VSA2017Para.ptlMax2112ControlRegister);
+					_txBuffer[txNumber++] = _DORMEVANDongle.VSA2017Para.ptlMax2112ControlRegister;
 					dataLength++;
 				}
 					
