@@ -345,7 +345,7 @@ namespace DongleParameter
               // With no device given, a placeholder device record is built from the second vendor
               // and product ID entries.
               if (_USBDongle == null)
-                  _DORMEVANDongle.USBDongleInfo = new USBDongleInfo(IntPtr.Zero, "CN63800001100", Convert.ToUInt16(USBDongle.VendorID[1]), Convert.ToUInt16(USBDongle.ProductID[1]));
+                  _DORMEVANDongle.USBDongleInfo = new USBDongleInfo(IntPtr.Zero, "CN63800001100", USBDongle.VendorID[1], USBDongle.ProductID[1]);
               else
                   _DORMEVANDongle.USBDongleInfo = _USBDongle; 
  
@@ -623,7 +623,7 @@ namespace DongleParameter
               // 200. A span under 100 matches SpanOfDDS[1] and becomes 100.
               if (_DORMEVANDongle.VSA2017Para.SpanFrequency < SpanOfDDS[SpanOfDDS.Length - 1])
               {
-                     for (int i = Convert.ToInt32(SpanOfDDS.GetLowerBound(0)) + 1; i < SpanOfDDS.GetLength(0); i++)
+                     for (int i = SpanOfDDS.GetLowerBound(0) + 1; i < SpanOfDDS.GetLength(0); i++)
                      {
                             if (_DORMEVANDongle.VSA2017Para.SpanFrequency < SpanOfDDS[i])
                             {
@@ -1515,7 +1515,7 @@ namespace DongleParameter
         private static double[] Get_RBW_Array_Of_FFT(UInt32 _CenterRBWOfFFT)
         {
             double[] rbwArray = new double[FFTRBW.Length];
-            for (int i = Convert.ToInt32(rbwArray.GetLowerBound(0)); i < rbwArray.GetLength(0); i++)
+            for (int i = rbwArray.GetLowerBound(0); i < rbwArray.GetLength(0); i++)
                 rbwArray[i] = Get_RBW_Of_FFT(_CenterRBWOfFFT, i + 1);
             return rbwArray;
         }
@@ -1574,7 +1574,7 @@ namespace DongleParameter
                     // goes up to 120.
                     _Amplitude -= AmplitudeOfPLLOrFFT[5];
                     _DORMEVANDongle.VSA2017Para.ptlSetAmplitudePin = true;
-                    _DORMEVANDongle.VSA2017Para.ptlVGCPara = Convert.ToByte(VGCTableOffset);
+                    _DORMEVANDongle.VSA2017Para.ptlVGCPara = VGCTableOffset;
                 }
                 // Uses the unrounded remainder, scaled by 4.
                 _Amplitude = Math.Round(_Amplitude * 4);
@@ -1714,7 +1714,7 @@ namespace DongleParameter
         public static string Get_XTAL_Divider_Setting_Description(byte _dividerValue)
         {
             // Example: divider 2 gives "10MHz".
-            return (XTALFrequencyMHz / (double)_dividerValue).ToString("0.##") + "MHz";
+            return (XTALFrequencyMHz / _dividerValue).ToString("0.##") + "MHz";
         }
 
         /// <summary>
