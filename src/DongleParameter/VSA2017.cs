@@ -1764,7 +1764,7 @@ namespace DongleParameter
         public static string Get_Lowpass_Filter_Bandwidth(byte _LowpassFilterValue)
         {
             // 4000 kHz plus 290 kHz per step above 12. Example: 16 gives 5160kHz.
-            return Convert.ToString(4000 + ((_LowpassFilterValue - 12) * 290)) + "kHz";
+            return Convert.ToString(4000 + ((_LowpassFilterValue - Max2112LPFMinValue) * 290)) + "kHz";
         }
 
         /// <summary>
