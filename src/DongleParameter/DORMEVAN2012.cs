@@ -478,17 +478,17 @@ namespace DongleParameter
             {
                 // In Auto mode the index comes from the step. A step of 20,000 maps to 2, and a
                 // step of 0 or above 60,000 maps to 4.
-                uint Resolution_Bandwidth = _DORMEVANDongle.DORMEVAN2012Para.Step;
+                uint Step = _DORMEVANDongle.DORMEVAN2012Para.Step;
 
-                if (Resolution_Bandwidth > 0 && Resolution_Bandwidth <= 10000)
+                if (Step > 0 && Step <= 10000)
                 {
                     return 1;
                 }
-                else if (Resolution_Bandwidth > 10000 && Resolution_Bandwidth <= 20000)
+                else if (Step > 10000 && Step <= 20000)
                 {
                     return 2;
                 }
-                else if (Resolution_Bandwidth > 20000 && Resolution_Bandwidth <= 60000)
+                else if (Step > 20000 && Step <= 60000)
                 {
                     return 3;
                 }
