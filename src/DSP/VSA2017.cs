@@ -157,7 +157,7 @@ namespace DSP
             {
                 sum += element.Magnitude;
             }
-            return sum / (double)_iqComplex.Length;
+            return sum / _iqComplex.Length;
         }//end of private static double Get_Amplitude_Average(Complex[] _iqComplex)
 
         /// <summary>
@@ -264,7 +264,7 @@ namespace DSP
                     temp[n] += _iqComplex[i++].Magnitude;
                 sum += temp[n] / (SamplesDividedBySymbol * 2);
             }
-            return sum / (double)temp.Length;
+            return sum / temp.Length;
         }//end of private static double Get_Amplitude_Average(Complex[] _iqComplex)
         //EVM formula : https://en.wikipedia.org/wiki/Error_vector_and_origin_offset
 
@@ -558,8 +558,8 @@ namespace DSP
                     // Math.Atan, not Atan2, so the phase step is folded into plus or minus 90
                     // degrees. A zero denominator gives plus or minus pi/2 or NaN. With
                     // CoefficientOfFMDemodulation left at 0, every output is 0.
-                    returnValue[dataIndex] = (CoefficientOfFMDemodulation) * Math.Atan(((double)(_iPoint[dataIndex] * _qPoint[dataIndex + 1] - _iPoint[dataIndex + 1] * _qPoint[dataIndex]))
-                                                      / ((double)(_iPoint[dataIndex] * _iPoint[dataIndex + 1] + _qPoint[dataIndex + 1] * _qPoint[dataIndex])));
+                    returnValue[dataIndex] = (CoefficientOfFMDemodulation) * Math.Atan((_iPoint[dataIndex] * _qPoint[dataIndex + 1] - _iPoint[dataIndex + 1] * _qPoint[dataIndex])
+                                                      / (_iPoint[dataIndex] * _iPoint[dataIndex + 1] + _qPoint[dataIndex + 1] * _qPoint[dataIndex]));
                 }
             }
 
