@@ -137,20 +137,20 @@ namespace Protocol
         private static void Make_Run_Command_Packet(List<byte> _Buffer, DongleParameter.DORMEVANDongleInfo _DORMEVANDongle)
         {
             double _CenterFreq = 0.0f;
-            uint _FreqSpan = 0;
+            uint _Step = 0;
             byte _ResolutionBandwidth = 0;
             ushort _SweepsPoints = 0;
             byte _RefLevel = 0;
             byte _Attenuation = 0;
             byte _SweepTime = 0;
 
-            DORMEVAN2012.Get_Run_Command_Parameter(_DORMEVANDongle, ref _CenterFreq, ref _FreqSpan,
+            DORMEVAN2012.Get_Run_Command_Parameter(_DORMEVANDongle, ref _CenterFreq, ref _Step,
                 ref _ResolutionBandwidth, ref _SweepsPoints, ref _RefLevel,
                 ref _SweepTime, ref _Attenuation);
 
             Make_Minimum_Packet(_Buffer, CommandID.Run, 0x00);
 
-            // Payload layout: float centre frequency (4), uint span (4), RBW (1), ref level (1),
+            // Payload layout: float centre frequency (4), uint step (4), RBW (1), ref level (1),
             // ushort points (2), sweep time (1), attenuation (1), one zero pad byte (1), for 15 in
             // total.
             ushort _DataLength = 15;
@@ -168,14 +168,14 @@ namespace Protocol
             {
                 _DataBuffer[_DataBufferIndex++] = _Data;
             }
-            _TempByteArray = BitConverter.GetBytes((uint)_FreqSpan);                        // uint
+            _TempByteArray = BitConverter.GetBytes(_Step);                                  // uint
             foreach (var _Data in _TempByteArray)
             {
                 _DataBuffer[_DataBufferIndex++] = _Data;
             }
             _DataBuffer[_DataBufferIndex++] = _ResolutionBandwidth;                         // byte
             _DataBuffer[_DataBufferIndex++] = _RefLevel;                                    // byte
-            _TempByteArray = BitConverter.GetBytes((ushort)_SweepsPoints);                  // ushort
+            _TempByteArray = BitConverter.GetBytes(_SweepsPoints);                          // ushort
             foreach (var _Data in _TempByteArray)
             {
                 _DataBuffer[_DataBufferIndex++] = _Data;
@@ -375,14 +375,14 @@ namespace Protocol
 				{
 					// The second-to-last byte must be DLE and the last byte must be ETX. The 0xAA
 					// bytes are not checked.
-					if (_Buffer.Count == (_Buffer[4] * 256 + _Buffer[3] + 9 - 1))
+					if (_Buffer.Count == (_Buffer[4] * 256 + _Buffer[3] + PacketMinLength - 1))
 					{
 						if (_Buffer[_Buffer.Count - 1] != Convert.ToByte(RegularByte.DLE))
 						{
 							_Buffer.Clear();
 						}
 					}
-					else if (_Buffer.Count == (_Buffer[4] * 256 + _Buffer[3] + 9))
+					else if (_Buffer.Count == (_Buffer[4] * 256 + _Buffer[3] + PacketMinLength))
 					{
 						if (_Buffer[_Buffer.Count - 1] == Convert.ToByte(RegularByte.ETX))
 						{
