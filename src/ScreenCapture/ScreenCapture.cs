@@ -43,7 +43,7 @@ namespace ScreenCapture
             // select the bitmap object
             int hOld = Win32.GDI.SelectObject((IntPtr)hdcDest, (IntPtr)hBitmap);
             // bitblt over (SRCCOPY)
-            Win32.GDI.BitBlt((IntPtr)hdcDest, 0, 0, width, height, (IntPtr)hdcSrc, 0, 0, 0x00CC0020);
+            Win32.GDI.BitBlt((IntPtr)hdcDest, 0, 0, width, height, (IntPtr)hdcSrc, 0, 0, Win32.GDI.SRCCOPY);
             // restore selection
             Win32.GDI.SelectObject((IntPtr)hdcDest, (IntPtr)hOld);
             // clean up 
