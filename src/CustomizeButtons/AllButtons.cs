@@ -91,10 +91,10 @@ namespace CustomizeButtons {
         public static string Return_Master_Switch_Button_Text(DongleParameter.DORMEVANDongleInfo _DORMEVANDongle) {
             int _Index = 0;
             
-            if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == Model.ProductName[0]) {
+            if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == Model.ProductName[(int)Model.AnalyzerName.DORMEVAN2012]) {
                 _Index = Convert.ToInt32(_DORMEVANDongle.DORMEVAN2012Para.Run);
             }
-            else if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == Model.ProductName[1]) {
+            else if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == Model.ProductName[(int)Model.AnalyzerName.VSA2017]) {
                 // Only bit 15 and any higher bits of ptlMode are kept, so the index is 0 or 1 only
                 // while the higher bits are clear.
                 _Index = _DORMEVANDongle.VSA2017Para.ptlMode >> 15;
@@ -123,7 +123,7 @@ namespace CustomizeButtons {
         public static string Return_Scan_Mode_Button_Text(DongleParameter.DORMEVANDongleInfo _DORMEVANDongle) {
             byte _Index = 0;
 
-            if (Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == Model.ProductName[1]) {
+            if (Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == Model.ProductName[(int)Model.AnalyzerName.VSA2017]) {
                 _Index = _DORMEVANDongle.VSA2017Para.ScanMode;
             }
 

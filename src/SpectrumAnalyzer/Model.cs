@@ -68,11 +68,11 @@ namespace SpectrumAnalyzer
                 // All five DORMEVAN codes share product 0, and "638" maps to product 1.
                 if (_SerialNumber.Substring(2, 3) == "418" || _SerialNumber.Substring(2, 3) == "518" || _SerialNumber.Substring(2, 3) == "618" || _SerialNumber.Substring(2, 3) == "818" || _SerialNumber.Substring(2, 3) == "218")
                 {
-                    return ProductName[0];
+                    return ProductName[(int)AnalyzerName.DORMEVAN2012];
                 }
                 else if (_SerialNumber.Substring(2, 3) == "638")
                 {
-                    return ProductName[1];
+                    return ProductName[(int)AnalyzerName.VSA2017];
                 }
                 else
                 {

@@ -49,11 +49,11 @@ namespace SpectrumAnalyzer.OccupiedBandwidth
         {
             if (_OccupiedBandwidth.Enable)
             {
-                if (Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == Model.ProductName[0])
+                if (Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == Model.ProductName[(int)Model.AnalyzerName.DORMEVAN2012])
                 {
                     _OccupiedBandwidth.Points = Convert.ToInt32(_DORMEVANDongle.DORMEVAN2012Para.Points);
                 }
-                else if (Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == Model.ProductName[1])
+                else if (Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == Model.ProductName[(int)Model.AnalyzerName.VSA2017])
                 {
                     _OccupiedBandwidth.Points = DongleParameter.VSA2017.Get_Points(_DORMEVANDongle);
                     // The second argument is the point spacing: span / (Points - 1). For example,
