@@ -233,36 +233,36 @@ namespace PresetFiles
                         {
                             // A serial number of neither model leaves the flag from the previous
                             // iteration, here its false initial value.
-                            if (i == 0)
+                            if (i == (int)PresetFilesDescriptionList.FrequencySweptAnalysisParameter)
                             {
                                 if (SpectrumAnalyzer.Model.Return_Product_Name(_LoadPresetFilesOption.DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
                                 {
-                                    _ReadingPreset = DORMEVAN2012.Read_Parameter_File(full_path_and_name_array[0], ref _LoadPresetFilesOption.DORMEVANDongle);
+                                    _ReadingPreset = DORMEVAN2012.Read_Parameter_File(full_path_and_name_array[(int)PresetFilesDescriptionList.FrequencySweptAnalysisParameter], ref _LoadPresetFilesOption.DORMEVANDongle);
                                 }
                                 else if (SpectrumAnalyzer.Model.Return_Product_Name(_LoadPresetFilesOption.DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.VSA2017])
                                 {
-                                    _ReadingPreset = VSA2017.Read_Parameter_File(full_path_and_name_array[0], ref _LoadPresetFilesOption.DORMEVANDongle);
+                                    _ReadingPreset = VSA2017.Read_Parameter_File(full_path_and_name_array[(int)PresetFilesDescriptionList.FrequencySweptAnalysisParameter], ref _LoadPresetFilesOption.DORMEVANDongle);
                                 }
                             }
-                            else if (i == 1)
+                            else if (i == (int)PresetFilesDescriptionList.Markers)
                             {
-                                _ReadingPreset = Read_Markers_File(full_path_and_name_array[1], ref _LoadPresetFilesOption.Marker);
+                                _ReadingPreset = Read_Markers_File(full_path_and_name_array[(int)PresetFilesDescriptionList.Markers], ref _LoadPresetFilesOption.Marker);
                             }
-                            else if (i == 2)
+                            else if (i == (int)PresetFilesDescriptionList.DeltaMarkers)
                             {
-                                _ReadingPreset = Read_DeltaMarkers_File(full_path_and_name_array[2], ref _LoadPresetFilesOption.DeltaMarker);
+                                _ReadingPreset = Read_DeltaMarkers_File(full_path_and_name_array[(int)PresetFilesDescriptionList.DeltaMarkers], ref _LoadPresetFilesOption.DeltaMarker);
                             }
-                            else if (i == 3)
+                            else if (i == (int)PresetFilesDescriptionList.LimitLine)
                             {
-                                _ReadingPreset = Read_LimitLine_File(full_path_and_name_array[3], ref _LoadPresetFilesOption.LimitLine);
+                                _ReadingPreset = Read_LimitLine_File(full_path_and_name_array[(int)PresetFilesDescriptionList.LimitLine], ref _LoadPresetFilesOption.LimitLine);
                             }
-                            else if (i == 4)
+                            else if (i == (int)PresetFilesDescriptionList.LimitLineUpperLimitSourceArray)
                             {
-                                _ReadingPreset = SpectrumAnalyzer.LimitLine.LimitLineFunction.Make_LimitLine_Array_From_File(full_path_and_name_array[4], ref _LoadPresetFilesOption.LimitLine.LimitLineUpperLimitSourceArray, ref _LoadPresetFilesOption.LimitLine.LimitLineUpperLimitDestinationArray, freqLength);
+                                _ReadingPreset = SpectrumAnalyzer.LimitLine.LimitLineFunction.Make_LimitLine_Array_From_File(full_path_and_name_array[(int)PresetFilesDescriptionList.LimitLineUpperLimitSourceArray], ref _LoadPresetFilesOption.LimitLine.LimitLineUpperLimitSourceArray, ref _LoadPresetFilesOption.LimitLine.LimitLineUpperLimitDestinationArray, freqLength);
                             }
-                            else if (i == 5)
+                            else if (i == (int)PresetFilesDescriptionList.LimitLineLowerLimitSourceArray)
                             {
-                                _ReadingPreset = SpectrumAnalyzer.LimitLine.LimitLineFunction.Make_LimitLine_Array_From_File(full_path_and_name_array[5], ref _LoadPresetFilesOption.LimitLine.LimitLineLowerLimitSourceArray, ref _LoadPresetFilesOption.LimitLine.LimitLineLowerLimitDestinationArray, freqLength);
+                                _ReadingPreset = SpectrumAnalyzer.LimitLine.LimitLineFunction.Make_LimitLine_Array_From_File(full_path_and_name_array[(int)PresetFilesDescriptionList.LimitLineLowerLimitSourceArray], ref _LoadPresetFilesOption.LimitLine.LimitLineLowerLimitSourceArray, ref _LoadPresetFilesOption.LimitLine.LimitLineLowerLimitDestinationArray, freqLength);
                             }
 
                             // A file that exists but fails to load is not counted, though its
@@ -276,29 +276,29 @@ namespace PresetFiles
                         {
                             // A missing file only disables the feature in the global MarkFunction
                             // and LimitLineFunction state, not in the passed-in option object.
-                            if (i == 1)
+                            if (i == (int)PresetFilesDescriptionList.Markers)
                             {
                                 foreach (SpectrumAnalyzer.Marker.MarkerInfo _Marker in SpectrumAnalyzer.Marker.MarkFunction.MarkerOfSpectrumAnalyzer)
                                 {
                                     _Marker.Enable = false;
                                 }
                             }
-                            else if (i == 2)
+                            else if (i == (int)PresetFilesDescriptionList.DeltaMarkers)
                             {
                                 foreach (SpectrumAnalyzer.Marker.DeltaMarkerInfo _DeltaMarker in SpectrumAnalyzer.Marker.MarkFunction.DeltaMarkerOfSpectrumAnalyzer)
                                 {
                                     _DeltaMarker.Enable = false;
                                 }
                             }
-                            else if (i == 3)
+                            else if (i == (int)PresetFilesDescriptionList.LimitLine)
                             {
                                 SpectrumAnalyzer.LimitLine.LimitLineFunction.LimitLines.Enable = false;
                             }
-                            else if (i == 4)
+                            else if (i == (int)PresetFilesDescriptionList.LimitLineUpperLimitSourceArray)
                             {
                                 SpectrumAnalyzer.LimitLine.LimitLineFunction.LimitLines.LimitLineUpperLimitEnable = false;
                             }
-                            else if (i == 5)
+                            else if (i == (int)PresetFilesDescriptionList.LimitLineLowerLimitSourceArray)
                             {
                                 SpectrumAnalyzer.LimitLine.LimitLineFunction.LimitLines.LimitLineLowerLimitEnable = false;
                             }
@@ -306,7 +306,7 @@ namespace PresetFiles
 
                         // Runs whether or not the parameter file existed, so the point count comes
                         // from either the loaded or the current parameters.
-                        if (i == 0)
+                        if (i == (int)PresetFilesDescriptionList.FrequencySweptAnalysisParameter)
                         {
                             if (SpectrumAnalyzer.Model.Return_Product_Name(_LoadPresetFilesOption.DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
                             {

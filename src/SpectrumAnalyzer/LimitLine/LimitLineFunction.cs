@@ -181,21 +181,21 @@ namespace SpectrumAnalyzer.LimitLine
         {
             if (_LimitLine.Enable)
             {
-                if (_LimitLine.DetectorMode == 0)
+                if (_LimitLine.DetectorMode == (int)LimitLineInfo.DetectMode.Lower)
                 {
                     if (_LimitLine.LimitLineLowerLimitEnable && _LimitLine.LimitLineLowerLimitDestinationArray != null)
                     {
                         return true;
                     }
                 }
-                else if (_LimitLine.DetectorMode == 1)
+                else if (_LimitLine.DetectorMode == (int)LimitLineInfo.DetectMode.Upper)
                 {
                     if (_LimitLine.LimitLineUpperLimitEnable && _LimitLine.LimitLineUpperLimitDestinationArray != null)
                     {
                         return true;
                     }
                 }
-                else if (_LimitLine.DetectorMode == 2)
+                else if (_LimitLine.DetectorMode == (int)LimitLineInfo.DetectMode.Upper_and_Lower)
                 {
                     if (_LimitLine.LimitLineUpperLimitEnable && _LimitLine.LimitLineUpperLimitDestinationArray != null &&
                         _LimitLine.LimitLineLowerLimitEnable && _LimitLine.LimitLineLowerLimitDestinationArray != null)
