@@ -45,7 +45,7 @@ namespace CustomizeButtons {
         /// unit and followed by that unit.
         /// </summary>
         public static string Return_Button_Text(string _Title, object _Value, string _Unit) {
-            string _ButtonText = string.Empty, _ValueString = string.Empty;
+            string _ValueString = string.Empty;
 
             // Frequency values are raw Hz, and each numeric type is converted before scaling;
             // 1500000 with "MHz" gives "1.5MHz".
@@ -79,9 +79,7 @@ namespace CustomizeButtons {
                 } 
             }
                 
-            _ButtonText = _Title + _ValueString;
-            
-            return _ButtonText;
+            return _Title + _ValueString;
         }
 
         /// <summary>

@@ -172,7 +172,7 @@ namespace Unit {
                 else return _Value;
             }
             catch {
-                return (double)ulong.MaxValue;
+                return ulong.MaxValue;
             }
         }
     }

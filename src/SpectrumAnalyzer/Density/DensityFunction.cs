@@ -74,7 +74,7 @@ namespace SpectrumAnalyzer.Density
             {
                 // Row-major by depth; _points must equal the width used in
                 // Density_Parameter_Initialize or entries land in other columns.
-                int densityPosition = Convert.ToInt32(n * _points + _pointIndex);
+                int densityPosition = n * _points + _pointIndex;
                 // Exponential decay: each pass keeps 99 % of the old value and adds 1 % times the
                 // selected coefficient for the hit bin.
                 yDensity[densityPosition] = yDensity[densityPosition] * (1 - EscapeFactor) + changeToColor[n] * EscapeFactor * EscapeFactorCoefficient[_DORMEVANDongle.VSA2017Para.DensityEscapeFactorCoefficientIndex];
