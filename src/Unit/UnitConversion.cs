@@ -13,21 +13,21 @@ namespace Unit {
         /// Returns the dB offset to add to a dBm reading for the unit at this index in
         /// AmplitudeUnit; index 0 (dBm) and unknown indexes give 0.
         /// </summary>
-        public static double Amplitude_Unit_Conversion(int _UintIndex, double _AntennaFactor) {
+        public static double Amplitude_Unit_Conversion(int _UnitIndex, double _AntennaFactor) {
             double _Offset = 0;
 
-            if (_UintIndex == 1) {
+            if (_UnitIndex == 1) {
                 _Offset = 47;
             }
-            else if (_UintIndex == 2) {
+            else if (_UnitIndex == 2) {
                 _Offset = 107;
             }
-            else if (_UintIndex == 3) {//dbuV/m
+            else if (_UnitIndex == 3) {//dbuV/m
                 // A field-strength unit also adds the antenna factor; with a factor of 10, the
                 // offset is 117.
                 _Offset = 107 + _AntennaFactor;
             }
-            else if (_UintIndex == 4) {//dbmW/m2
+            else if (_UnitIndex == 4) {//dbmW/m2
                 _Offset = _AntennaFactor - 8.8;
             }
 
