@@ -13,12 +13,12 @@ namespace SpectrumAnalyzer
             // Index 0 stays black (0) for non-continuous palettes; with continuous colours it is
             // overwritten by the loop.
             tmpPalette[0] = 0;//黑色
-            int tmp = 0;
+            int firstIndex = 0;
             if (!_continuousColor)
             {
-                tmp = 1;
+                firstIndex = 1;
             }
-            for (int i = tmp; i < tmpPalette.Length; ++i)
+            for (int i = firstIndex; i < tmpPalette.Length; ++i)
             {
                 // Hue runs from 160 at i=0 down to 0 at i=100, e.g. i=50 gives hue 80 (green).
                 tmpPalette[i] = Convert_ESL_to_Uint32(Convert.ToByte(160 * (1 - Convert.ToDouble(i) / 100)), 240, 120);                
