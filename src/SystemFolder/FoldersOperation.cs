@@ -89,31 +89,31 @@ namespace SystemFolder
         {
             // Throws if the serial number is shorter than 10 characters. Only the first 10
             // characters name the folders.
-            string tempString = "\\" + _SerialNumber.Substring(0,Common.Constant.SerialNumberDisplayLength);
+            string STR_SubDirectory = "\\" + _SerialNumber.Substring(0,Common.Constant.SerialNumberDisplayLength);
             
             // Create directories
-            var DI_DirectoryInfo = new DirectoryInfo(HardcopyFolderPath + tempString);
+            var DI_DirectoryInfo = new DirectoryInfo(HardcopyFolderPath + STR_SubDirectory);
             DI_DirectoryInfo.Create();
 
-            DI_DirectoryInfo = new DirectoryInfo(RecordFolderPath + tempString);
+            DI_DirectoryInfo = new DirectoryInfo(RecordFolderPath + STR_SubDirectory);
             DI_DirectoryInfo.Create();
 
-            DI_DirectoryInfo = new DirectoryInfo(ReferenceLineFolderPath + tempString);
+            DI_DirectoryInfo = new DirectoryInfo(ReferenceLineFolderPath + STR_SubDirectory);
             DI_DirectoryInfo.Create();
 
-            DI_DirectoryInfo = new DirectoryInfo(LimitLineFolderPath + tempString);
+            DI_DirectoryInfo = new DirectoryInfo(LimitLineFolderPath + STR_SubDirectory);
             DI_DirectoryInfo.Create();
 
             // Creates one folder under Settings\Preset\<serial> for each of the six presets and
             // the last-settings folder.
             for (int INT_For_Parameter = PresetSubFolderPath.GetLowerBound(0); INT_For_Parameter < PresetSubFolderPath.Length; INT_For_Parameter++)
             {
-                DI_DirectoryInfo = new DirectoryInfo(SettingsFolderPath + PresetFolderPath + tempString + PresetSubFolderPath[INT_For_Parameter]);
+                DI_DirectoryInfo = new DirectoryInfo(SettingsFolderPath + PresetFolderPath + STR_SubDirectory + PresetSubFolderPath[INT_For_Parameter]);
 
                 DI_DirectoryInfo.Create();
             }
 
-            DI_DirectoryInfo = new DirectoryInfo(CalibrationFolderPath + tempString);
+            DI_DirectoryInfo = new DirectoryInfo(CalibrationFolderPath + STR_SubDirectory);
             DI_DirectoryInfo.Create();
         }
 
