@@ -40,13 +40,13 @@ namespace GlobalSettingsFile
 
             if (File.Exists(STR_FilePath))
             {
-                var SW_StreamReader = new StreamReader(STR_FilePath);
+                var SR_StreamReader = new StreamReader(STR_FilePath);
 
                 try
                 {
                     do
                     {
-                        var STR_ReadLine = SW_StreamReader.ReadLine();
+                        var STR_ReadLine = SR_StreamReader.ReadLine();
 
                         if (!string.IsNullOrEmpty(STR_ReadLine))
                         {
@@ -80,14 +80,14 @@ namespace GlobalSettingsFile
                         }
 
                         INT_For_Loop++;
-                    } while (SW_StreamReader.EndOfStream ? false : BOO_DataValidated);
+                    } while (SR_StreamReader.EndOfStream ? false : BOO_DataValidated);
                 }
                 catch
                 {
                     BOO_DataValidated = false;
                 }
 
-                SW_StreamReader.Close();
+                SR_StreamReader.Close();
             }
             else
             {
