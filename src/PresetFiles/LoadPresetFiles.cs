@@ -163,7 +163,7 @@ namespace PresetFiles
                 {
                     try
                     {
-                        int marker_count = 0;
+                        int line_count = 0;
                         do
                         {
                             string read_string = flReader.ReadLine();
@@ -187,7 +187,7 @@ namespace PresetFiles
                             {
                                 proceed_reading = false;
                             }
-                            ++marker_count;
+                            ++line_count;
                         }
                         while (!flReader.EndOfStream);
                     }
