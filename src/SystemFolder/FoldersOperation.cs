@@ -171,19 +171,19 @@ namespace SystemFolder
 
             // The dialog is chosen by comparing the title text, so changing
             // FolderBrowserDialogTitleDescriptionString changes which branch runs.
-            if (_TitleDescriptionString == FolderBrowserDialogTitleDescriptionString[0])
+            if (_TitleDescriptionString == FolderBrowserDialogTitleDescriptionString[(int)BrowserDialog.LoadTeeRecord])
             {
                 FBD_FolderBrowserDialog.RootFolder = Environment.SpecialFolder.MyComputer;
                 FBD_FolderBrowserDialog.SelectedPath = RecordFolderPath + STR_SubDirectory;
                 FBD_FolderBrowserDialog.ShowNewFolderButton = false;
             }
-            else if (_TitleDescriptionString == FolderBrowserDialogTitleDescriptionString[1])
+            else if (_TitleDescriptionString == FolderBrowserDialogTitleDescriptionString[(int)BrowserDialog.LoadPresetFile])
             {
                 FBD_FolderBrowserDialog.RootFolder = Environment.SpecialFolder.MyComputer;
                 FBD_FolderBrowserDialog.SelectedPath = SettingsFolderPath + PresetFolderPath + STR_SubDirectory;
                 FBD_FolderBrowserDialog.ShowNewFolderButton = false;
             }
-            else if (_TitleDescriptionString == FolderBrowserDialogTitleDescriptionString[2])
+            else if (_TitleDescriptionString == FolderBrowserDialogTitleDescriptionString[(int)BrowserDialog.SaveConfigList])
             {
                 FBD_FolderBrowserDialog.RootFolder = Environment.SpecialFolder.MyComputer;
                 FBD_FolderBrowserDialog.SelectedPath = SettingsFolderPath + PresetFolderPath + STR_SubDirectory;
