@@ -99,7 +99,7 @@ namespace Unit {
                 }
             }
             else if (_UnitType == CustomizeButtons.SecondFunctionButtonInfo.Unit.Amplitude) {
-                return AmplitudeUnit[0];
+                return AmplitudeUnit[(int)UnitIndex.AmplitudeIndex.dBm];
             }
             else if (_UnitType == CustomizeButtons.SecondFunctionButtonInfo.Unit.Gain) {
                 return GainUnit[0];
