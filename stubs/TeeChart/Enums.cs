@@ -19,7 +19,7 @@ namespace TeeChart
 
     public enum EChartScroll { pmNone, pmVertical, pmBoth }
 
-    public enum EMouseButton { mbRight = 0, embRight = 0 }
+    public enum EMouseButton { mbRight = 0 }
 
     public enum EHorizontalAxis { aBottomAxis }
 
@@ -37,9 +37,9 @@ namespace TeeChart
 
     public enum EPaletteStyle { psCustom }
 
-    public enum EPointerStyle { psCircle = 0, ptCircle = 0, psCross = 1 }
+    public enum EPointerStyle { psCircle = 0, psCross = 1 }
 
     public enum EShapeStyle { chasRectangle = 0, chasVertLine = 1, shpVertLine = 1, chasCircle = 2, shpCircle = 2 }
 
-    public enum ETeeVertAlign { vtaCenter = 0, vaCenter = 0, vtaBottom = 1 }
+    public enum ETeeVertAlign { vtaCenter = 0, vtaBottom = 1 }
 }
