@@ -20,13 +20,13 @@ namespace DORMEVAN
         /// </summary>
         private void btnEnter_Click(object sender, EventArgs e)
         {
-            // These flags decide the follow-up work after the value is applied. playSound
-            // refreshes the second-function panel, updatePanel sends the parameters to the dongle,
-            // postProcess redraws the chart area, and resetInputTextBox reopens the input box so
-            // it shows the value that was actually kept.
-            bool playSound = false;
-            bool updatePanel = false;
-            bool postProcess = false;
+            // These flags decide the follow-up work after the value is applied.
+            // updateSecondFunctionPanel refreshes the second-function panel, sendCommand sends the
+            // parameters to the dongle, updateSpectralAnalysisChart redraws the chart area, and
+            // resetInputTextBox reopens the input box so it shows the value that was actually kept.
+            bool updateSecondFunctionPanel = false;
+            bool sendCommand = false;
+            bool updateSpectralAnalysisChart = false;
             bool resetInputTextBox = false;
 
             if (txtInput.Visible == true)
@@ -147,8 +147,8 @@ namespace DORMEVAN
                                     resetInputTextBox = true;
                             }
 
-                            playSound = true;
-                            updatePanel = true;
+                            updateSecondFunctionPanel = true;
+                            sendCommand = true;
                         }
                         else if (functionID == CustomizeButtons.SecondFunctionButtonsDefine.VSA2017FrequencySecondFunctionButtons[0].ID ||
                             functionID == CustomizeButtons.SecondFunctionButtonsDefine.VSA2017FrequencySecondFunctionButtons[1].ID ||
@@ -203,8 +203,8 @@ namespace DORMEVAN
                                     resetInputTextBox = true;
                             }
 
-                            playSound = true;
-                            updatePanel = true;
+                            updateSecondFunctionPanel = true;
+                            sendCommand = true;
                         }
                         else if (functionID == CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SpanSecondFunctionButtons[0].ID)
                         {
@@ -219,8 +219,8 @@ namespace DORMEVAN
                             if (curDORMEVANDongle.VSA2017Para.SpanFrequency != convertedValue)
                                 resetInputTextBox = true;
 
-                            playSound = true;
-                            updatePanel = true;
+                            updateSecondFunctionPanel = true;
+                            sendCommand = true;
                         }
                         else if (functionID == CustomizeButtons.SecondFunctionButtonsDefine.ChannelPowerSecondFunctionButtons[2].ID ||
                             functionID == CustomizeButtons.SecondFunctionButtonsDefine.ChannelPowerSecondFunctionButtons[3].ID)
@@ -230,11 +230,11 @@ namespace DORMEVAN
                             else if (functionID == CustomizeButtons.SecondFunctionButtonsDefine.ChannelPowerSecondFunctionButtons[3].ID)
                                 SpectrumAnalyzer.ChannelPower.ChannelPowerFunction.ChannelPower.SignalSpace = Convert.ToUInt32(convertedValue);
 
-                            playSound = true;
+                            updateSecondFunctionPanel = true;
                             // The parameters are sent only when Control_ChannelPower returns true.
                             // Otherwise only the chart display area is refreshed.
-                            updatePanel = Control_ChannelPower(tchSpectralAnalysis, ref curDORMEVANDongle);
-                            postProcess = !updatePanel;
+                            sendCommand = Control_ChannelPower(tchSpectralAnalysis, ref curDORMEVANDongle);
+                            updateSpectralAnalysisChart = !sendCommand;
                         }
                         else if (functionID == CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSetupSecondFunctionButtons[6].ID)
                         {
@@ -259,15 +259,15 @@ namespace DORMEVAN
 
                             VSA2017.Set_Parameter_from_Frequency(ref curDORMEVANDongle, updatedFrequencyType);
 
-                            playSound = true;
-                            updatePanel = true;
+                            updateSecondFunctionPanel = true;
+                            sendCommand = true;
                         }
                         else if (functionID == CustomizeButtons.SecondFunctionButtonsDefine.GeneralSettingsSecondFunctionButtons[2].ID)
                         {
                             // Convert.ToInt32 rounds, and throws outside the int range.
                             curDORMEVANDongle.VSA2017Para.FrequencyOffset = Convert.ToInt32(convertedValue);
-                            playSound = true;
-                            updatePanel = true;
+                            updateSecondFunctionPanel = true;
+                            sendCommand = true;
                         }
                     }
                     else if (functionID == CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AnalogDemodulationSetupSecondFunctionButtons[6].ID)
@@ -318,8 +318,8 @@ namespace DORMEVAN
 
                         VSA2017.Set_Parameter_from_Frequency(ref curDORMEVANDongle, updatedFrequencyType);
 
-                        playSound = true;
-                        updatePanel = true;
+                        updateSecondFunctionPanel = true;
+                        sendCommand = true;
                     }
                     else if (functionID == CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SweepTimeSecondFunctionButtons[0].ID)
                     {
@@ -344,8 +344,8 @@ namespace DORMEVAN
                         }
 
                         resetInputTextBox = true;
-                        playSound = true;
-                        updatePanel = true;
+                        updateSecondFunctionPanel = true;
+                        sendCommand = true;
                     }
                     else if (functionID == CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSetupSecondFunctionButtons[7].ID ||
                         functionID == CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AnalogDemodulationSetupSecondFunctionButtons[7].ID)
@@ -358,8 +358,8 @@ namespace DORMEVAN
                         // negative or above uint.MaxValue.
                         curDORMEVANDongle.VSA2017Para.FramePeriod = Convert.ToUInt32(Unit.UnitConversion.ReturnValueWithoutUnit(inputValue, UnitStr));
                         VSA2017.Set_Parameter_from_Frequency(ref curDORMEVANDongle, VSA2017.UpdatedFrequencyType.StartFreq);
-                        playSound = true;
-                        updatePanel = true;
+                        updateSecondFunctionPanel = true;
+                        sendCommand = true;
                     }
                     else
                     {
@@ -404,8 +404,8 @@ namespace DORMEVAN
                                 DORMEVAN2012.Adjust_Amplitude_Index(ref curDORMEVANDongle);
                             }
 
-                            playSound = true;
-                            updatePanel = true;
+                            updateSecondFunctionPanel = true;
+                            sendCommand = true;
                         }
 
                         else if (functionID == CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AmplitudeSecondFunctionButtons[0].ID)
@@ -422,22 +422,22 @@ namespace DORMEVAN
                             if (txtInput.Text != Convert.ToString(curDORMEVANDongle.VSA2017Para.Amplitude))
                                 resetInputTextBox = true;
 
-                            playSound = true;
-                            updatePanel = true;
+                            updateSecondFunctionPanel = true;
+                            sendCommand = true;
                         }
                         else if (functionID == CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AmplitudeSecondFunctionButtons[4].ID)
                         {
                             // The left-axis increment is rounded and held to 1..10. For example,
                             // 15 becomes 10 and 0 becomes 1.
                             LeftAxisIncrementOfSpectralAnalysis[0] = Math.Min(10, Math.Max(1, Convert.ToInt32(inputValue)));
-                            // Axis-only changes redraw the chart locally and leave updatePanel
+                            // Axis-only changes redraw the chart locally and leave sendCommand
                             // false, so nothing is sent to the dongle.
                             Set_Spectral_Analysis_Left_Axis(tchSpectralAnalysis, curDORMEVANDongle);
 
                             if (txtInput.Text != Convert.ToString(Convert.ToInt32(LeftAxisIncrementOfSpectralAnalysis[0])))
                                 resetInputTextBox = true;
 
-                            playSound = true;
+                            updateSecondFunctionPanel = true;
                         }
 
                         else if (functionID == CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AmplitudeSecondFunctionButtons[2].ID ||
@@ -458,7 +458,7 @@ namespace DORMEVAN
                             VSA2017.Set_AntennaFactor(ref antennaFactor, ref antennaGain, ref curDORMEVANDongle);
                             Set_Spectral_Analysis_Left_Axis(tchSpectralAnalysis, curDORMEVANDongle);
 
-                            playSound = true;
+                            updateSecondFunctionPanel = true;
                         }
                         else if (functionID == CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SetAxisSecondFunctionButtons[1].ID ||
                             functionID == CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SetAxisSecondFunctionButtons[2].ID ||
@@ -507,7 +507,7 @@ namespace DORMEVAN
                                     BottomAxisGridPenCountOfDigitalDemodulation[curDORMEVANDongle.VSA2017Para.CurrentChartIndexOfDemodulation] = Convert.ToUInt32(Math.Abs(inputValue));
                             }
 
-                            playSound = true;
+                            updateSecondFunctionPanel = true;
                         }
 
                         else if (functionID == CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSetupSecondFunctionButtons[5].ID ||
@@ -550,8 +550,8 @@ namespace DORMEVAN
 
                             VSA2017.Set_Parameter_from_Frequency(ref curDORMEVANDongle, updatedFrequencyType);
 
-                            playSound = true;
-                            updatePanel = true;
+                            updateSecondFunctionPanel = true;
+                            sendCommand = true;
                         }
                         else if (functionID == CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSetupSecondFunctionButtons[8].ID)
                         {
@@ -559,8 +559,8 @@ namespace DORMEVAN
 
                             VSA2017.Set_Parameter_from_Frequency(ref curDORMEVANDongle, VSA2017.UpdatedFrequencyType.StartFreq);
 
-                            playSound = true;
-                            updatePanel = true;
+                            updateSecondFunctionPanel = true;
+                            sendCommand = true;
                         }
 
                         else if (functionID == CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSetupSecondFunctionButtons[4].ID ||
@@ -568,14 +568,14 @@ namespace DORMEVAN
                         {
                             curDORMEVANDongle.VSA2017Para.ShiftPhase = inputValue;
 
-                            playSound = true;
+                            updateSecondFunctionPanel = true;
                         }
 
                         else if (functionID == CustomizeButtons.SecondFunctionButtonsDefine.GeneralSettingsSecondFunctionButtons[3].ID)
                         {
                             curDORMEVANDongle.VSA2017Para.AmplitudeOffset = inputValue;
 
-                            playSound = true;
+                            updateSecondFunctionPanel = true;
                         }
 
                         else if (functionID == CustomizeButtons.SecondFunctionButtonsDefine.OccupiedBandwidthSecondFunctionButtons[2].ID)
@@ -598,7 +598,7 @@ namespace DORMEVAN
                                     SpectrumAnalyzer.OccupiedBandwidth.OccupiedBandwidthFunction.OccupiedBandwidth.Ratio = 0;
                             }
 
-                            playSound = true;
+                            updateSecondFunctionPanel = true;
                         }
                     }
 
@@ -610,10 +610,8 @@ namespace DORMEVAN
 
                     txtInput.Focus(); // if reset second function data, input textbox will be locate error position, refocus input textbox to relocate
 
-                    if (playSound == true)
+                    if (updateSecondFunctionPanel == true)
                     {
-                        // Despite its name, playSound only controls refreshing the second-function
-                        // panel, which shows the new values.
                         Update_Second_Function_Panel(Convert.ToString(pnlSecondFunctionButtons.Tag));
                     }
 
@@ -624,12 +622,12 @@ namespace DORMEVAN
                         Open_Input_TextBox(btnSecondFunction[functionID & 0xff]); // if reset second function data, input textbox will be locate error position
                     }
 
-                    if (postProcess == true)
+                    if (updateSpectralAnalysisChart == true)
                     {
                         Update_Spectral_Analysis_TeeChart_Display_Area();
                     }
 
-                    if (updatePanel == true)
+                    if (sendCommand == true)
                     {
                         // Sending happens last, after all local state and the panels have been
                         // updated.
