@@ -17,8 +17,8 @@ namespace DORMEVAN
       }
 
       int intCursorLocation = _InputTextBox.SelectionStart;
-      int intDotDigitSeperator = _InputTextBox.Text.IndexOf(CustomizeButtons.AllButtons.KeyButtonsDescription[10]); //numbers behinds Dot
-      int intNegativeSignSeperator = _InputTextBox.Text.IndexOf(CustomizeButtons.AllButtons.KeyButtonsDescription[11]); //negative show on or not
+      int intDotDigitSeperator = _InputTextBox.Text.IndexOf(CustomizeButtons.AllButtons.KeyButtonsDescription[(int)CustomizeButtons.KeyButtonIndex.Dot]); //numbers behinds Dot
+      int intNegativeSignSeperator = _InputTextBox.Text.IndexOf(CustomizeButtons.AllButtons.KeyButtonsDescription[(int)CustomizeButtons.KeyButtonIndex.Negative]); //negative show on or not
       // The step is skipped when the cursor is at the start, just after a leading sign, or just
       // after the dot, since no digit sits to the left of the cursor there.
       if (intCursorLocation != 0 && (intNegativeSignSeperator != 0 || intCursorLocation != 1) && intCursorLocation != intDotDigitSeperator + 1)
@@ -92,7 +92,7 @@ namespace DORMEVAN
         _InputTextBox.Text = dblChangedValue.ToString(strPattern);
 
         //Re-Position The Cursor.
-        intDotDigitSeperator = _InputTextBox.Text.IndexOf(CustomizeButtons.AllButtons.KeyButtonsDescription[10]);
+        intDotDigitSeperator = _InputTextBox.Text.IndexOf(CustomizeButtons.AllButtons.KeyButtonsDescription[(int)CustomizeButtons.KeyButtonIndex.Dot]);
         if (intDotDigitSeperator == -1)
         {
           intDotDigitSeperator = _InputTextBox.TextLength;
@@ -139,13 +139,13 @@ namespace DORMEVAN
       {
         // Left at the first digit adds a leading zero and keeps the cursor there, so the number
         // widens instead of the cursor moving onto the edge or the sign.
-        if (((TextBox)sender).Text.IndexOf(CustomizeButtons.AllButtons.KeyButtonsDescription[11]) < 0 && ((TextBox)sender).SelectionStart == 1)
+        if (((TextBox)sender).Text.IndexOf(CustomizeButtons.AllButtons.KeyButtonsDescription[(int)CustomizeButtons.KeyButtonIndex.Negative]) < 0 && ((TextBox)sender).SelectionStart == 1)
         {
           e.Handled = true;
           ((TextBox)sender).Text = "0" + ((TextBox)sender).Text;
           ((TextBox)sender).SelectionStart = 1;
         }
-        else if (((TextBox)sender).Text.IndexOf(CustomizeButtons.AllButtons.KeyButtonsDescription[11]) >= 0 && ((TextBox)sender).SelectionStart == 2)
+        else if (((TextBox)sender).Text.IndexOf(CustomizeButtons.AllButtons.KeyButtonsDescription[(int)CustomizeButtons.KeyButtonIndex.Negative]) >= 0 && ((TextBox)sender).SelectionStart == 2)
         {
           e.Handled = true;
           ((TextBox)sender).Text = ((TextBox)sender).Text.Substring(0, 1) + "0" + ((TextBox)sender).Text.Substring(1);
@@ -159,9 +159,9 @@ namespace DORMEVAN
         if (((TextBox)sender).SelectionStart == ((TextBox)sender).Text.Length)
         {
           e.Handled = true;
-          if (((TextBox)sender).Text.IndexOf(CustomizeButtons.AllButtons.KeyButtonsDescription[10]) < 0)
+          if (((TextBox)sender).Text.IndexOf(CustomizeButtons.AllButtons.KeyButtonsDescription[(int)CustomizeButtons.KeyButtonIndex.Dot]) < 0)
           {
-            ((TextBox)sender).Text = ((TextBox)sender).Text + CustomizeButtons.AllButtons.KeyButtonsDescription[10];
+            ((TextBox)sender).Text = ((TextBox)sender).Text + CustomizeButtons.AllButtons.KeyButtonsDescription[(int)CustomizeButtons.KeyButtonIndex.Dot];
           }
           ((TextBox)sender).Text = ((TextBox)sender).Text + "0";
           ((TextBox)sender).SelectionStart = ((TextBox)sender).Text.Length;
@@ -176,45 +176,45 @@ namespace DORMEVAN
           e.KeyChar != Convert.ToInt32(Keys.Back) &&
           e.KeyChar != Convert.ToInt32(Keys.Enter) &&
           e.KeyChar != Convert.ToInt32(Keys.Escape) &&
-          e.KeyChar != Encoding.ASCII.GetBytes(CustomizeButtons.AllButtons.KeyButtonsDescription[10])[0] &&
-          e.KeyChar != Encoding.ASCII.GetBytes(CustomizeButtons.AllButtons.KeyButtonsDescription[11])[0])
+          e.KeyChar != Encoding.ASCII.GetBytes(CustomizeButtons.AllButtons.KeyButtonsDescription[(int)CustomizeButtons.KeyButtonIndex.Dot])[0] &&
+          e.KeyChar != Encoding.ASCII.GetBytes(CustomizeButtons.AllButtons.KeyButtonsDescription[(int)CustomizeButtons.KeyButtonIndex.Negative])[0])
       {
         e.Handled = true;
       }
 
       //Handle The Negative Sign.
-      if (e.KeyChar == Encoding.ASCII.GetBytes(CustomizeButtons.AllButtons.KeyButtonsDescription[11])[0])
+      if (e.KeyChar == Encoding.ASCII.GetBytes(CustomizeButtons.AllButtons.KeyButtonsDescription[(int)CustomizeButtons.KeyButtonIndex.Negative])[0])
       {
         // The sign is never typed as a normal character. Pressing it toggles the sign at the
         // front, and the cursor shifts by one so it stays on the same digit.
         e.Handled = true;
         int intCursorLocation = ((TextBox)sender).SelectionStart;
         //Remove The Sign.
-        if (((TextBox)sender).Text.IndexOf(CustomizeButtons.AllButtons.KeyButtonsDescription[11]) >= 0)
+        if (((TextBox)sender).Text.IndexOf(CustomizeButtons.AllButtons.KeyButtonsDescription[(int)CustomizeButtons.KeyButtonIndex.Negative]) >= 0)
         {
           ((TextBox)sender).Text = ((TextBox)sender).Text.Substring(1);
           ((TextBox)sender).SelectionStart = intCursorLocation - 1 < 0 ? 0 : intCursorLocation - 1;
         }
         //Add The Sign.
-        else if (((TextBox)sender).Text.IndexOf(CustomizeButtons.AllButtons.KeyButtonsDescription[11]) < 0)
+        else if (((TextBox)sender).Text.IndexOf(CustomizeButtons.AllButtons.KeyButtonsDescription[(int)CustomizeButtons.KeyButtonIndex.Negative]) < 0)
         {
-          ((TextBox)sender).Text = CustomizeButtons.AllButtons.KeyButtonsDescription[11] + ((TextBox)sender).Text;
+          ((TextBox)sender).Text = CustomizeButtons.AllButtons.KeyButtonsDescription[(int)CustomizeButtons.KeyButtonIndex.Negative] + ((TextBox)sender).Text;
           ((TextBox)sender).SelectionStart = intCursorLocation + 1;
         }
       }
 
       //Prevent The use of Duplicate Dot.
-      if (e.KeyChar == Encoding.ASCII.GetBytes(CustomizeButtons.AllButtons.KeyButtonsDescription[10])[0] &&
-          ((TextBox)sender).Text.IndexOf(CustomizeButtons.AllButtons.KeyButtonsDescription[10]) >= 0)
+      if (e.KeyChar == Encoding.ASCII.GetBytes(CustomizeButtons.AllButtons.KeyButtonsDescription[(int)CustomizeButtons.KeyButtonIndex.Dot])[0] &&
+          ((TextBox)sender).Text.IndexOf(CustomizeButtons.AllButtons.KeyButtonsDescription[(int)CustomizeButtons.KeyButtonIndex.Dot]) >= 0)
       {
         e.Handled = true;
       }
 
       // Nothing may be typed in front of an existing sign.
-      if ((e.KeyChar == Encoding.ASCII.GetBytes(CustomizeButtons.AllButtons.KeyButtonsDescription[10])[0] ||
+      if ((e.KeyChar == Encoding.ASCII.GetBytes(CustomizeButtons.AllButtons.KeyButtonsDescription[(int)CustomizeButtons.KeyButtonIndex.Dot])[0] ||
            (e.KeyChar >= Convert.ToInt32(Keys.D0) && e.KeyChar <= Convert.ToInt32(Keys.D9))) &&
           ((TextBox)sender).SelectionStart == 0 &&
-          ((TextBox)sender).Text.IndexOf(CustomizeButtons.AllButtons.KeyButtonsDescription[11]) != -1)
+          ((TextBox)sender).Text.IndexOf(CustomizeButtons.AllButtons.KeyButtonsDescription[(int)CustomizeButtons.KeyButtonIndex.Negative]) != -1)
       {
         e.Handled = true;
       }
@@ -226,7 +226,7 @@ namespace DORMEVAN
       //When enter are pressed, then set the text.
       if (e.KeyChar == Convert.ToInt32(Keys.Enter))
       {
-        btnEnter[4].PerformClick();
+        btnEnter[(int)CustomizeButtons.EnterButtonIndex.Enter].PerformClick();
       }
     }
 
