@@ -205,7 +205,7 @@ namespace DORMEVAN
 		//---------------------------------------------------------------------------
 		void Write_to_Panel(DongleParameter.DORMEVANDongleInfo _DORMEVANDongle)
 		{
-			if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[0])
+			if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
 			{
 				// The stored start frequency is multiplied by 10 before use. All six values are
 				// passed by reference, so after the call they hold what Calculate_Frequency
@@ -240,7 +240,7 @@ namespace DORMEVAN
 				// measurement.
 				lblSignalContent[7].Tag = DateTime.Now;
 			}
-			else if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[1])
+			else if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.VSA2017])
 			{
 				UInt64 _StartFrequency = _DORMEVANDongle.VSA2017Para.StartFrequency;
 				// The stop frequency is derived as start + span rather than read from the stored
@@ -414,7 +414,7 @@ namespace DORMEVAN
 
 			if (Convert.ToString(((Button)sender).Tag) == CustomizeButtons.AllButtons.SystemButtonsDescription[CustomizeButtons.AllButtons.SystemButtonsDescription.Length - 1])
 			{
-				if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[1])
+				if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.VSA2017])
 				{
 					if (curDORMEVANDongle.VSA2017Para.ScanMode == 0)
 					{
@@ -436,7 +436,7 @@ namespace DORMEVAN
 						SingleScanSwitchOn = true;
 					}
 				}
-				else if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[0])
+				else if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
 				{
 					curDORMEVANDongle.DORMEVAN2012Para.Run = !curDORMEVANDongle.DORMEVAN2012Para.Run;
 					((Button)sender).Text = CustomizeButtons.AllButtons.Return_Master_Switch_Button_Text(curDORMEVANDongle);

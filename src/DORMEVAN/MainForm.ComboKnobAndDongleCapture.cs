@@ -66,7 +66,7 @@ namespace DORMEVAN
                         // product name, and Adjust_Amplitude_Index keeps the stored amplitude
                         // index in range for the new array. For other products nothing is flagged,
                         // so no command is sent.
-                        if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[0])
+                        if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
                         {
                             DongleParameter.DORMEVAN2012.AmplitudeArray = DongleParameter.DORMEVAN2012.Make_Amplitude_Array(curDORMEVANDongle);
                             DongleParameter.DORMEVAN2012.Adjust_Amplitude_Index(ref curDORMEVANDongle);
@@ -555,7 +555,7 @@ namespace DORMEVAN
         /// </summary>
         private string Return_SerialNumber(string _DongleSerialNumber)
         {
-            if (SpectrumAnalyzer.Model.Return_Product_Name(_DongleSerialNumber) == SpectrumAnalyzer.Model.ProductName[0])
+            if (SpectrumAnalyzer.Model.Return_Product_Name(_DongleSerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
             {
                 byte[] bytPath = Encoding.ASCII.GetBytes(FoldersOperation.MasterFolderPath + "\0");
                 byte[] bytSerialNumber = new byte[10];
@@ -614,7 +614,7 @@ namespace DORMEVAN
                 // so it gets product defaults.
                 if (DeviceManagement.USBDongle.Is_USBDongle_Same(_DORMEVANDongle[i].USBDongleInfo, new USBDongleInfo()) == true)
                 {
-                    if (SpectrumAnalyzer.Model.Return_Product_Name(_USBDongle[i].SerialNumber) == SpectrumAnalyzer.Model.ProductName[0])
+                    if (SpectrumAnalyzer.Model.Return_Product_Name(_USBDongle[i].SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
                     {
                         DongleParameter.DORMEVAN2012.Set_Default_Value(ref _DORMEVANDongleInfo, _USBDongle[i]);
                     }
@@ -704,7 +704,7 @@ namespace DORMEVAN
             MarkFunction.Reset_Markers(MarkFunction.MarkerOfSpectrumAnalyzer, ulFrequencyArray);
             // For the second product, when bit 15 of ptlMode is set, series 1 and 8 are cleared
             // after the markers are reset.
-            if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[1] && (curDORMEVANDongle.VSA2017Para.ptlMode & 32768) != 0)
+            if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.VSA2017] && (curDORMEVANDongle.VSA2017Para.ptlMode & 32768) != 0)
             {
                 tchSpectralAnalysis.Series(1).Clear();
                 tchSpectralAnalysis.Series(8).Clear();

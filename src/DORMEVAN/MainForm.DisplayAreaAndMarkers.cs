@@ -15,9 +15,9 @@ namespace DORMEVAN
     {
 		private void Create_Demodulation_TeeChart_Axis(DongleParameter.DORMEVANDongleInfo _DORMEVANDongle)
         {
-            // Demodulation axes are configured only for the product matching ProductName[1]. For
+            // Demodulation axes are configured only for the VSA2017 product. For
             // any other product the charts are left unchanged.
-            if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[1])
+            if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.VSA2017])
             {
                 // The caption is cleared first, so only the FM branch ends up with a "Hz" title.
                 tchAnalogDemodulationData.Axis.Left.Title.Caption = string.Empty;

@@ -86,9 +86,9 @@ namespace DORMEVAN
             Set_After_Preset();
 
 
-            // Only the ProductName[0] model rebuilds its frequency band and amplitude table from
+            // Only the DORMEVAN2012 model rebuilds its frequency band and amplitude table from
             // the serial number. The amplitude index is then clamped to the new table.
-            if (Model.Return_Product_Name(((ComboBox)sender).Text) == Model.ProductName[0])
+            if (Model.Return_Product_Name(((ComboBox)sender).Text) == Model.ProductName[(int)Model.AnalyzerName.DORMEVAN2012])
             {
                 DORMEVAN2012.FrequencyBand     = DORMEVAN2012.Frequency_Band_Initialize(((ComboBox)sender).Text);
                 DORMEVAN2012.AmplitudeArray    = DORMEVAN2012.Make_Amplitude_Array(curDORMEVANDongle);
@@ -101,9 +101,9 @@ namespace DORMEVAN
             // Change Text of button when preset file was loaded.
             btnSystem[btnSystem.Length - 1].Text = AllButtons.Return_Master_Switch_Button_Text(curDORMEVANDongle);
 
-            // For the ProductName[1] model, the pending command becomes ConfigDongle with sub-ID
+            // For the VSA2017 model, the pending command becomes ConfigDongle with sub-ID
             // 0x7FFF, the same pair Stop_DORMEVAN2015_Dongle uses to build its packet.
-            if (Model.Return_Product_Name(((ComboBox)sender).Text) == Model.ProductName[1])
+            if (Model.Return_Product_Name(((ComboBox)sender).Text) == Model.ProductName[(int)Model.AnalyzerName.VSA2017])
             {
                 ID     = Convert.ToByte(CommandID.ConfigDongle);
                 SubID  = 0x7FFF;

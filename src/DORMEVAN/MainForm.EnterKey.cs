@@ -396,9 +396,9 @@ namespace DORMEVAN
 
                             curDORMEVANDongle.DORMEVAN2012Para.AntennaFactor = antennaFactor;
 
-                            // Only the product matching ProductName[0] rebuilds its amplitude
+                            // Only the DORMEVAN2012 product rebuilds its amplitude
                             // array after the antenna factor changes.
-                            if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[0])
+                            if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
                             {
                                 DORMEVAN2012.AmplitudeArray = DORMEVAN2012.Make_Amplitude_Array(curDORMEVANDongle);
                                 DORMEVAN2012.Adjust_Amplitude_Index(ref curDORMEVANDongle);
