@@ -496,7 +496,7 @@ namespace DORMEVAN
 				|| Convert.ToString(((Button)sender).Text) == CustomizeButtons.AllButtons.SpectralAnalysisAuxiliaryFuctionButtonsDescription[2]) // Max
 			{
 				// chart
-				Set_Series_Active_And_Flag((8), false);
+				Set_Series_Active_And_Flag((int)Constant.SpectralAnalysisNormalSeriesTitleIndex.WaterfallSpectralAnalysis, false);
 				// Normal, Average and Max all hide the waterfall first, so the main chart is
 				// visible again.
 				tchWaterfallSpectralAnalysis.Series(0).Active = false;
@@ -523,12 +523,12 @@ namespace DORMEVAN
 			else if (Convert.ToString(((Button)sender).Text) == CustomizeButtons.AllButtons.SpectralAnalysisAuxiliaryFuctionButtonsDescription[3]) // Reference
 			{
 				// chart
-				Set_Series_Active_And_Flag((5), false);
-				Set_Series_Active_And_Flag((6), false);
+				Set_Series_Active_And_Flag((int)SpectralAnalysisTeeChartFunction.SeriesFunction.LimitLine_Max, false);
+				Set_Series_Active_And_Flag((int)SpectralAnalysisTeeChartFunction.SeriesFunction.LimitLine_Min, false);
 
 				Set_Series_Active_And_Flag((7), false);
 
-				Set_Series_Active_And_Flag((8), false);
+				Set_Series_Active_And_Flag((int)Constant.SpectralAnalysisNormalSeriesTitleIndex.WaterfallSpectralAnalysis, false);
 				tchWaterfallSpectralAnalysis.Series(0).Active = false;
 				tchWaterfallSpectralAnalysis.SendToBack();
 				// Switching the reference trace on forces continuous scan mode 0 and locks the
@@ -557,12 +557,12 @@ namespace DORMEVAN
 				Set_Series_Active_And_Flag((3), false);
 				Set_Series_Active_And_Flag((4), false);
 
-				Set_Series_Active_And_Flag((5), false);
-				Set_Series_Active_And_Flag((6), false);
+				Set_Series_Active_And_Flag((int)SpectralAnalysisTeeChartFunction.SeriesFunction.LimitLine_Max, false);
+				Set_Series_Active_And_Flag((int)SpectralAnalysisTeeChartFunction.SeriesFunction.LimitLine_Min, false);
 				Set_Series_Active_And_Flag((7), false);
 				// The waterfall excludes the reference, max, average and series 5–7. While it is
 				// on, series 2 is also hidden and the accumulated data is cleared.
-				Boolean _NewActiveState = !tchSpectralAnalysis.Series(8).Active;
+				Boolean _NewActiveState = !tchSpectralAnalysis.Series((int)Constant.SpectralAnalysisNormalSeriesTitleIndex.WaterfallSpectralAnalysis).Active;
 				if (_NewActiveState)
 				{
 					curDORMEVANDongle.VSA2017Para.ScanMode = 0;
@@ -572,7 +572,7 @@ namespace DORMEVAN
 					MaxDataArray_Initialize();
 					tchSpectralAnalysis.Scroll.Enable = TeeChart.EChartScroll.pmNone;
 					tchSpectralAnalysis.Environment.MouseWheelScroll = false;
-					tchSpectralAnalysis.Series(8).Clear();
+					tchSpectralAnalysis.Series((int)Constant.SpectralAnalysisNormalSeriesTitleIndex.WaterfallSpectralAnalysis).Clear();
 
 					SpectrumAnalyzer.Waterfall.WaterfallFunction.Waterfall_Parameter_Initialize(tchWaterfallSpectralAnalysis.Axis.Bottom.Maximum);
 
@@ -609,7 +609,7 @@ namespace DORMEVAN
 					tchWaterfallSpectralAnalysis.Series(0).Active = false;
 					tchWaterfallSpectralAnalysis.SendToBack();
 				}
-				Set_Series_Active_And_Flag((8), _NewActiveState);
+				Set_Series_Active_And_Flag((int)Constant.SpectralAnalysisNormalSeriesTitleIndex.WaterfallSpectralAnalysis, _NewActiveState);
 			}
 
 			// Only Normal, Average and Max refresh the display area here.

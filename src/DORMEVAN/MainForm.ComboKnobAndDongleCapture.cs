@@ -714,7 +714,7 @@ namespace DORMEVAN
             uint LimitLinePoints = DongleParameter.VSA2017.Get_Points(curDORMEVANDongle);
             if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
                 LimitLinePoints = curDORMEVANDongle.DORMEVAN2012Para.Points;
-            LimitLineFunction.Update_LimitLine(LimitLineFunction.LimitLines, LimitLinePoints, tchSpectralAnalysis.Series(5), tchSpectralAnalysis.Series(6));
+            LimitLineFunction.Update_LimitLine(LimitLineFunction.LimitLines, LimitLinePoints, tchSpectralAnalysis.Series((int)SpectralAnalysisTeeChartFunction.SeriesFunction.LimitLine_Max), tchSpectralAnalysis.Series((int)SpectralAnalysisTeeChartFunction.SeriesFunction.LimitLine_Min));
 
             /* Density */
             DensityFunction.Density_Parameter_Initialize(tchSpectralAnalysis.Axis.Bottom.Maximum, tchSpectralAnalysis.Axis.Left.Maximum);
@@ -728,7 +728,7 @@ namespace DORMEVAN
             }
 
             /* Waterfall */
-            if (SpectralAnalysisNormalSeriesActiveFlag[8] == true)
+            if (SpectralAnalysisNormalSeriesActiveFlag[(int)Constant.SpectralAnalysisNormalSeriesTitleIndex.WaterfallSpectralAnalysis] == true)
             {
                 WaterfallFunction.Waterfall_Parameter_Initialize(this.tchWaterfallSpectralAnalysis.Axis.Bottom.Maximum);
                 // There are nine labels, at left-axis positions 0 to 80 in steps of the
@@ -757,7 +757,7 @@ namespace DORMEVAN
             {
                 bPointsChanged = false;
                 ReferenceLine_Initialize();
-                LimitLineFunction.Update_LimitLine(LimitLineFunction.LimitLines, curDORMEVANDongle.DORMEVAN2012Para.Points, tchSpectralAnalysis.Series(5), tchSpectralAnalysis.Series(6));            
+                LimitLineFunction.Update_LimitLine(LimitLineFunction.LimitLines, curDORMEVANDongle.DORMEVAN2012Para.Points, tchSpectralAnalysis.Series((int)SpectralAnalysisTeeChartFunction.SeriesFunction.LimitLine_Max), tchSpectralAnalysis.Series((int)SpectralAnalysisTeeChartFunction.SeriesFunction.LimitLine_Min));            
             }
         }
     }

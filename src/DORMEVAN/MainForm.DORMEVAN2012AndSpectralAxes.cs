@@ -405,7 +405,7 @@ namespace DORMEVAN
         {
             // Series 9 through 28 have their shape text cleared, so the chart must hold at least
             // 29 series.
-            for (int i = 9; i < 29; i++)
+            for (int i = Constant.SpectralAnalysisNormalSeriesAmount; i < Constant.SpectralAnalysisNormalSeriesAmount + Constant.SpectralAnalysisDisplayAreaSeriesAmount; i++)
             {
                 _TeeChart.Series(i).asShape.Text.Clear();
             }
@@ -505,7 +505,7 @@ namespace DORMEVAN
         private string Keep_Decimal_Place(string _inString, int _DecimalLength)
         {
             // -1 returns the string unchanged.
-            if (_DecimalLength == -1)
+            if (_DecimalLength == Constant.MaxDecimalNumbers)
             {
                 return _inString;
             }
@@ -622,7 +622,7 @@ namespace DORMEVAN
                 }
                 else
                 {
-                    Lable[i] = Keep_Decimal_Place(Convert.ToString(Unit.UnitConversion.ReturnValueWithUnit(Convert.ToDouble(FrequencyArray[i]) / Convert.ToDouble(DongleParameter.VSA2017.FrequencyResolutionRatio), _Unit)), -1);
+                    Lable[i] = Keep_Decimal_Place(Convert.ToString(Unit.UnitConversion.ReturnValueWithUnit(Convert.ToDouble(FrequencyArray[i]) / Convert.ToDouble(DongleParameter.VSA2017.FrequencyResolutionRatio), _Unit)), Constant.MaxDecimalNumbers);
                 }
 
                 // Ticks sit at multiples of _LabelSpan, which must be at least 1; zero throws on
@@ -637,7 +637,7 @@ namespace DORMEVAN
                     // divisions; they are never blanked.
                     if (index != 0 && index != 5 && index != 10)
                     {
-                        if (Lable[i].Length > 7)
+                        if (Lable[i].Length > Constant.MaxLabelLength)
                         {
                             IsStringLengthOver = true;
                         }

@@ -70,7 +70,7 @@ namespace DORMEVAN
             // Index 6 of PresetSubFolderPath holds the last-setting presets. Otherwise index 0 is
             // used.
             if (bLastSetting == true)
-                iLastSettingIndex = 6;
+                iLastSettingIndex = (int)SystemFolder.FoldersOperation.PresetSubFolderPathIndex.LastSetting;
 
             // The preset loader writes markers, delta markers and limit lines straight into these
             // objects, so they must be assigned before Read_Preset_File runs.
@@ -249,7 +249,7 @@ namespace DORMEVAN
                                    
                                     // With the waterfall active, points feed only the waterfall.
                                     // Raw, max, average and density data are not updated.
-                                    if (SpectralAnalysisNormalSeriesActiveFlag[8] == true)
+                                    if (SpectralAnalysisNormalSeriesActiveFlag[(int)Constant.SpectralAnalysisNormalSeriesTitleIndex.WaterfallSpectralAnalysis] == true)
                                     {
                                         WaterfallFunction.Make_yWaterfall(currentPówer, i, wPoints);
                                     }
@@ -259,7 +259,7 @@ namespace DORMEVAN
                                         // The stored value is offset by the left-axis maximum.
                                         // Limit-line, max and average processing all work in this
                                         // shifted scale.
-                                        dblRawData[i] = currentPówer + LeftAxisMaxValueOfSpectralAnalysis[0];
+                                        dblRawData[i] = currentPówer + LeftAxisMaxValueOfSpectralAnalysis[(int)Constant.SpectralAnalysisChartType.SA];
                                         
                                         Data_Processing(i);
                                         
@@ -350,7 +350,7 @@ namespace DORMEVAN
                             // again.
                             SingleScanSwitchOn = false;
 
-                            if (SpectralAnalysisNormalSeriesActiveFlag[8] == true)
+                            if (SpectralAnalysisNormalSeriesActiveFlag[(int)Constant.SpectralAnalysisNormalSeriesTitleIndex.WaterfallSpectralAnalysis] == true)
                             {
                                 SpectrumAnalyzer.Waterfall.WaterfallFunction.Update_CurrentWaterfallIndex();
                             }
@@ -483,7 +483,7 @@ namespace DORMEVAN
                 #endregion Density
 
                 #region Waterfall
-                if (SpectralAnalysisNormalSeriesActiveFlag[8] == true)
+                if (SpectralAnalysisNormalSeriesActiveFlag[(int)Constant.SpectralAnalysisNormalSeriesTitleIndex.WaterfallSpectralAnalysis] == true)
                 {
                     WaterfallFunction.Assign_to_WaterfallObject();
 
@@ -806,13 +806,13 @@ namespace DORMEVAN
 
                 // Same routing as the power path. With the waterfall on, the raw, max, average and
                 // density arrays are not updated.
-                if (SpectralAnalysisNormalSeriesActiveFlag[8] == true)
+                if (SpectralAnalysisNormalSeriesActiveFlag[(int)Constant.SpectralAnalysisNormalSeriesTitleIndex.WaterfallSpectralAnalysis] == true)
                 {
                     WaterfallFunction.Make_yWaterfall(currentPówer, i, DongleParameter.VSA2017.FFTDisplayPoints);
                 }
                 else
                 {
-                    dblRawData[i] = currentPówer + LeftAxisMaxValueOfSpectralAnalysis[0];
+                    dblRawData[i] = currentPówer + LeftAxisMaxValueOfSpectralAnalysis[(int)Constant.SpectralAnalysisChartType.SA];
                     Data_Processing(i);
 
                     if (SpectralAnalysisNormalSeriesActiveFlag[1] == true)
@@ -873,11 +873,11 @@ namespace DORMEVAN
                 // Each point keeps its own ring of 16 samples. The write pointer wraps from 15
                 // back to 0.
                 dblAverageArray[_DataIndex, intAverageArrayDPTR[_DataIndex]]       = dblRawData[_DataIndex];
-                intAverageArrayDPTR[_DataIndex]                                    = Common.Function.Variable_Increament_with_Loop(intAverageArrayDPTR[_DataIndex], 0, 15, 1);
+                intAverageArrayDPTR[_DataIndex]                                    = Common.Function.Variable_Increament_with_Loop(intAverageArrayDPTR[_DataIndex], 0, Constant.AverageArrayLength - 1, 1);
 
                 double _ave                                                        = 0;
                 int    _index                                                      = 0;
-                for (int j = 0; j < 16; j++)
+                for (int j = 0; j < Constant.AverageArrayLength; j++)
                 {
                     if (dblAverageArray[_DataIndex, j] > double.MinValue)
                     {
@@ -895,7 +895,7 @@ namespace DORMEVAN
 
             // Limit Line
             if (LimitLineFunction.IsLimitLineValid(LimitLineFunction.LimitLines) == true && 
-                SpectralAnalysisNormalSeriesActiveFlag[2] == true)
+                SpectralAnalysisNormalSeriesActiveFlag[(int)Constant.SpectralAnalysisNormalSeriesTitleIndex.TestResult] == true)
             {
                 // A point with no violation returns an empty string and leaves the previous
                 // message in place.

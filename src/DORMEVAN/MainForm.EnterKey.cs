@@ -429,12 +429,12 @@ namespace DORMEVAN
                         {
                             // The left-axis increment is rounded and held to 1..10. For example,
                             // 15 becomes 10 and 0 becomes 1.
-                            LeftAxisIncrementOfSpectralAnalysis[0] = Math.Min(10, Math.Max(1, Convert.ToInt32(inputValue)));
+                            LeftAxisIncrementOfSpectralAnalysis[(int)Constant.SpectralAnalysisChartType.SA] = Math.Min(10, Math.Max(1, Convert.ToInt32(inputValue)));
                             // Axis-only changes redraw the chart locally and leave sendCommand
                             // false, so nothing is sent to the dongle.
                             Set_Spectral_Analysis_Left_Axis(tchSpectralAnalysis, curDORMEVANDongle);
 
-                            if (txtInput.Text != Convert.ToString(Convert.ToInt32(LeftAxisIncrementOfSpectralAnalysis[0])))
+                            if (txtInput.Text != Convert.ToString(Convert.ToInt32(LeftAxisIncrementOfSpectralAnalysis[(int)Constant.SpectralAnalysisChartType.SA])))
                                 resetInputTextBox = true;
 
                             updateSecondFunctionPanel = true;
