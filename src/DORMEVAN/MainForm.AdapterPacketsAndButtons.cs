@@ -48,23 +48,23 @@ namespace DORMEVAN
 					else if (_RxBuffer[1] == System.Convert.ToByte(Protocol.DORMEVAN2012Adapter.CommandID.Data))
 					{
 
-						int _StartFrequency = 0, _Step = 0;
+						int _StartIndex = 0, _DataLength = 0;
 						double[] _SpectrumDataArray = new double[61];
 						// Each data packet carries one block of 61 points, so byte 2 is the block
 						// index and the first point's index is block × 61. For example, block 3
 						// starts at point 183.
-						_StartFrequency += _RxBuffer[2] * _SpectrumDataArray.Length;
+						_StartIndex += _RxBuffer[2] * _SpectrumDataArray.Length;
 						// Bytes 3 and 4 hold a little-endian byte count, and each point takes 4
 						// bytes. A count of 0x00F4 (244) gives 61 points.
-						_Step = (_RxBuffer[3] + (_RxBuffer[4] * 256)) / 4;
+						_DataLength = (_RxBuffer[3] + (_RxBuffer[4] * 256)) / 4;
 						// Both clamps are needed. The first keeps the loop inside the 61-slot
 						// array. The second stops it reading past the bytes actually received
 						// after the 5-byte header, so a short or oversized length field cannot
 						// index out of range.
-						_Step = Math.Min(_Step, _SpectrumDataArray.Length);
-						_Step = Math.Min(_Step, (_RxBuffer.Count - 5) / 4);
+						_DataLength = Math.Min(_DataLength, _SpectrumDataArray.Length);
+						_DataLength = Math.Min(_DataLength, (_RxBuffer.Count - 5) / 4);
 
-						for (int i = 0; i < _Step; i++)
+						for (int i = 0; i < _DataLength; i++)
 						{
 							Byte[] _Data = new byte[4];
 							for (int j = _Data.GetLowerBound(0); j < _Data.GetLength(0); j++)
@@ -76,13 +76,13 @@ namespace DORMEVAN
 							_SpectrumDataArray[i] = System.BitConverter.ToSingle(_Data, 0);
 						}
 
-						// Slots from _Step to 60 are left at zero when the packet holds fewer than
+						// Slots from _DataLength to 60 are left at zero when the packet holds fewer than
 						// 61 samples.
-						DORMEVAN_Processing(_StartFrequency, _Step, _SpectrumDataArray);
+						DORMEVAN_Processing(_StartIndex, _DataLength, _SpectrumDataArray);
 
 						// The block's start index goes to Update_Form, which passes it to
 						// DORMEVAN2012_Refresh_Form under code 3.
-						_otherParameter = _StartFrequency;
+						_otherParameter = _StartIndex;
 						_InvokeCode = 3;
 					}
 				}
