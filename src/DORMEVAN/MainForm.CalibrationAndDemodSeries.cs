@@ -36,14 +36,14 @@ namespace DORMEVAN
 
             // The buffer is pinned so the native ReadFile can write into it at a fixed address.
             GCHandle hBuffer = GCHandle.Alloc(_rxBuffer, GCHandleType.Pinned);
-            IntPtr sbuft = hBuffer.AddrOfPinnedObject();
+            IntPtr pBuffer = hBuffer.AddrOfPinnedObject();
             int bytes = 0;
             // A read that returns fewer than 12 bytes is repeated into the start of the same
             // buffer. Partial bytes are overwritten, not appended. A read that brings nothing
             // within the port's read timeout ends the wait: the device has not replied.
             while (bytes != 12)
             {
-                Win32.Kernel.ReadFile(_handle, sbuft, 12, ref bytes, ref overLapEvent);
+                Win32.Kernel.ReadFile(_handle, pBuffer, 12, ref bytes, ref overLapEvent);
                 if (bytes == 0)
                     break;
             }

@@ -128,9 +128,9 @@ namespace DORMEVAN
                 // hold at least as many values as any block the dongle returns (61 here). ID
                 // returns the sweep index where the block starts and DataLength its count; a
                 // return of 1 means a block arrived.
-                byte msp = Protocol.DORMEVAN2012API.Receive_Data_From_Dongle(curDORMEVANDongle.USBDongleInfo.DeviceHandle, ref ID, ref Data[0], ref DataLength);
+                byte result = Protocol.DORMEVAN2012API.Receive_Data_From_Dongle(curDORMEVANDongle.USBDongleInfo.DeviceHandle, ref ID, ref Data[0], ref DataLength);
 
-                if (msp == 1)
+                if (result == 1)
                 {
                     // Processing runs on this receiver thread; only the chart refresh is queued to
                     // the UI thread, and the loop does not wait for it.

@@ -244,14 +244,14 @@ namespace DORMEVAN
                                     // The 4 bytes form a little-endian magnitude that is converted
                                     // to dB, then shifted by the reference value and the user
                                     // amplitude offset. A zero word gives negative infinity.
-                                    double currentPówer = 10 * Math.Log10(rxBuffer[i * 4 + iOffset] + (rxBuffer[i * 4 + 1 + iOffset] * 256) + (rxBuffer[i * 4 + 2 + iOffset] * 256 * 256) + ((uint)rxBuffer[i * 4 + 3 + iOffset] * 256 * 256 * 256)) - fReferenceValue + curDORMEVANDongle.VSA2017Para.AmplitudeOffset;
+                                    double currentPower = 10 * Math.Log10(rxBuffer[i * 4 + iOffset] + (rxBuffer[i * 4 + 1 + iOffset] * 256) + (rxBuffer[i * 4 + 2 + iOffset] * 256 * 256) + ((uint)rxBuffer[i * 4 + 3 + iOffset] * 256 * 256 * 256)) - fReferenceValue + curDORMEVANDongle.VSA2017Para.AmplitudeOffset;
                                     
                                    
                                     // With the waterfall active, points feed only the waterfall.
                                     // Raw, max, average and density data are not updated.
                                     if (SpectralAnalysisNormalSeriesActiveFlag[(int)Constant.SpectralAnalysisNormalSeriesTitleIndex.WaterfallSpectralAnalysis] == true)
                                     {
-                                        WaterfallFunction.Make_yWaterfall(currentPówer, i, wPoints);
+                                        WaterfallFunction.Make_yWaterfall(currentPower, i, wPoints);
                                     }
 
                                     else
@@ -259,13 +259,13 @@ namespace DORMEVAN
                                         // The stored value is offset by the left-axis maximum.
                                         // Limit-line, max and average processing all work in this
                                         // shifted scale.
-                                        dblRawData[i] = currentPówer + LeftAxisMaxValueOfSpectralAnalysis[(int)Constant.SpectralAnalysisChartType.SA];
+                                        dblRawData[i] = currentPower + LeftAxisMaxValueOfSpectralAnalysis[(int)Constant.SpectralAnalysisChartType.SA];
                                         
                                         Data_Processing(i);
                                         
                                         if (SpectralAnalysisNormalSeriesActiveFlag[1] == true)
                                         {
-                                            DensityFunction.Make_yDensity(currentPówer, i, wPoints, curDORMEVANDongle);
+                                            DensityFunction.Make_yDensity(currentPower, i, wPoints, curDORMEVANDongle);
                                         }
                                     }                                    
                                 }
@@ -801,23 +801,23 @@ namespace DORMEVAN
                 }
 
                 // The magnitude is converted to dB, so a zero bin gives negative infinity.
-                double currentPówer = 20 * Math.Log10(Xk[j].Magnitude) - curDORMEVANDongle.VSA2017Para.ReferenceValue + curDORMEVANDongle.VSA2017Para.AmplitudeOffset;
+                double currentPower = 20 * Math.Log10(Xk[j].Magnitude) - curDORMEVANDongle.VSA2017Para.ReferenceValue + curDORMEVANDongle.VSA2017Para.AmplitudeOffset;
                 
 
                 // Same routing as the power path. With the waterfall on, the raw, max, average and
                 // density arrays are not updated.
                 if (SpectralAnalysisNormalSeriesActiveFlag[(int)Constant.SpectralAnalysisNormalSeriesTitleIndex.WaterfallSpectralAnalysis] == true)
                 {
-                    WaterfallFunction.Make_yWaterfall(currentPówer, i, DongleParameter.VSA2017.FFTDisplayPoints);
+                    WaterfallFunction.Make_yWaterfall(currentPower, i, DongleParameter.VSA2017.FFTDisplayPoints);
                 }
                 else
                 {
-                    dblRawData[i] = currentPówer + LeftAxisMaxValueOfSpectralAnalysis[(int)Constant.SpectralAnalysisChartType.SA];
+                    dblRawData[i] = currentPower + LeftAxisMaxValueOfSpectralAnalysis[(int)Constant.SpectralAnalysisChartType.SA];
                     Data_Processing(i);
 
                     if (SpectralAnalysisNormalSeriesActiveFlag[1] == true)
                     {
-                        DensityFunction.Make_yDensity(currentPówer, i, DongleParameter.VSA2017.FFTDisplayPoints, curDORMEVANDongle);
+                        DensityFunction.Make_yDensity(currentPower, i, DongleParameter.VSA2017.FFTDisplayPoints, curDORMEVANDongle);
                     }
                 }
             }

@@ -132,8 +132,8 @@ namespace DORMEVAN
                 uint Points = VSA2017.Get_Points(curDORMEVANDongle);
                 if (Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == Model.ProductName[(int)Model.AnalyzerName.DORMEVAN2012])
                     Points = curDORMEVANDongle.DORMEVAN2012Para.Points;
-                bool Is10Format = LimitLineFunction.Make_LimitLine_Array_From_File(openfile.FileName, ref _LimitLineSourceArray, ref _LimitLineDestArray, Points);
-                if (Is10Format)
+                bool IsLoaded = LimitLineFunction.Make_LimitLine_Array_From_File(openfile.FileName, ref _LimitLineSourceArray, ref _LimitLineDestArray, Points);
+                if (IsLoaded)
                 {
                     return Constant.MessageText[1];
                 }
