@@ -420,7 +420,7 @@ namespace DORMEVAN
 					{
 						// Bit 15 of ptlMode is the run switch. Or-ing 0x8000 sets it, and and-ing
 						// 0x7fff clears it while keeping the other bits.
-						UInt16 _IsTrue = Convert.ToUInt16(curDORMEVANDongle.VSA2017Para.ptlMode & (UInt16)0x8000);
+						UInt16 _IsTrue = Convert.ToUInt16(curDORMEVANDongle.VSA2017Para.ptlMode & 0x8000);
 						if (_IsTrue == 0)
 							curDORMEVANDongle.VSA2017Para.ptlMode = Convert.ToUInt16(curDORMEVANDongle.VSA2017Para.ptlMode | 0x8000);
 						else

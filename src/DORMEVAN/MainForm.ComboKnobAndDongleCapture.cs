@@ -121,7 +121,7 @@ namespace DORMEVAN
                     // maps to parameter 1.
                     if (Convert.ToInt32(curDORMEVANDongle.VSA2017Para.RBWWindowParameterOfFFT) != ((ComboBox)sender).SelectedIndex + 1)
                     {
-                        curDORMEVANDongle.VSA2017Para.RBWWindowParameterOfFFT = (int)(((ComboBox)sender).SelectedIndex + 1);
+                        curDORMEVANDongle.VSA2017Para.RBWWindowParameterOfFFT = ((ComboBox)sender).SelectedIndex + 1;
                         dblRBW = DSP.VSA2017.Make_FFT_FIR(curDORMEVANDongle.VSA2017Para.RBWWindowParameterOfFFT);
                         // Changing the FFT window changes the RBW, so the frequency-derived
                         // parameters are recomputed from it before the command is sent.
@@ -299,7 +299,7 @@ namespace DORMEVAN
                 {
                     // The combo lists LPF settings starting at Max2112LPFMinValue, so index 0 maps
                     // to that register value.
-                    curDORMEVANDongle.VSA2017Para.ptlMax2112LowpassFilterRegister = Convert.ToByte(((ComboBox)sender).SelectedIndex + (int)DongleParameter.VSA2017.Max2112LPFMinValue);
+                    curDORMEVANDongle.VSA2017Para.ptlMax2112LowpassFilterRegister = Convert.ToByte(((ComboBox)sender).SelectedIndex + DongleParameter.VSA2017.Max2112LPFMinValue);
                     DongleParameter.VSA2017.Set_IQ_Mode(curDORMEVANDongle);
                     bUpdateSecondFucntionPanel = true;
                     bHideInputControl = true;

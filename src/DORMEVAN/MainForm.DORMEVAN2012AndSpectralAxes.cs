@@ -592,7 +592,7 @@ namespace DORMEVAN
                         // 1001 points give exact values at 0, 100, …, 1000.
                         if (i == ((FFTPoints - 1) / (LabelCount - 1)) * labelIndex)
                         {
-                            point = (double)dblStartFrequency + (double)dblSpan / (LabelCount - 1) * labelIndex;
+                            point = dblStartFrequency + dblSpan / (LabelCount - 1) * labelIndex;
                             FrequencyArray.Add(Convert.ToUInt64(point * DongleParameter.VSA2017.FrequencyResolutionRatio));
                             labelIndex++;                           
                         }

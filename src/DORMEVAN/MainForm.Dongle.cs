@@ -226,7 +226,7 @@ namespace DORMEVAN
                         // Byte 13 selects the payload type. 0x01 means each 4-byte word is a power
                         // value. 0x00 means each word is an I/Q sample pair. Any other value
                         // leaves all buffers untouched.
-                        int iStage  = (int)rxBuffer[iRxOffset + 13];
+                        int iStage  = rxBuffer[iRxOffset + 13];
                         // Payload data starts right after the 16-byte header.
                         int iOffset = iRxOffset + 16;
 
@@ -309,9 +309,9 @@ namespace DORMEVAN
                                     // Rotates the I/Q samples by phase into iPhaseShiftPoint and
                                     // qPhaseShiftPoint. The demodulation, EVM, eye and
                                     // constellation views all read these rotated arrays.
-                                    DSP.VSA2017.Make_IQ_Dephasing(iPoint, qPoint, (int)wPoints, phase, ref iPhaseShiftPoint, ref qPhaseShiftPoint);
+                                    DSP.VSA2017.Make_IQ_Dephasing(iPoint, qPoint, wPoints, phase, ref iPhaseShiftPoint, ref qPhaseShiftPoint);
 
-                                    double[] dblDemodulationData  = DSP.VSA2017.Excute_Analog_Demodulation((DemodulationMode)bDemodulationMode, iPhaseShiftPoint, qPhaseShiftPoint, (int)wPoints);
+                                    double[] dblDemodulationData  = DSP.VSA2017.Excute_Analog_Demodulation((DemodulationMode)bDemodulationMode, iPhaseShiftPoint, qPhaseShiftPoint, wPoints);
                                     // The demodulated waveform is FIR-filtered before it is
                                     // displayed. Its length comes from the filter output, not from
                                     // wPoints.
@@ -326,16 +326,16 @@ namespace DORMEVAN
                                     {
                                         // Digital modes estimate the phase from the raw I/Q, using
                                         // samples per symbol, before the rotation.
-                                        phase = DSP.VSA2017.Get_Phase_Of_Digital_Demodulation((DemodulationMode)bDemodulationMode, iPoint, qPoint, (int)wPoints, Convert.ToInt32(curDORMEVANDongle.VSA2017Para.SamplesDividedBySymbol));
+                                        phase = DSP.VSA2017.Get_Phase_Of_Digital_Demodulation((DemodulationMode)bDemodulationMode, iPoint, qPoint, wPoints, Convert.ToInt32(curDORMEVANDongle.VSA2017Para.SamplesDividedBySymbol));
                                     }
                                     else
                                     {
                                         phase = curDORMEVANDongle.VSA2017Para.ShiftPhase;
                                     }
 
-                                    DSP.VSA2017.Make_IQ_Dephasing(iPoint, qPoint, (int)wPoints, phase, ref iPhaseShiftPoint, ref qPhaseShiftPoint);
+                                    DSP.VSA2017.Make_IQ_Dephasing(iPoint, qPoint, wPoints, phase, ref iPhaseShiftPoint, ref qPhaseShiftPoint);
 
-                                    DSP.VSA2017.Calculate_EVM((DemodulationMode)bDemodulationMode, iPhaseShiftPoint, qPhaseShiftPoint, (int)wPoints, ref EVM, ref EVMPointVisible, ref EVM_AVE);
+                                    DSP.VSA2017.Calculate_EVM((DemodulationMode)bDemodulationMode, iPhaseShiftPoint, qPhaseShiftPoint, wPoints, ref EVM, ref EVMPointVisible, ref EVM_AVE);
                                 }
                             }
                         }
@@ -458,13 +458,13 @@ namespace DORMEVAN
                 #region Max Hold and Average and Limit Line 
 
                 if (SpectralAnalysisNormalSeriesActiveFlag[2] == true)
-                    tchSpectralAnalysis.Series(2).AddArray((int)wPoints, dblRawData);
+                    tchSpectralAnalysis.Series(2).AddArray(wPoints, dblRawData);
 
                 if (SpectralAnalysisNormalSeriesActiveFlag[3] == true)
-                    tchSpectralAnalysis.Series(3).AddArray((int)wPoints, dblAverageData);
+                    tchSpectralAnalysis.Series(3).AddArray(wPoints, dblAverageData);
 
                 if (SpectralAnalysisNormalSeriesActiveFlag[4] == true)
-                    tchSpectralAnalysis.Series(4).AddArray((int)wPoints, dblMaxData);
+                    tchSpectralAnalysis.Series(4).AddArray(wPoints, dblMaxData);
                 #endregion Max Hold and Average
 
                 #region Density
@@ -523,8 +523,8 @@ namespace DORMEVAN
 
                 if (DemodulationSeriesActiveFlag[0] == true)
                 {
-                    tchIQRawData.Series(0).AddArray((int)wPoints, iPoint);
-                    tchIQRawData.Series(1).AddArray((int)wPoints, qPoint);
+                    tchIQRawData.Series(0).AddArray(wPoints, iPoint);
+                    tchIQRawData.Series(1).AddArray(wPoints, qPoint);
                 }
 
                 if (DemodulationSeriesActiveFlag[1] == true)
@@ -537,8 +537,8 @@ namespace DORMEVAN
 
                     else if (bDemodulationMode == Convert.ToByte(DemodulationMode.BPSK) || bDemodulationMode == Convert.ToByte(DemodulationMode.QPSK) || bDemodulationMode == Convert.ToByte(DemodulationMode._8PSK) || bDemodulationMode == Convert.ToByte(DemodulationMode.GMSK) || bDemodulationMode == Convert.ToByte(DemodulationMode.MSK))
                     {
-                        tchIQPhaseShift.Series(0).AddArray((int)wPoints, iPhaseShiftPoint);
-                        tchIQPhaseShift.Series(1).AddArray((int)wPoints, qPhaseShiftPoint);
+                        tchIQPhaseShift.Series(0).AddArray(wPoints, iPhaseShiftPoint);
+                        tchIQPhaseShift.Series(1).AddArray(wPoints, qPhaseShiftPoint);
                         
                     }
                 }
@@ -557,7 +557,7 @@ namespace DORMEVAN
                             tchEVM.Series(0).AddXY(Convert.ToDouble(i), EVM[i], string.Empty, Convert.ToUInt32(0xFFFF));
                     }
 
-                    tchEVM.Series(1).AddArray((int)wPoints, EVM_AVE);
+                    tchEVM.Series(1).AddArray(wPoints, EVM_AVE);
 
                     Update_EVM_TeeChart_Display_Area();
                 }
@@ -590,7 +590,7 @@ namespace DORMEVAN
                     double[] dblEyeData = new double[iEyeDisplayLength];
 
 
-                    for (int i = 0; i < ((int)wPoints - iInitializeEyeIndex / 8) / iEyeDisplayLength; i++)
+                    for (int i = 0; i < (wPoints - iInitializeEyeIndex / 8) / iEyeDisplayLength; i++)
                     {
                         System.Runtime.InteropServices.Marshal.Copy(pIPointObject + i * iEyeInterval + iInitializeEyeIndex, dblEyeData, 0, iEyeDisplayLength);
                         tchEye.Series(iEyeDataIndex++).AddArray(iEyeDisplayLength, dblEyeData);
@@ -605,7 +605,7 @@ namespace DORMEVAN
                 // Constellation
                 if (DemodulationSeriesActiveFlag[4] == true)
                 {
-                    tchConstellation.Series(0).AddArray((int)wPoints, qPhaseShiftPoint, iPhaseShiftPoint);
+                    tchConstellation.Series(0).AddArray(wPoints, qPhaseShiftPoint, iPhaseShiftPoint);
 
                     tchConstellation.Series(1).Clear();
 
