@@ -63,10 +63,7 @@ namespace DORMEVAN
             }
             else if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.VSA2017])
             {
-                byte ia = ID;
-                ushort ja = SubID;
-
-                Send_DORMEVAN2015_Command_Process(_DORMEVANDongle, ia, ja);
+                Send_DORMEVAN2015_Command_Process(_DORMEVANDongle, ID, SubID);
             }
         }
 

@@ -208,9 +208,7 @@ namespace DORMEVAN
 
             do
             {
-                int success;
-                
-                success = Win32.Kernel.ReadFile(curDORMEVANDongle.USBDongleInfo.DeviceHandle, pRxDataBufferObject + iRxOffset, iPacketLength, ref nBytesRead, ref ovlInfo);
+                Win32.Kernel.ReadFile(curDORMEVANDongle.USBDongleInfo.DeviceHandle, pRxDataBufferObject + iRxOffset, iPacketLength, ref nBytesRead, ref ovlInfo);
                 
 
                 // Only a read that returns exactly one full packet is processed. Short reads are
