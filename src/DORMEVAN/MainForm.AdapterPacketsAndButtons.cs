@@ -284,9 +284,9 @@ namespace DORMEVAN
 		{
 			// Milliseconds × 1000 gives microseconds, so 250 ms becomes 250000. Convert.ToUInt32
 			// throws if the interval exceeds the UInt32 range, about 71.6 minutes.
-			UInt32 n = Convert.ToUInt32((DateTime.Now - Convert.ToDateTime(lblSignalContent[7].Tag)).TotalMilliseconds * 1000);
-			String _Unit = UnitConversion.ReturnPerfertUnit(CustomizeButtons.SecondFunctionButtonInfo.Unit.Time, n);
-			lblSignalContent[7].Text = UnitConversion.ReturnValueWithUnit(n, _Unit).ToString("0.##") + _Unit;
+			UInt32 _SweepTime = Convert.ToUInt32((DateTime.Now - Convert.ToDateTime(lblSignalContent[7].Tag)).TotalMilliseconds * 1000);
+			String _Unit = UnitConversion.ReturnPerfertUnit(CustomizeButtons.SecondFunctionButtonInfo.Unit.Time, _SweepTime);
+			lblSignalContent[7].Text = UnitConversion.ReturnValueWithUnit(_SweepTime, _Unit).ToString("0.##") + _Unit;
 			// Resetting the stamp makes each call measure the time since the previous call.
 			lblSignalContent[7].Tag = DateTime.Now;
 		}

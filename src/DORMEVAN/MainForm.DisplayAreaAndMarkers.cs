@@ -42,10 +42,10 @@ namespace DORMEVAN
                         // ms/div value of 1000 gives ±10000 with 2500 per division. The same value
                         // is stored as the FM demodulation coefficient, so the plotted data and
                         // the axis share one scale.
-                        UInt32 temp = Convert.ToUInt32(10000000 / DongleParameter.VSA2017.Get_MsDiv_Value(curDORMEVANDongle.VSA2017Para.SymbolRate, 10));
-                        tchAnalogDemodulationData.Axis.Left.SetMinMax(-temp, temp);
-                        tchAnalogDemodulationData.Axis.Left.Increment = temp / 4;
-                        DSP.VSA2017.CoefficientOfFMDemodulation = Convert.ToDouble(temp);
+                        UInt32 FMRange = Convert.ToUInt32(10000000 / DongleParameter.VSA2017.Get_MsDiv_Value(curDORMEVANDongle.VSA2017Para.SymbolRate, 10));
+                        tchAnalogDemodulationData.Axis.Left.SetMinMax(-FMRange, FMRange);
+                        tchAnalogDemodulationData.Axis.Left.Increment = FMRange / 4;
+                        DSP.VSA2017.CoefficientOfFMDemodulation = Convert.ToDouble(FMRange);
                         tchAnalogDemodulationData.Axis.Left.Title.Caption = "Hz";
                     }
                     else if (curDORMEVANDongle.VSA2017Para.DemodulationMode == Convert.ToByte(DongleParameter.VSA2017.DemodulationMode.PM))
