@@ -183,9 +183,8 @@ namespace DORMEVAN
                 // the frequency in base units.
                 double frequency = System.Convert.ToDouble(FrequencyArray[_index]) / System.Convert.ToDouble(VSA2017.FrequencyResolutionRatio);
                 string FrequencyUnit = UnitConversion.ReturnPerfertUnit(CustomizeButtons.SecondFunctionButtonInfo.Unit.Frequency, frequency);
-                double powerLimits = _data;
                 LimitLineAlarmString = LimitLineAlarmString + " " + UnitConversion.ReturnValueWithUnit(frequency, FrequencyUnit)
-                                        + FrequencyUnit + "  " + powerLimits.ToString("0.##");
+                                        + FrequencyUnit + "  " + _data.ToString("0.##");
 
                 if (_LimitLine.AlarmSound)
                 {

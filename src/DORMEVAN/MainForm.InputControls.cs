@@ -149,7 +149,6 @@ namespace DORMEVAN
         /// <param name="_TypeOfButton">Decide the input dialog fuction</param>
         private void Locate_Input_Controls(Button _ParentButton, CustomizeButtons.SecondFunctionButtonInfo.Function _TypeOfButton)
         {
-            int ComboSize = cboInput.Height;
             // The border size keeps the input inside the 3D edge of the parent button on both
             // sides.
             Size BorderLineSize = Return_Border_Size(BorderStyle.Fixed3D);
