@@ -70,7 +70,7 @@ namespace DORMEVAN
             // Index 6 of PresetSubFolderPath holds the last-setting presets. Otherwise index 0 is
             // used.
             if (bLastSetting == true)
-                iLastSettingIndex = 6;
+                iLastSettingIndex = (int)SystemFolder.FoldersOperation.PresetSubFolderPathIndex.LastSetting;
 
             // The preset loader writes markers, delta markers and limit lines straight into these
             // objects, so they must be assigned before Read_Preset_File runs.
@@ -86,9 +86,9 @@ namespace DORMEVAN
             Set_After_Preset();
 
 
-            // Only the ProductName[0] model rebuilds its frequency band and amplitude table from
+            // Only the DORMEVAN2012 model rebuilds its frequency band and amplitude table from
             // the serial number. The amplitude index is then clamped to the new table.
-            if (Model.Return_Product_Name(((ComboBox)sender).Text) == Model.ProductName[0])
+            if (Model.Return_Product_Name(((ComboBox)sender).Text) == Model.ProductName[(int)Model.AnalyzerName.DORMEVAN2012])
             {
                 DORMEVAN2012.FrequencyBand     = DORMEVAN2012.Frequency_Band_Initialize(((ComboBox)sender).Text);
                 DORMEVAN2012.AmplitudeArray    = DORMEVAN2012.Make_Amplitude_Array(curDORMEVANDongle);
@@ -101,9 +101,9 @@ namespace DORMEVAN
             // Change Text of button when preset file was loaded.
             btnSystem[btnSystem.Length - 1].Text = AllButtons.Return_Master_Switch_Button_Text(curDORMEVANDongle);
 
-            // For the ProductName[1] model, the pending command becomes ConfigDongle with sub-ID
+            // For the VSA2017 model, the pending command becomes ConfigDongle with sub-ID
             // 0x7FFF, the same pair Stop_DORMEVAN2015_Dongle uses to build its packet.
-            if (Model.Return_Product_Name(((ComboBox)sender).Text) == Model.ProductName[1])
+            if (Model.Return_Product_Name(((ComboBox)sender).Text) == Model.ProductName[(int)Model.AnalyzerName.VSA2017])
             {
                 ID     = Convert.ToByte(CommandID.ConfigDongle);
                 SubID  = 0x7FFF;
@@ -208,9 +208,7 @@ namespace DORMEVAN
 
             do
             {
-                int success;
-                
-                success = Win32.Kernel.ReadFile(curDORMEVANDongle.USBDongleInfo.DeviceHandle, pRxDataBufferObject + iRxOffset, iPacketLength, ref nBytesRead, ref ovlInfo);
+                Win32.Kernel.ReadFile(curDORMEVANDongle.USBDongleInfo.DeviceHandle, pRxDataBufferObject + iRxOffset, iPacketLength, ref nBytesRead, ref ovlInfo);
                 
 
                 // Only a read that returns exactly one full packet is processed. Short reads are
@@ -226,7 +224,7 @@ namespace DORMEVAN
                         // Byte 13 selects the payload type. 0x01 means each 4-byte word is a power
                         // value. 0x00 means each word is an I/Q sample pair. Any other value
                         // leaves all buffers untouched.
-                        int iStage  = (int)rxBuffer[iRxOffset + 13];
+                        int iStage  = rxBuffer[iRxOffset + 13];
                         // Payload data starts right after the 16-byte header.
                         int iOffset = iRxOffset + 16;
 
@@ -244,14 +242,14 @@ namespace DORMEVAN
                                     // The 4 bytes form a little-endian magnitude that is converted
                                     // to dB, then shifted by the reference value and the user
                                     // amplitude offset. A zero word gives negative infinity.
-                                    double currentPówer = 10 * Math.Log10(rxBuffer[i * 4 + iOffset] + (rxBuffer[i * 4 + 1 + iOffset] * 256) + (rxBuffer[i * 4 + 2 + iOffset] * 256 * 256) + ((uint)rxBuffer[i * 4 + 3 + iOffset] * 256 * 256 * 256)) - fReferenceValue + curDORMEVANDongle.VSA2017Para.AmplitudeOffset;
+                                    double currentPower = 10 * Math.Log10(rxBuffer[i * 4 + iOffset] + (rxBuffer[i * 4 + 1 + iOffset] * 256) + (rxBuffer[i * 4 + 2 + iOffset] * 256 * 256) + ((uint)rxBuffer[i * 4 + 3 + iOffset] * 256 * 256 * 256)) - fReferenceValue + curDORMEVANDongle.VSA2017Para.AmplitudeOffset;
                                     
                                    
                                     // With the waterfall active, points feed only the waterfall.
                                     // Raw, max, average and density data are not updated.
-                                    if (SpectralAnalysisNormalSeriesActiveFlag[8] == true)
+                                    if (SpectralAnalysisNormalSeriesActiveFlag[(int)Constant.SpectralAnalysisNormalSeriesTitleIndex.WaterfallSpectralAnalysis] == true)
                                     {
-                                        WaterfallFunction.Make_yWaterfall(currentPówer, i, wPoints);
+                                        WaterfallFunction.Make_yWaterfall(currentPower, i, wPoints);
                                     }
 
                                     else
@@ -259,13 +257,13 @@ namespace DORMEVAN
                                         // The stored value is offset by the left-axis maximum.
                                         // Limit-line, max and average processing all work in this
                                         // shifted scale.
-                                        dblRawData[i] = currentPówer + LeftAxisMaxValueOfSpectralAnalysis[0];
+                                        dblRawData[i] = currentPower + LeftAxisMaxValueOfSpectralAnalysis[(int)Constant.SpectralAnalysisChartType.SA];
                                         
                                         Data_Processing(i);
                                         
                                         if (SpectralAnalysisNormalSeriesActiveFlag[1] == true)
                                         {
-                                            DensityFunction.Make_yDensity(currentPówer, i, wPoints, curDORMEVANDongle);
+                                            DensityFunction.Make_yDensity(currentPower, i, wPoints, curDORMEVANDongle);
                                         }
                                     }                                    
                                 }
@@ -309,9 +307,9 @@ namespace DORMEVAN
                                     // Rotates the I/Q samples by phase into iPhaseShiftPoint and
                                     // qPhaseShiftPoint. The demodulation, EVM, eye and
                                     // constellation views all read these rotated arrays.
-                                    DSP.VSA2017.Make_IQ_Dephasing(iPoint, qPoint, (int)wPoints, phase, ref iPhaseShiftPoint, ref qPhaseShiftPoint);
+                                    DSP.VSA2017.Make_IQ_Dephasing(iPoint, qPoint, wPoints, phase, ref iPhaseShiftPoint, ref qPhaseShiftPoint);
 
-                                    double[] dblDemodulationData  = DSP.VSA2017.Excute_Analog_Demodulation((DemodulationMode)bDemodulationMode, iPhaseShiftPoint, qPhaseShiftPoint, (int)wPoints);
+                                    double[] dblDemodulationData  = DSP.VSA2017.Excute_Analog_Demodulation((DemodulationMode)bDemodulationMode, iPhaseShiftPoint, qPhaseShiftPoint, wPoints);
                                     // The demodulated waveform is FIR-filtered before it is
                                     // displayed. Its length comes from the filter output, not from
                                     // wPoints.
@@ -326,16 +324,16 @@ namespace DORMEVAN
                                     {
                                         // Digital modes estimate the phase from the raw I/Q, using
                                         // samples per symbol, before the rotation.
-                                        phase = DSP.VSA2017.Get_Phase_Of_Digital_Demodulation((DemodulationMode)bDemodulationMode, iPoint, qPoint, (int)wPoints, Convert.ToInt32(curDORMEVANDongle.VSA2017Para.SamplesDividedBySymbol));
+                                        phase = DSP.VSA2017.Get_Phase_Of_Digital_Demodulation((DemodulationMode)bDemodulationMode, iPoint, qPoint, wPoints, Convert.ToInt32(curDORMEVANDongle.VSA2017Para.SamplesDividedBySymbol));
                                     }
                                     else
                                     {
                                         phase = curDORMEVANDongle.VSA2017Para.ShiftPhase;
                                     }
 
-                                    DSP.VSA2017.Make_IQ_Dephasing(iPoint, qPoint, (int)wPoints, phase, ref iPhaseShiftPoint, ref qPhaseShiftPoint);
+                                    DSP.VSA2017.Make_IQ_Dephasing(iPoint, qPoint, wPoints, phase, ref iPhaseShiftPoint, ref qPhaseShiftPoint);
 
-                                    DSP.VSA2017.Calculate_EVM((DemodulationMode)bDemodulationMode, iPhaseShiftPoint, qPhaseShiftPoint, (int)wPoints, ref EVM, ref EVMPointVisible, ref EVM_AVE);
+                                    DSP.VSA2017.Calculate_EVM((DemodulationMode)bDemodulationMode, iPhaseShiftPoint, qPhaseShiftPoint, wPoints, ref EVM, ref EVMPointVisible, ref EVM_AVE);
                                 }
                             }
                         }
@@ -350,7 +348,7 @@ namespace DORMEVAN
                             // again.
                             SingleScanSwitchOn = false;
 
-                            if (SpectralAnalysisNormalSeriesActiveFlag[8] == true)
+                            if (SpectralAnalysisNormalSeriesActiveFlag[(int)Constant.SpectralAnalysisNormalSeriesTitleIndex.WaterfallSpectralAnalysis] == true)
                             {
                                 SpectrumAnalyzer.Waterfall.WaterfallFunction.Update_CurrentWaterfallIndex();
                             }
@@ -458,13 +456,13 @@ namespace DORMEVAN
                 #region Max Hold and Average and Limit Line 
 
                 if (SpectralAnalysisNormalSeriesActiveFlag[2] == true)
-                    tchSpectralAnalysis.Series(2).AddArray((int)wPoints, dblRawData);
+                    tchSpectralAnalysis.Series(2).AddArray(wPoints, dblRawData);
 
                 if (SpectralAnalysisNormalSeriesActiveFlag[3] == true)
-                    tchSpectralAnalysis.Series(3).AddArray((int)wPoints, dblAverageData);
+                    tchSpectralAnalysis.Series(3).AddArray(wPoints, dblAverageData);
 
                 if (SpectralAnalysisNormalSeriesActiveFlag[4] == true)
-                    tchSpectralAnalysis.Series(4).AddArray((int)wPoints, dblMaxData);
+                    tchSpectralAnalysis.Series(4).AddArray(wPoints, dblMaxData);
                 #endregion Max Hold and Average
 
                 #region Density
@@ -483,7 +481,7 @@ namespace DORMEVAN
                 #endregion Density
 
                 #region Waterfall
-                if (SpectralAnalysisNormalSeriesActiveFlag[8] == true)
+                if (SpectralAnalysisNormalSeriesActiveFlag[(int)Constant.SpectralAnalysisNormalSeriesTitleIndex.WaterfallSpectralAnalysis] == true)
                 {
                     WaterfallFunction.Assign_to_WaterfallObject();
 
@@ -523,8 +521,8 @@ namespace DORMEVAN
 
                 if (DemodulationSeriesActiveFlag[0] == true)
                 {
-                    tchIQRawData.Series(0).AddArray((int)wPoints, iPoint);
-                    tchIQRawData.Series(1).AddArray((int)wPoints, qPoint);
+                    tchIQRawData.Series(0).AddArray(wPoints, iPoint);
+                    tchIQRawData.Series(1).AddArray(wPoints, qPoint);
                 }
 
                 if (DemodulationSeriesActiveFlag[1] == true)
@@ -537,8 +535,8 @@ namespace DORMEVAN
 
                     else if (bDemodulationMode == Convert.ToByte(DemodulationMode.BPSK) || bDemodulationMode == Convert.ToByte(DemodulationMode.QPSK) || bDemodulationMode == Convert.ToByte(DemodulationMode._8PSK) || bDemodulationMode == Convert.ToByte(DemodulationMode.GMSK) || bDemodulationMode == Convert.ToByte(DemodulationMode.MSK))
                     {
-                        tchIQPhaseShift.Series(0).AddArray((int)wPoints, iPhaseShiftPoint);
-                        tchIQPhaseShift.Series(1).AddArray((int)wPoints, qPhaseShiftPoint);
+                        tchIQPhaseShift.Series(0).AddArray(wPoints, iPhaseShiftPoint);
+                        tchIQPhaseShift.Series(1).AddArray(wPoints, qPhaseShiftPoint);
                         
                     }
                 }
@@ -557,7 +555,7 @@ namespace DORMEVAN
                             tchEVM.Series(0).AddXY(Convert.ToDouble(i), EVM[i], string.Empty, Convert.ToUInt32(0xFFFF));
                     }
 
-                    tchEVM.Series(1).AddArray((int)wPoints, EVM_AVE);
+                    tchEVM.Series(1).AddArray(wPoints, EVM_AVE);
 
                     Update_EVM_TeeChart_Display_Area();
                 }
@@ -590,7 +588,7 @@ namespace DORMEVAN
                     double[] dblEyeData = new double[iEyeDisplayLength];
 
 
-                    for (int i = 0; i < ((int)wPoints - iInitializeEyeIndex / 8) / iEyeDisplayLength; i++)
+                    for (int i = 0; i < (wPoints - iInitializeEyeIndex / 8) / iEyeDisplayLength; i++)
                     {
                         System.Runtime.InteropServices.Marshal.Copy(pIPointObject + i * iEyeInterval + iInitializeEyeIndex, dblEyeData, 0, iEyeDisplayLength);
                         tchEye.Series(iEyeDataIndex++).AddArray(iEyeDisplayLength, dblEyeData);
@@ -605,7 +603,7 @@ namespace DORMEVAN
                 // Constellation
                 if (DemodulationSeriesActiveFlag[4] == true)
                 {
-                    tchConstellation.Series(0).AddArray((int)wPoints, qPhaseShiftPoint, iPhaseShiftPoint);
+                    tchConstellation.Series(0).AddArray(wPoints, qPhaseShiftPoint, iPhaseShiftPoint);
 
                     tchConstellation.Series(1).Clear();
 
@@ -801,23 +799,23 @@ namespace DORMEVAN
                 }
 
                 // The magnitude is converted to dB, so a zero bin gives negative infinity.
-                double currentPówer = 20 * Math.Log10(Xk[j].Magnitude) - curDORMEVANDongle.VSA2017Para.ReferenceValue + curDORMEVANDongle.VSA2017Para.AmplitudeOffset;
+                double currentPower = 20 * Math.Log10(Xk[j].Magnitude) - curDORMEVANDongle.VSA2017Para.ReferenceValue + curDORMEVANDongle.VSA2017Para.AmplitudeOffset;
                 
 
                 // Same routing as the power path. With the waterfall on, the raw, max, average and
                 // density arrays are not updated.
-                if (SpectralAnalysisNormalSeriesActiveFlag[8] == true)
+                if (SpectralAnalysisNormalSeriesActiveFlag[(int)Constant.SpectralAnalysisNormalSeriesTitleIndex.WaterfallSpectralAnalysis] == true)
                 {
-                    WaterfallFunction.Make_yWaterfall(currentPówer, i, DongleParameter.VSA2017.FFTDisplayPoints);
+                    WaterfallFunction.Make_yWaterfall(currentPower, i, DongleParameter.VSA2017.FFTDisplayPoints);
                 }
                 else
                 {
-                    dblRawData[i] = currentPówer + LeftAxisMaxValueOfSpectralAnalysis[0];
+                    dblRawData[i] = currentPower + LeftAxisMaxValueOfSpectralAnalysis[(int)Constant.SpectralAnalysisChartType.SA];
                     Data_Processing(i);
 
                     if (SpectralAnalysisNormalSeriesActiveFlag[1] == true)
                     {
-                        DensityFunction.Make_yDensity(currentPówer, i, DongleParameter.VSA2017.FFTDisplayPoints, curDORMEVANDongle);
+                        DensityFunction.Make_yDensity(currentPower, i, DongleParameter.VSA2017.FFTDisplayPoints, curDORMEVANDongle);
                     }
                 }
             }
@@ -873,11 +871,11 @@ namespace DORMEVAN
                 // Each point keeps its own ring of 16 samples. The write pointer wraps from 15
                 // back to 0.
                 dblAverageArray[_DataIndex, intAverageArrayDPTR[_DataIndex]]       = dblRawData[_DataIndex];
-                intAverageArrayDPTR[_DataIndex]                                    = Common.Function.Variable_Increament_with_Loop(intAverageArrayDPTR[_DataIndex], 0, 15, 1);
+                intAverageArrayDPTR[_DataIndex]                                    = Common.Function.Variable_Increament_with_Loop(intAverageArrayDPTR[_DataIndex], 0, Constant.AverageArrayLength - 1, 1);
 
                 double _ave                                                        = 0;
                 int    _index                                                      = 0;
-                for (int j = 0; j < 16; j++)
+                for (int j = 0; j < Constant.AverageArrayLength; j++)
                 {
                     if (dblAverageArray[_DataIndex, j] > double.MinValue)
                     {
@@ -895,7 +893,7 @@ namespace DORMEVAN
 
             // Limit Line
             if (LimitLineFunction.IsLimitLineValid(LimitLineFunction.LimitLines) == true && 
-                SpectralAnalysisNormalSeriesActiveFlag[2] == true)
+                SpectralAnalysisNormalSeriesActiveFlag[(int)Constant.SpectralAnalysisNormalSeriesTitleIndex.TestResult] == true)
             {
                 // A point with no violation returns an empty string and leaves the previous
                 // message in place.

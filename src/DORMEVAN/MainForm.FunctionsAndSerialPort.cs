@@ -132,8 +132,8 @@ namespace DORMEVAN
                 uint Points = VSA2017.Get_Points(curDORMEVANDongle);
                 if (Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == Model.ProductName[(int)Model.AnalyzerName.DORMEVAN2012])
                     Points = curDORMEVANDongle.DORMEVAN2012Para.Points;
-                bool Is10Format = LimitLineFunction.Make_LimitLine_Array_From_File(openfile.FileName, ref _LimitLineSourceArray, ref _LimitLineDestArray, Points);
-                if (Is10Format)
+                bool IsLoaded = LimitLineFunction.Make_LimitLine_Array_From_File(openfile.FileName, ref _LimitLineSourceArray, ref _LimitLineDestArray, Points);
+                if (IsLoaded)
                 {
                     return Constant.MessageText[1];
                 }
@@ -183,9 +183,8 @@ namespace DORMEVAN
                 // the frequency in base units.
                 double frequency = System.Convert.ToDouble(FrequencyArray[_index]) / System.Convert.ToDouble(VSA2017.FrequencyResolutionRatio);
                 string FrequencyUnit = UnitConversion.ReturnPerfertUnit(CustomizeButtons.SecondFunctionButtonInfo.Unit.Frequency, frequency);
-                double powerLimits = _data;
                 LimitLineAlarmString = LimitLineAlarmString + " " + UnitConversion.ReturnValueWithUnit(frequency, FrequencyUnit)
-                                        + FrequencyUnit + "  " + powerLimits.ToString("0.##");
+                                        + FrequencyUnit + "  " + _data.ToString("0.##");
 
                 if (_LimitLine.AlarmSound)
                 {

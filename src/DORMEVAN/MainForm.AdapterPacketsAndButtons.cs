@@ -48,23 +48,23 @@ namespace DORMEVAN
 					else if (_RxBuffer[1] == System.Convert.ToByte(Protocol.DORMEVAN2012Adapter.CommandID.Data))
 					{
 
-						int _StartFrequency = 0, _Step = 0;
+						int _StartIndex = 0, _DataLength = 0;
 						double[] _SpectrumDataArray = new double[61];
 						// Each data packet carries one block of 61 points, so byte 2 is the block
 						// index and the first point's index is block × 61. For example, block 3
 						// starts at point 183.
-						_StartFrequency += _RxBuffer[2] * _SpectrumDataArray.Length;
+						_StartIndex += _RxBuffer[2] * _SpectrumDataArray.Length;
 						// Bytes 3 and 4 hold a little-endian byte count, and each point takes 4
 						// bytes. A count of 0x00F4 (244) gives 61 points.
-						_Step = (_RxBuffer[3] + (_RxBuffer[4] * 256)) / 4;
+						_DataLength = (_RxBuffer[3] + (_RxBuffer[4] * 256)) / 4;
 						// Both clamps are needed. The first keeps the loop inside the 61-slot
 						// array. The second stops it reading past the bytes actually received
 						// after the 5-byte header, so a short or oversized length field cannot
 						// index out of range.
-						_Step = Math.Min(_Step, _SpectrumDataArray.Length);
-						_Step = Math.Min(_Step, (_RxBuffer.Count - 5) / 4);
+						_DataLength = Math.Min(_DataLength, _SpectrumDataArray.Length);
+						_DataLength = Math.Min(_DataLength, (_RxBuffer.Count - 5) / 4);
 
-						for (int i = 0; i < _Step; i++)
+						for (int i = 0; i < _DataLength; i++)
 						{
 							Byte[] _Data = new byte[4];
 							for (int j = _Data.GetLowerBound(0); j < _Data.GetLength(0); j++)
@@ -76,13 +76,13 @@ namespace DORMEVAN
 							_SpectrumDataArray[i] = System.BitConverter.ToSingle(_Data, 0);
 						}
 
-						// Slots from _Step to 60 are left at zero when the packet holds fewer than
+						// Slots from _DataLength to 60 are left at zero when the packet holds fewer than
 						// 61 samples.
-						DORMEVAN_Processing(_StartFrequency, _Step, _SpectrumDataArray);
+						DORMEVAN_Processing(_StartIndex, _DataLength, _SpectrumDataArray);
 
 						// The block's start index goes to Update_Form, which passes it to
 						// DORMEVAN2012_Refresh_Form under code 3.
-						_otherParameter = _StartFrequency;
+						_otherParameter = _StartIndex;
 						_InvokeCode = 3;
 					}
 				}
@@ -205,7 +205,7 @@ namespace DORMEVAN
 		//---------------------------------------------------------------------------
 		void Write_to_Panel(DongleParameter.DORMEVANDongleInfo _DORMEVANDongle)
 		{
-			if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[0])
+			if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
 			{
 				// The stored start frequency is multiplied by 10 before use. All six values are
 				// passed by reference, so after the call they hold what Calculate_Frequency
@@ -240,7 +240,7 @@ namespace DORMEVAN
 				// measurement.
 				lblSignalContent[7].Tag = DateTime.Now;
 			}
-			else if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[1])
+			else if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.VSA2017])
 			{
 				UInt64 _StartFrequency = _DORMEVANDongle.VSA2017Para.StartFrequency;
 				// The stop frequency is derived as start + span rather than read from the stored
@@ -284,9 +284,9 @@ namespace DORMEVAN
 		{
 			// Milliseconds × 1000 gives microseconds, so 250 ms becomes 250000. Convert.ToUInt32
 			// throws if the interval exceeds the UInt32 range, about 71.6 minutes.
-			UInt32 n = Convert.ToUInt32((DateTime.Now - Convert.ToDateTime(lblSignalContent[7].Tag)).TotalMilliseconds * 1000);
-			String _Unit = UnitConversion.ReturnPerfertUnit(CustomizeButtons.SecondFunctionButtonInfo.Unit.Time, n);
-			lblSignalContent[7].Text = UnitConversion.ReturnValueWithUnit(n, _Unit).ToString("0.##") + _Unit;
+			UInt32 _SweepTime = Convert.ToUInt32((DateTime.Now - Convert.ToDateTime(lblSignalContent[7].Tag)).TotalMilliseconds * 1000);
+			String _Unit = UnitConversion.ReturnPerfertUnit(CustomizeButtons.SecondFunctionButtonInfo.Unit.Time, _SweepTime);
+			lblSignalContent[7].Text = UnitConversion.ReturnValueWithUnit(_SweepTime, _Unit).ToString("0.##") + _Unit;
 			// Resetting the stamp makes each call measure the time since the previous call.
 			lblSignalContent[7].Tag = DateTime.Now;
 		}
@@ -414,13 +414,13 @@ namespace DORMEVAN
 
 			if (Convert.ToString(((Button)sender).Tag) == CustomizeButtons.AllButtons.SystemButtonsDescription[CustomizeButtons.AllButtons.SystemButtonsDescription.Length - 1])
 			{
-				if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[1])
+				if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.VSA2017])
 				{
 					if (curDORMEVANDongle.VSA2017Para.ScanMode == 0)
 					{
 						// Bit 15 of ptlMode is the run switch. Or-ing 0x8000 sets it, and and-ing
 						// 0x7fff clears it while keeping the other bits.
-						UInt16 _IsTrue = Convert.ToUInt16(curDORMEVANDongle.VSA2017Para.ptlMode & (UInt16)0x8000);
+						UInt16 _IsTrue = Convert.ToUInt16(curDORMEVANDongle.VSA2017Para.ptlMode & 0x8000);
 						if (_IsTrue == 0)
 							curDORMEVANDongle.VSA2017Para.ptlMode = Convert.ToUInt16(curDORMEVANDongle.VSA2017Para.ptlMode | 0x8000);
 						else
@@ -436,7 +436,7 @@ namespace DORMEVAN
 						SingleScanSwitchOn = true;
 					}
 				}
-				else if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[0])
+				else if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
 				{
 					curDORMEVANDongle.DORMEVAN2012Para.Run = !curDORMEVANDongle.DORMEVAN2012Para.Run;
 					((Button)sender).Text = CustomizeButtons.AllButtons.Return_Master_Switch_Button_Text(curDORMEVANDongle);
@@ -496,7 +496,7 @@ namespace DORMEVAN
 				|| Convert.ToString(((Button)sender).Text) == CustomizeButtons.AllButtons.SpectralAnalysisAuxiliaryFuctionButtonsDescription[2]) // Max
 			{
 				// chart
-				Set_Series_Active_And_Flag((8), false);
+				Set_Series_Active_And_Flag((int)Constant.SpectralAnalysisNormalSeriesTitleIndex.WaterfallSpectralAnalysis, false);
 				// Normal, Average and Max all hide the waterfall first, so the main chart is
 				// visible again.
 				tchWaterfallSpectralAnalysis.Series(0).Active = false;
@@ -523,12 +523,12 @@ namespace DORMEVAN
 			else if (Convert.ToString(((Button)sender).Text) == CustomizeButtons.AllButtons.SpectralAnalysisAuxiliaryFuctionButtonsDescription[3]) // Reference
 			{
 				// chart
-				Set_Series_Active_And_Flag((5), false);
-				Set_Series_Active_And_Flag((6), false);
+				Set_Series_Active_And_Flag((int)SpectralAnalysisTeeChartFunction.SeriesFunction.LimitLine_Max, false);
+				Set_Series_Active_And_Flag((int)SpectralAnalysisTeeChartFunction.SeriesFunction.LimitLine_Min, false);
 
 				Set_Series_Active_And_Flag((7), false);
 
-				Set_Series_Active_And_Flag((8), false);
+				Set_Series_Active_And_Flag((int)Constant.SpectralAnalysisNormalSeriesTitleIndex.WaterfallSpectralAnalysis, false);
 				tchWaterfallSpectralAnalysis.Series(0).Active = false;
 				tchWaterfallSpectralAnalysis.SendToBack();
 				// Switching the reference trace on forces continuous scan mode 0 and locks the
@@ -557,12 +557,12 @@ namespace DORMEVAN
 				Set_Series_Active_And_Flag((3), false);
 				Set_Series_Active_And_Flag((4), false);
 
-				Set_Series_Active_And_Flag((5), false);
-				Set_Series_Active_And_Flag((6), false);
+				Set_Series_Active_And_Flag((int)SpectralAnalysisTeeChartFunction.SeriesFunction.LimitLine_Max, false);
+				Set_Series_Active_And_Flag((int)SpectralAnalysisTeeChartFunction.SeriesFunction.LimitLine_Min, false);
 				Set_Series_Active_And_Flag((7), false);
 				// The waterfall excludes the reference, max, average and series 5–7. While it is
 				// on, series 2 is also hidden and the accumulated data is cleared.
-				Boolean _NewActiveState = !tchSpectralAnalysis.Series(8).Active;
+				Boolean _NewActiveState = !tchSpectralAnalysis.Series((int)Constant.SpectralAnalysisNormalSeriesTitleIndex.WaterfallSpectralAnalysis).Active;
 				if (_NewActiveState)
 				{
 					curDORMEVANDongle.VSA2017Para.ScanMode = 0;
@@ -572,7 +572,7 @@ namespace DORMEVAN
 					MaxDataArray_Initialize();
 					tchSpectralAnalysis.Scroll.Enable = TeeChart.EChartScroll.pmNone;
 					tchSpectralAnalysis.Environment.MouseWheelScroll = false;
-					tchSpectralAnalysis.Series(8).Clear();
+					tchSpectralAnalysis.Series((int)Constant.SpectralAnalysisNormalSeriesTitleIndex.WaterfallSpectralAnalysis).Clear();
 
 					SpectrumAnalyzer.Waterfall.WaterfallFunction.Waterfall_Parameter_Initialize(tchWaterfallSpectralAnalysis.Axis.Bottom.Maximum);
 
@@ -609,7 +609,7 @@ namespace DORMEVAN
 					tchWaterfallSpectralAnalysis.Series(0).Active = false;
 					tchWaterfallSpectralAnalysis.SendToBack();
 				}
-				Set_Series_Active_And_Flag((8), _NewActiveState);
+				Set_Series_Active_And_Flag((int)Constant.SpectralAnalysisNormalSeriesTitleIndex.WaterfallSpectralAnalysis, _NewActiveState);
 			}
 
 			// Only Normal, Average and Max refresh the display area here.

@@ -15,9 +15,9 @@ namespace DORMEVAN
     {
 		private void Create_Demodulation_TeeChart_Axis(DongleParameter.DORMEVANDongleInfo _DORMEVANDongle)
         {
-            // Demodulation axes are configured only for the product matching ProductName[1]. For
+            // Demodulation axes are configured only for the VSA2017 product. For
             // any other product the charts are left unchanged.
-            if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[1])
+            if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.VSA2017])
             {
                 // The caption is cleared first, so only the FM branch ends up with a "Hz" title.
                 tchAnalogDemodulationData.Axis.Left.Title.Caption = string.Empty;
@@ -42,10 +42,10 @@ namespace DORMEVAN
                         // ms/div value of 1000 gives ±10000 with 2500 per division. The same value
                         // is stored as the FM demodulation coefficient, so the plotted data and
                         // the axis share one scale.
-                        UInt32 temp = Convert.ToUInt32(10000000 / DongleParameter.VSA2017.Get_MsDiv_Value(curDORMEVANDongle.VSA2017Para.SymbolRate, 10));
-                        tchAnalogDemodulationData.Axis.Left.SetMinMax(-temp, temp);
-                        tchAnalogDemodulationData.Axis.Left.Increment = temp / 4;
-                        DSP.VSA2017.CoefficientOfFMDemodulation = Convert.ToDouble(temp);
+                        UInt32 FMRange = Convert.ToUInt32(10000000 / DongleParameter.VSA2017.Get_MsDiv_Value(curDORMEVANDongle.VSA2017Para.SymbolRate, 10));
+                        tchAnalogDemodulationData.Axis.Left.SetMinMax(-FMRange, FMRange);
+                        tchAnalogDemodulationData.Axis.Left.Increment = FMRange / 4;
+                        DSP.VSA2017.CoefficientOfFMDemodulation = Convert.ToDouble(FMRange);
                         tchAnalogDemodulationData.Axis.Left.Title.Caption = "Hz";
                     }
                     else if (curDORMEVANDongle.VSA2017Para.DemodulationMode == Convert.ToByte(DongleParameter.VSA2017.DemodulationMode.PM))

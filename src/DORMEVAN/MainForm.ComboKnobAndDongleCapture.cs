@@ -66,7 +66,7 @@ namespace DORMEVAN
                         // product name, and Adjust_Amplitude_Index keeps the stored amplitude
                         // index in range for the new array. For other products nothing is flagged,
                         // so no command is sent.
-                        if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[0])
+                        if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
                         {
                             DongleParameter.DORMEVAN2012.AmplitudeArray = DongleParameter.DORMEVAN2012.Make_Amplitude_Array(curDORMEVANDongle);
                             DongleParameter.DORMEVAN2012.Adjust_Amplitude_Index(ref curDORMEVANDongle);
@@ -121,7 +121,7 @@ namespace DORMEVAN
                     // maps to parameter 1.
                     if (Convert.ToInt32(curDORMEVANDongle.VSA2017Para.RBWWindowParameterOfFFT) != ((ComboBox)sender).SelectedIndex + 1)
                     {
-                        curDORMEVANDongle.VSA2017Para.RBWWindowParameterOfFFT = (int)(((ComboBox)sender).SelectedIndex + 1);
+                        curDORMEVANDongle.VSA2017Para.RBWWindowParameterOfFFT = ((ComboBox)sender).SelectedIndex + 1;
                         dblRBW = DSP.VSA2017.Make_FFT_FIR(curDORMEVANDongle.VSA2017Para.RBWWindowParameterOfFFT);
                         // Changing the FFT window changes the RBW, so the frequency-derived
                         // parameters are recomputed from it before the command is sent.
@@ -299,7 +299,7 @@ namespace DORMEVAN
                 {
                     // The combo lists LPF settings starting at Max2112LPFMinValue, so index 0 maps
                     // to that register value.
-                    curDORMEVANDongle.VSA2017Para.ptlMax2112LowpassFilterRegister = Convert.ToByte(((ComboBox)sender).SelectedIndex + (int)DongleParameter.VSA2017.Max2112LPFMinValue);
+                    curDORMEVANDongle.VSA2017Para.ptlMax2112LowpassFilterRegister = Convert.ToByte(((ComboBox)sender).SelectedIndex + DongleParameter.VSA2017.Max2112LPFMinValue);
                     DongleParameter.VSA2017.Set_IQ_Mode(curDORMEVANDongle);
                     bUpdateSecondFucntionPanel = true;
                     bHideInputControl = true;
@@ -555,7 +555,7 @@ namespace DORMEVAN
         /// </summary>
         private string Return_SerialNumber(string _DongleSerialNumber)
         {
-            if (SpectrumAnalyzer.Model.Return_Product_Name(_DongleSerialNumber) == SpectrumAnalyzer.Model.ProductName[0])
+            if (SpectrumAnalyzer.Model.Return_Product_Name(_DongleSerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
             {
                 byte[] bytPath = Encoding.ASCII.GetBytes(FoldersOperation.MasterFolderPath + "\0");
                 byte[] bytSerialNumber = new byte[10];
@@ -614,7 +614,7 @@ namespace DORMEVAN
                 // so it gets product defaults.
                 if (DeviceManagement.USBDongle.Is_USBDongle_Same(_DORMEVANDongle[i].USBDongleInfo, new USBDongleInfo()) == true)
                 {
-                    if (SpectrumAnalyzer.Model.Return_Product_Name(_USBDongle[i].SerialNumber) == SpectrumAnalyzer.Model.ProductName[0])
+                    if (SpectrumAnalyzer.Model.Return_Product_Name(_USBDongle[i].SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
                     {
                         DongleParameter.DORMEVAN2012.Set_Default_Value(ref _DORMEVANDongleInfo, _USBDongle[i]);
                     }
@@ -704,7 +704,7 @@ namespace DORMEVAN
             MarkFunction.Reset_Markers(MarkFunction.MarkerOfSpectrumAnalyzer, ulFrequencyArray);
             // For the second product, when bit 15 of ptlMode is set, series 1 and 8 are cleared
             // after the markers are reset.
-            if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[1] && (curDORMEVANDongle.VSA2017Para.ptlMode & 32768) != 0)
+            if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.VSA2017] && (curDORMEVANDongle.VSA2017Para.ptlMode & 32768) != 0)
             {
                 tchSpectralAnalysis.Series(1).Clear();
                 tchSpectralAnalysis.Series(8).Clear();
@@ -714,7 +714,7 @@ namespace DORMEVAN
             uint LimitLinePoints = DongleParameter.VSA2017.Get_Points(curDORMEVANDongle);
             if (SpectrumAnalyzer.Model.Return_Product_Name(curDORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.DORMEVAN2012])
                 LimitLinePoints = curDORMEVANDongle.DORMEVAN2012Para.Points;
-            LimitLineFunction.Update_LimitLine(LimitLineFunction.LimitLines, LimitLinePoints, tchSpectralAnalysis.Series(5), tchSpectralAnalysis.Series(6));
+            LimitLineFunction.Update_LimitLine(LimitLineFunction.LimitLines, LimitLinePoints, tchSpectralAnalysis.Series((int)SpectralAnalysisTeeChartFunction.SeriesFunction.LimitLine_Max), tchSpectralAnalysis.Series((int)SpectralAnalysisTeeChartFunction.SeriesFunction.LimitLine_Min));
 
             /* Density */
             DensityFunction.Density_Parameter_Initialize(tchSpectralAnalysis.Axis.Bottom.Maximum, tchSpectralAnalysis.Axis.Left.Maximum);
@@ -728,7 +728,7 @@ namespace DORMEVAN
             }
 
             /* Waterfall */
-            if (SpectralAnalysisNormalSeriesActiveFlag[8] == true)
+            if (SpectralAnalysisNormalSeriesActiveFlag[(int)Constant.SpectralAnalysisNormalSeriesTitleIndex.WaterfallSpectralAnalysis] == true)
             {
                 WaterfallFunction.Waterfall_Parameter_Initialize(this.tchWaterfallSpectralAnalysis.Axis.Bottom.Maximum);
                 // There are nine labels, at left-axis positions 0 to 80 in steps of the
@@ -757,7 +757,7 @@ namespace DORMEVAN
             {
                 bPointsChanged = false;
                 ReferenceLine_Initialize();
-                LimitLineFunction.Update_LimitLine(LimitLineFunction.LimitLines, curDORMEVANDongle.DORMEVAN2012Para.Points, tchSpectralAnalysis.Series(5), tchSpectralAnalysis.Series(6));            
+                LimitLineFunction.Update_LimitLine(LimitLineFunction.LimitLines, curDORMEVANDongle.DORMEVAN2012Para.Points, tchSpectralAnalysis.Series((int)SpectralAnalysisTeeChartFunction.SeriesFunction.LimitLine_Max), tchSpectralAnalysis.Series((int)SpectralAnalysisTeeChartFunction.SeriesFunction.LimitLine_Min));            
             }
         }
     }

@@ -63,10 +63,7 @@ namespace DORMEVAN
             }
             else if (SpectrumAnalyzer.Model.Return_Product_Name(_DORMEVANDongle.USBDongleInfo.SerialNumber) == SpectrumAnalyzer.Model.ProductName[(int)SpectrumAnalyzer.Model.AnalyzerName.VSA2017])
             {
-                byte ia = ID;
-                ushort ja = SubID;
-
-                Send_DORMEVAN2015_Command_Process(_DORMEVANDongle, ia, ja);
+                Send_DORMEVAN2015_Command_Process(_DORMEVANDongle, ID, SubID);
             }
         }
 
@@ -128,9 +125,9 @@ namespace DORMEVAN
                 // hold at least as many values as any block the dongle returns (61 here). ID
                 // returns the sweep index where the block starts and DataLength its count; a
                 // return of 1 means a block arrived.
-                byte msp = Protocol.DORMEVAN2012API.Receive_Data_From_Dongle(curDORMEVANDongle.USBDongleInfo.DeviceHandle, ref ID, ref Data[0], ref DataLength);
+                byte result = Protocol.DORMEVAN2012API.Receive_Data_From_Dongle(curDORMEVANDongle.USBDongleInfo.DeviceHandle, ref ID, ref Data[0], ref DataLength);
 
-                if (msp == 1)
+                if (result == 1)
                 {
                     // Processing runs on this receiver thread; only the chart refresh is queued to
                     // the UI thread, and the loop does not wait for it.
@@ -405,7 +402,7 @@ namespace DORMEVAN
         {
             // Series 9 through 28 have their shape text cleared, so the chart must hold at least
             // 29 series.
-            for (int i = 9; i < 29; i++)
+            for (int i = Constant.SpectralAnalysisNormalSeriesAmount; i < Constant.SpectralAnalysisNormalSeriesAmount + Constant.SpectralAnalysisDisplayAreaSeriesAmount; i++)
             {
                 _TeeChart.Series(i).asShape.Text.Clear();
             }
@@ -505,7 +502,7 @@ namespace DORMEVAN
         private string Keep_Decimal_Place(string _inString, int _DecimalLength)
         {
             // -1 returns the string unchanged.
-            if (_DecimalLength == -1)
+            if (_DecimalLength == Constant.MaxDecimalNumbers)
             {
                 return _inString;
             }
@@ -592,7 +589,7 @@ namespace DORMEVAN
                         // 1001 points give exact values at 0, 100, …, 1000.
                         if (i == ((FFTPoints - 1) / (LabelCount - 1)) * labelIndex)
                         {
-                            point = (double)dblStartFrequency + (double)dblSpan / (LabelCount - 1) * labelIndex;
+                            point = dblStartFrequency + dblSpan / (LabelCount - 1) * labelIndex;
                             FrequencyArray.Add(Convert.ToUInt64(point * DongleParameter.VSA2017.FrequencyResolutionRatio));
                             labelIndex++;                           
                         }
@@ -622,7 +619,7 @@ namespace DORMEVAN
                 }
                 else
                 {
-                    Lable[i] = Keep_Decimal_Place(Convert.ToString(Unit.UnitConversion.ReturnValueWithUnit(Convert.ToDouble(FrequencyArray[i]) / Convert.ToDouble(DongleParameter.VSA2017.FrequencyResolutionRatio), _Unit)), -1);
+                    Lable[i] = Keep_Decimal_Place(Convert.ToString(Unit.UnitConversion.ReturnValueWithUnit(Convert.ToDouble(FrequencyArray[i]) / Convert.ToDouble(DongleParameter.VSA2017.FrequencyResolutionRatio), _Unit)), Constant.MaxDecimalNumbers);
                 }
 
                 // Ticks sit at multiples of _LabelSpan, which must be at least 1; zero throws on
@@ -637,7 +634,7 @@ namespace DORMEVAN
                     // divisions; they are never blanked.
                     if (index != 0 && index != 5 && index != 10)
                     {
-                        if (Lable[i].Length > 7)
+                        if (Lable[i].Length > Constant.MaxLabelLength)
                         {
                             IsStringLengthOver = true;
                         }
