@@ -412,11 +412,11 @@ namespace DORMEVAN
         /// </summary>
         private void Make_One_Mark_Area(AxTeeChart.AxTChart _TeeChart, double _X1, double _X2, bool _bArrowExist, double _ArrowYValue, double _ArrowLength, ITeeFont _Font, string _MarksText)
         {
-            Add_Series_to_SpectralAnalysis_TeeChart(_TeeChart, ESeriesClass.scShape, EShapeStyle.shpVertLine);
+            Add_Series_to_SpectralAnalysis_TeeChart(_TeeChart, ESeriesClass.scShape, EShapeStyle.chasVertLine);
             _TeeChart.Series(_TeeChart.SeriesCount - 1).asShape.X0 = _X1;
             _TeeChart.Series(_TeeChart.SeriesCount - 1).asShape.X1 = _X1;
 
-            Add_Series_to_SpectralAnalysis_TeeChart(_TeeChart, ESeriesClass.scShape, EShapeStyle.shpVertLine);
+            Add_Series_to_SpectralAnalysis_TeeChart(_TeeChart, ESeriesClass.scShape, EShapeStyle.chasVertLine);
             _TeeChart.Series(_TeeChart.SeriesCount - 1).asShape.X0 = _X2;
             _TeeChart.Series(_TeeChart.SeriesCount - 1).asShape.X1 = _X2;
 
@@ -442,7 +442,7 @@ namespace DORMEVAN
                     XOK = true;
                 }
 
-                Add_Series_to_SpectralAnalysis_TeeChart(_TeeChart, ESeriesClass.scShape, EShapeStyle.shpCircle);
+                Add_Series_to_SpectralAnalysis_TeeChart(_TeeChart, ESeriesClass.scShape, EShapeStyle.chasCircle);
 
                 // The label goes mid-span when the arrows fit, and past the right arrow otherwise.
                 if (XOK)
@@ -487,8 +487,8 @@ namespace DORMEVAN
                     // This matches exactly the series types that Make_One_Mark_Area creates. Other
                     // shape styles, such as the legend boxes, stay.
                     if ((_TeeChart.Series(i).SeriesType == ESeriesClass.scArrow) ||
-                        ((_TeeChart.Series(i).SeriesType == ESeriesClass.scShape) && (_TeeChart.Series(i).asShape.Style == EShapeStyle.shpVertLine)) ||
-                        ((_TeeChart.Series(i).SeriesType == ESeriesClass.scShape) && (_TeeChart.Series(i).asShape.Style == EShapeStyle.shpCircle)))
+                        ((_TeeChart.Series(i).SeriesType == ESeriesClass.scShape) && (_TeeChart.Series(i).asShape.Style == EShapeStyle.chasVertLine)) ||
+                        ((_TeeChart.Series(i).SeriesType == ESeriesClass.scShape) && (_TeeChart.Series(i).asShape.Style == EShapeStyle.chasCircle)))
                     {
                         _TeeChart.RemoveSeries(i);
                         bLoop = true;
