@@ -93,7 +93,7 @@ namespace DORMEVAN
             // labels.
             _TeeChart.Axis.Left.TitleSize              = 0;                                  
             _TeeChart.Axis.Left.Labels.Angle           = 0;                                                                         
-            _TeeChart.Axis.Left.Labels.Align           = TeeChart.EAxisLabelAlign.laDefault;                                         
+            _TeeChart.Axis.Left.Labels.Align           = TeeChart.EAxisLabelAlign.alDefault;                                         
             _TeeChart.Axis.Left.Labels.OnAxis          = true;                                                                      
             _TeeChart.Axis.Left.Labels.Style           = TeeChart.EAxisLabelStyle.talValue;                                    
             _TeeChart.Axis.Left.Labels.Visible         = true;                                                                      
@@ -141,7 +141,7 @@ namespace DORMEVAN
             _TeeChart.Axis.Bottom.Title.Visible            = false;                                                                    
             _TeeChart.Axis.Bottom.TitleSize                = 0;                                 
             _TeeChart.Axis.Bottom.Labels.Angle             = 0;                                                                        
-            _TeeChart.Axis.Bottom.Labels.Align             = TeeChart.EAxisLabelAlign.laDefault;                                        
+            _TeeChart.Axis.Bottom.Labels.Align             = TeeChart.EAxisLabelAlign.alDefault;                                        
             _TeeChart.Axis.Bottom.Labels.OnAxis            = true;                                                                     
             _TeeChart.Axis.Bottom.Labels.Style             = TeeChart.EAxisLabelStyle.talValue;                                   
             _TeeChart.Axis.Bottom.Labels.Visible           = true;                                                                     
@@ -430,7 +430,7 @@ namespace DORMEVAN
             _TeeChart.Axis.Left.Title.Font.Color        = 0x00FF8000;                                                        
             _TeeChart.Axis.Left.TitleSize               = 0;                                                                 
             _TeeChart.Axis.Left.Labels.Angle            = 0;                                                                 
-            _TeeChart.Axis.Left.Labels.Align            = TeeChart.EAxisLabelAlign.laDefault;                                 
+            _TeeChart.Axis.Left.Labels.Align            = TeeChart.EAxisLabelAlign.alDefault;                                 
             _TeeChart.Axis.Left.Labels.OnAxis           = true;                                                              
             _TeeChart.Axis.Left.Labels.Style            = TeeChart.EAxisLabelStyle.talValue;                            
             _TeeChart.Axis.Left.Labels.Visible          = true;                                                              
@@ -479,7 +479,7 @@ namespace DORMEVAN
             _TeeChart.Axis.Bottom.Title.Visible         = false;                                                             
             _TeeChart.Axis.Bottom.TitleSize             = 0;                                 
             _TeeChart.Axis.Bottom.Labels.Angle          = 0;
-            _TeeChart.Axis.Bottom.Labels.Align          = TeeChart.EAxisLabelAlign.laDefault;               
+            _TeeChart.Axis.Bottom.Labels.Align          = TeeChart.EAxisLabelAlign.alDefault;               
             _TeeChart.Axis.Bottom.Labels.OnAxis         = true;                                                              
             // talText labels the horizontal axis with the series' point label text instead of the
             // numeric X value. Points added without labels leave this axis without text labels.

@@ -78,7 +78,7 @@ namespace DORMEVAN
             _TeeChart.Axis.Left.Title.Visible = false;
             _TeeChart.Axis.Left.TitleSize = 0;
             _TeeChart.Axis.Left.Labels.Angle = 0;
-            _TeeChart.Axis.Left.Labels.Align = EAxisLabelAlign.laDefault;
+            _TeeChart.Axis.Left.Labels.Align = EAxisLabelAlign.alDefault;
             _TeeChart.Axis.Left.Labels.OnAxis = true;
             _TeeChart.Axis.Left.Labels.Style = EAxisLabelStyle.talValue;
             _TeeChart.Axis.Left.Labels.Visible = true;
@@ -123,7 +123,7 @@ namespace DORMEVAN
             _TeeChart.Axis.Bottom.Title.Visible = false;
             _TeeChart.Axis.Bottom.TitleSize = 0;
             _TeeChart.Axis.Bottom.Labels.Angle = 0;
-            _TeeChart.Axis.Bottom.Labels.Align = EAxisLabelAlign.laDefault;
+            _TeeChart.Axis.Bottom.Labels.Align = EAxisLabelAlign.alDefault;
             _TeeChart.Axis.Bottom.Labels.OnAxis = true;
             _TeeChart.Axis.Bottom.Labels.Style = EAxisLabelStyle.talValue;
             _TeeChart.Axis.Bottom.Labels.Visible = true;
@@ -316,7 +316,7 @@ namespace DORMEVAN
             _TeeChart.Axis.Left.Title.Visible = false;
             _TeeChart.Axis.Left.TitleSize = 0;
             _TeeChart.Axis.Left.Labels.Angle = 0;
-            _TeeChart.Axis.Left.Labels.Align = EAxisLabelAlign.laDefault;
+            _TeeChart.Axis.Left.Labels.Align = EAxisLabelAlign.alDefault;
             _TeeChart.Axis.Left.Labels.OnAxis = true;
             _TeeChart.Axis.Left.Labels.Style = EAxisLabelStyle.talValue;
             _TeeChart.Axis.Left.Labels.Visible = true;
@@ -360,7 +360,7 @@ namespace DORMEVAN
             _TeeChart.Axis.Bottom.Title.Visible = false;
             _TeeChart.Axis.Bottom.TitleSize = 0;
             _TeeChart.Axis.Bottom.Labels.Angle = 0;
-            _TeeChart.Axis.Bottom.Labels.Align = EAxisLabelAlign.laDefault;
+            _TeeChart.Axis.Bottom.Labels.Align = EAxisLabelAlign.alDefault;
             _TeeChart.Axis.Bottom.Labels.OnAxis = true;
             _TeeChart.Axis.Bottom.Labels.Style = EAxisLabelStyle.talValue;
             _TeeChart.Axis.Bottom.Labels.Visible = true;

@@ -316,7 +316,7 @@ namespace DORMEVAN
 			_TeeChart.Axis.Left.Title.Visible = false;
 			_TeeChart.Axis.Left.TitleSize = 0;
 			_TeeChart.Axis.Left.Labels.Angle = 0;
-			_TeeChart.Axis.Left.Labels.Align = EAxisLabelAlign.laDefault;
+			_TeeChart.Axis.Left.Labels.Align = EAxisLabelAlign.alDefault;
 			_TeeChart.Axis.Left.Labels.OnAxis = true;
 			_TeeChart.Axis.Left.Labels.Style = EAxisLabelStyle.talValue;
 			_TeeChart.Axis.Left.Labels.Visible = true;
@@ -354,7 +354,7 @@ namespace DORMEVAN
 			_TeeChart.Axis.Bottom.Title.Visible = true;
 			_TeeChart.Axis.Bottom.TitleSize = 0;
 			_TeeChart.Axis.Bottom.Labels.Angle = 0;
-			_TeeChart.Axis.Bottom.Labels.Align = EAxisLabelAlign.laDefault;
+			_TeeChart.Axis.Bottom.Labels.Align = EAxisLabelAlign.alDefault;
 			_TeeChart.Axis.Bottom.Labels.OnAxis = true;
 			// Bottom labels use text style, so point labels rather than computed values are drawn
 			// on this axis.

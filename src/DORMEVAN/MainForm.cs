@@ -583,7 +583,7 @@ namespace DORMEVAN
             // the amplitude unit is shown in the SubHeader instead.
             _TeeChart.Axis.Left.TitleSize = 0;
             _TeeChart.Axis.Left.Labels.Angle = 0;
-            _TeeChart.Axis.Left.Labels.Align = TeeChart.EAxisLabelAlign.laDefault;
+            _TeeChart.Axis.Left.Labels.Align = TeeChart.EAxisLabelAlign.alDefault;
             _TeeChart.Axis.Left.Labels.OnAxis = true;
             // Left labels show the numeric value, while bottom labels use talText, so frequency
             // labels come from the point labels and not from X values.
@@ -627,7 +627,7 @@ namespace DORMEVAN
             _TeeChart.Axis.Bottom.Title.Visible = true;
             _TeeChart.Axis.Bottom.TitleSize = 0;
             _TeeChart.Axis.Bottom.Labels.Angle = 0;
-            _TeeChart.Axis.Bottom.Labels.Align = TeeChart.EAxisLabelAlign.laDefault;
+            _TeeChart.Axis.Bottom.Labels.Align = TeeChart.EAxisLabelAlign.alDefault;
             _TeeChart.Axis.Bottom.Labels.OnAxis = true;
             _TeeChart.Axis.Bottom.Labels.Style = TeeChart.EAxisLabelStyle.talText;
             _TeeChart.Axis.Bottom.Labels.Visible = true;

@@ -1,6 +1,5 @@
 // Stand-in for the TeeChart ActiveX control (commercial, not available here), written from the
-// program's call sites. Only the enum members the program uses; where the program spells one
-// member two ways, both spellings are given the same value.
+// program's call sites. Only the enum members the program uses.
 namespace TeeChart
 {
     public enum ESeriesClass { scLine, scPoint, scArrow, scShape, scColorGrid }
@@ -11,7 +10,7 @@ namespace TeeChart
 
     public enum EAxisLabelStyle { talValue, talText }
 
-    public enum EAxisLabelAlign { laDefault = 0, alDefault = 0 }
+    public enum EAxisLabelAlign { alDefault = 0 }
 
     public enum ETitleAlignment { taCenter, taLeftJustify }
 
@@ -39,7 +38,7 @@ namespace TeeChart
 
     public enum EPointerStyle { psCircle = 0, psCross = 1 }
 
-    public enum EShapeStyle { chasRectangle = 0, chasVertLine = 1, shpVertLine = 1, chasCircle = 2, shpCircle = 2 }
+    public enum EShapeStyle { chasRectangle = 0, chasVertLine = 1, chasCircle = 2 }
 
     public enum ETeeVertAlign { vtaCenter = 0, vtaBottom = 1 }
 }
