@@ -20,24 +20,19 @@ namespace DORMEVAN
         /// </summary>
         private void Update_Second_Function_Panel ( string _PanelTitle )
         {
-            // Local alias for the current dongle. The Adapter and SetAxis branches read
-            // curDORMEVANDongle directly, so both names must refer to the same object while this method
-            // runs.
-            DongleParameter.DORMEVANDongleInfo DORMEVANDongleInfo_ = curDORMEVANDongle;
-
             if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 0 ] )//Frequency
             {
-                if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 0 ] )//DORMEVAN2012
+                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 0 ] )//DORMEVAN2012
                 {
                     // Convert.ToUInt64 throws OverflowException on a negative or too-large value.
                     // The multiplication by 10 runs unchecked and would wrap silently, so
                     // StartFrequency must stay below UInt64.MaxValue / 10.
-                    UInt64 _FrequencyStart = Convert.ToUInt64 ( DORMEVANDongleInfo_.DORMEVAN2012Para.StartFrequency ) * 10;//因设置界面是内部频率值的10倍，故_Frequency=缩小100倍的频率值*10
+                    UInt64 _FrequencyStart = Convert.ToUInt64 ( curDORMEVANDongle.DORMEVAN2012Para.StartFrequency ) * 10;//因设置界面是内部频率值的10倍，故_Frequency=缩小100倍的频率值*10
                     UInt64 _FrequencyCenter = 0;
                     UInt64 _FrequencySpan = UInt64.MaxValue;
                     UInt64 _FrequencyStop = 0;
-                    UInt64 _FrequencyStep = Convert.ToUInt64 ( DORMEVANDongleInfo_.DORMEVAN2012Para.Step );
-                    UInt32 _Points = DORMEVANDongleInfo_.DORMEVAN2012Para.Points;
+                    UInt64 _FrequencyStep = Convert.ToUInt64 ( curDORMEVANDongle.DORMEVAN2012Para.Step );
+                    UInt32 _Points = curDORMEVANDongle.DORMEVAN2012Para.Points;
 
                     // Every frequency argument is passed by ref, and the values displayed below
                     // are whatever this call leaves behind. UInt64.MaxValue for span and 0 for
@@ -60,11 +55,11 @@ namespace DORMEVAN
 
                     CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012FrequencySecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                 }
-                else if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
+                else if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
                 {
                     object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017FrequencySecondFunctionButtons.Length ];
-                    FreqButtons [ 0 ] = DORMEVANDongleInfo_.VSA2017Para.CenterFrequency;
-                    FreqButtons [ 1 ] = DORMEVANDongleInfo_.VSA2017Para.StartFrequency;
+                    FreqButtons [ 0 ] = curDORMEVANDongle.VSA2017Para.CenterFrequency;
+                    FreqButtons [ 1 ] = curDORMEVANDongle.VSA2017Para.StartFrequency;
 
                     bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017FrequencySecondFunctionButtons.Length ];
                     ButtonAccessEnable [ 0 ] = true;
@@ -74,16 +69,16 @@ namespace DORMEVAN
             }
             else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 4 ] )//Span
             {
-                if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 0 ] )//DORMEVAN2012
+                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 0 ] )//DORMEVAN2012
                 {
                     // This is the same start-frequency setup as the Frequency branch. Only the
                     // span the call produces is shown here.
-                    UInt64 _FrequencyStart = Convert.ToUInt64 ( DORMEVANDongleInfo_.DORMEVAN2012Para.StartFrequency ) * 10;//因设置界面是内部频率值的10倍，故_Frequency=缩小100倍的频率值*10
+                    UInt64 _FrequencyStart = Convert.ToUInt64 ( curDORMEVANDongle.DORMEVAN2012Para.StartFrequency ) * 10;//因设置界面是内部频率值的10倍，故_Frequency=缩小100倍的频率值*10
                     UInt64 _FrequencyCenter = 0;
                     UInt64 _FrequencySpan = UInt64.MaxValue;
                     UInt64 _FrequencyStop = 0;
-                    UInt64 _FrequencyStep = Convert.ToUInt64 ( DORMEVANDongleInfo_.DORMEVAN2012Para.Step );
-                    UInt32 _Points = DORMEVANDongleInfo_.DORMEVAN2012Para.Points;
+                    UInt64 _FrequencyStep = Convert.ToUInt64 ( curDORMEVANDongle.DORMEVAN2012Para.Step );
+                    UInt32 _Points = curDORMEVANDongle.DORMEVAN2012Para.Points;
 
                     // The span displayed below is the value this call writes back, not the
                     // UInt64.MaxValue passed in.
@@ -97,22 +92,22 @@ namespace DORMEVAN
 
                     CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012SpanSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                 }
-                else if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
+                else if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
                 {
                     object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SpanSecondFunctionButtons.Length ];
-                    FreqButtons [ 0 ] = DORMEVANDongleInfo_.VSA2017Para.SpanFrequency;
+                    FreqButtons [ 0 ] = curDORMEVANDongle.VSA2017Para.SpanFrequency;
                     // The frequency type returned for the dongle is shown as text via
                     // Convert.ToString.
-                    FreqButtons [ 1 ] = Convert.ToString ( DongleParameter.VSA2017.Return_Updated_Frequency_Type ( DORMEVANDongleInfo_ ) );
+                    FreqButtons [ 1 ] = Convert.ToString ( DongleParameter.VSA2017.Return_Updated_Frequency_Type ( curDORMEVANDongle ) );
 
                     bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SpanSecondFunctionButtons.Length ];
 
                     ButtonAccessEnable [ 0 ] = true;
                     // Button 0 starts enabled and is then replaced by the dongle's own rule for
                     // whether the span may change.
-                    if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )
+                    if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )
                     {
-                        ButtonAccessEnable [ 0 ] = DongleParameter.VSA2017.CanModifySpanOrNot(DORMEVANDongleInfo_);
+                        ButtonAccessEnable [ 0 ] = DongleParameter.VSA2017.CanModifySpanOrNot(curDORMEVANDongle);
                     }
                     // Button 1 is always enabled or disabled together with button 0.
                     ButtonAccessEnable [ 1 ] = ButtonAccessEnable [ 0 ];//分析界面频率可不可以修改
@@ -125,20 +120,20 @@ namespace DORMEVAN
             }
             else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 8 ] )//Amplitude
             {
-                if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 0 ] )//DORMEVAN2012
+                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 0 ] )//DORMEVAN2012
                 {
                     // This repeats the frequency computation only to get the center frequency used
                     // for the antenna lookup below.
-                    UInt64 _FrequencyStart = Convert.ToUInt64 ( DORMEVANDongleInfo_.DORMEVAN2012Para.StartFrequency ) * 10;//因设置界面是内部频率值的10倍，故_Frequency=缩小100倍的频率值*10
+                    UInt64 _FrequencyStart = Convert.ToUInt64 ( curDORMEVANDongle.DORMEVAN2012Para.StartFrequency ) * 10;//因设置界面是内部频率值的10倍，故_Frequency=缩小100倍的频率值*10
                     UInt64 _FrequencyCenter = 0;
                     UInt64 _FrequencySpan = UInt64.MaxValue;
                     UInt64 _FrequencyStop = 0;
-                    UInt64 _FrequencyStep = Convert.ToUInt64 ( DORMEVANDongleInfo_.DORMEVAN2012Para.Step );
-                    UInt32 _Points = DORMEVANDongleInfo_.DORMEVAN2012Para.Points;
+                    UInt64 _FrequencyStep = Convert.ToUInt64 ( curDORMEVANDongle.DORMEVAN2012Para.Step );
+                    UInt32 _Points = curDORMEVANDongle.DORMEVAN2012Para.Points;
 
                     DongleParameter.DORMEVAN2012.Calculate_Frequency ( ref _FrequencyStart, ref _FrequencyStop, ref _FrequencyCenter, ref _FrequencySpan, ref _FrequencyStep, ref _Points, DongleParameter.DORMEVAN2012.FrequencyBand );
 
-                    double _CableFactor = DORMEVANDongleInfo_.DORMEVAN2012Para.AntennaFactor;
+                    double _CableFactor = curDORMEVANDongle.DORMEVAN2012Para.AntennaFactor;
                     // The call overwrites the cable loss by ref. double.MaxValue is the value
                     // passed in, and the call also adjusts the factor for _FrequencyCenter.
                     double _CableLoss = double.MaxValue;
@@ -148,16 +143,16 @@ namespace DORMEVAN
                     // Amplitude is an index into AmplitudeArray, not a level in its own right. The
                     // looked-up value is rounded to two decimals, for example -12.3456 becomes
                     // -12.35.
-                    FreqButtons [ 0 ] = Convert.ToString ( Math.Round ( DongleParameter.DORMEVAN2012.AmplitudeArray[DORMEVANDongleInfo_.DORMEVAN2012Para.Amplitude], 2 ) );
+                    FreqButtons [ 0 ] = Convert.ToString ( Math.Round ( DongleParameter.DORMEVAN2012.AmplitudeArray[curDORMEVANDongle.DORMEVAN2012Para.Amplitude], 2 ) );
                     // AmplitudeUnitIndex must be a valid position in UnitConversion.AmplitudeUnit,
                     // otherwise this throws IndexOutOfRangeException.
-                    FreqButtons [ 1 ] = Unit.UnitConversion.AmplitudeUnit [ DORMEVANDongleInfo_.DORMEVAN2012Para.AmplitudeUnitIndex ];
+                    FreqButtons [ 1 ] = Unit.UnitConversion.AmplitudeUnit [ curDORMEVANDongle.DORMEVAN2012Para.AmplitudeUnitIndex ];
                     FreqButtons [ 2 ] = _CableFactor;
                     FreqButtons [ 3 ] = _CableLoss;
                     // Convert.ToInt32 of a bool gives 0 for false and 1 for true. SwitchStatusText
                     // needs at least two entries, with Off at 0 and On at 1, as the Detector
                     // branch notes.
-                    FreqButtons [ 4 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(DORMEVANDongleInfo_.DORMEVAN2012Para.ExternalAttenuator)];
+                    FreqButtons [ 4 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(curDORMEVANDongle.DORMEVAN2012Para.ExternalAttenuator)];
 
                     bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012AmplitudeSecondFunctionButtons.Length ];
                     ButtonAccessEnable [ 0 ] = true;
@@ -168,19 +163,19 @@ namespace DORMEVAN
 
                     CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012AmplitudeSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                 }
-                else if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
+                else if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
                 {
-                    double _AntennaFactor = DORMEVANDongleInfo_.VSA2017Para.AntennaFactor;
+                    double _AntennaFactor = curDORMEVANDongle.VSA2017Para.AntennaFactor;
                     double _CableLoss = double.MaxValue;
                     // The antenna factor and cable loss are evaluated at the VSA center frequency.
                     // The loss is again written back by ref.
-                    Unit.UnitConversion.Calculate_Antenna_Parameter ( ref _AntennaFactor, ref _CableLoss, DORMEVANDongleInfo_.VSA2017Para.CenterFrequency );
+                    Unit.UnitConversion.Calculate_Antenna_Parameter ( ref _AntennaFactor, ref _CableLoss, curDORMEVANDongle.VSA2017Para.CenterFrequency );
 
                     object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AmplitudeSecondFunctionButtons.Length ];
                     // The shown amplitude is the stored value plus AdditionalValueForUnit. For
                     // example, a stored -20 with an addition of 107 shows 87.
-                    FreqButtons [ 0 ] = DORMEVANDongleInfo_.VSA2017Para.Amplitude + DORMEVANDongleInfo_.VSA2017Para.AdditionalValueForUnit;
-                    FreqButtons [ 1 ] = Unit.UnitConversion.AmplitudeUnit [ DORMEVANDongleInfo_.VSA2017Para.AmplitudeUnitIndex ];
+                    FreqButtons [ 0 ] = curDORMEVANDongle.VSA2017Para.Amplitude + curDORMEVANDongle.VSA2017Para.AdditionalValueForUnit;
+                    FreqButtons [ 1 ] = Unit.UnitConversion.AmplitudeUnit [ curDORMEVANDongle.VSA2017Para.AmplitudeUnitIndex ];
                     FreqButtons [ 2 ] = _AntennaFactor;
                     FreqButtons [ 3 ] = _CableLoss;
                     // Button 4 shows only the first element of
@@ -199,43 +194,43 @@ namespace DORMEVAN
             }
             else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 12 ] )//Bandwidth
             {
-                if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 0 ] )//DORMEVAN2012
+                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 0 ] )//DORMEVAN2012
                 {
                     object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012ResolutionBandWidthSecondFunctionButtons.Length ];
-                    FreqButtons [ 0 ] = DongleParameter.DORMEVAN2012.ResolutionBandWidth [ DORMEVANDongleInfo_.DORMEVAN2012Para.ResolutionBandWidth ];
+                    FreqButtons [ 0 ] = DongleParameter.DORMEVAN2012.ResolutionBandWidth [ curDORMEVANDongle.DORMEVAN2012Para.ResolutionBandWidth ];
 
                     bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012ResolutionBandWidthSecondFunctionButtons.Length ];
                     ButtonAccessEnable [ 0 ] = true;
 
                     CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012ResolutionBandWidthSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                 }
-                else if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
+                else if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
                 {
                     // PLL mode uses the PLL button set and AutoRBWOfPLL. Every other working mode
                     // falls through to the FFT set, so the two auto flags are tracked separately.
-                    if ( DongleParameter.VSA2017.Get_Dongle_Working_Mode(DORMEVANDongleInfo_) == VSA2017.DongleWorkingMode.PLL )
+                    if ( DongleParameter.VSA2017.Get_Dongle_Working_Mode(curDORMEVANDongle) == VSA2017.DongleWorkingMode.PLL )
                     {
                         object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017PLLResolutionBandWidthSecondFunctionButtons.Length ];
-                        FreqButtons [ 0 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(DORMEVANDongleInfo_.VSA2017Para.AutoRBWOfPLL)];
-                        FreqButtons [ 1 ] = DORMEVANDongleInfo_.VSA2017Para.RBW;
+                        FreqButtons [ 0 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(curDORMEVANDongle.VSA2017Para.AutoRBWOfPLL)];
+                        FreqButtons [ 1 ] = curDORMEVANDongle.VSA2017Para.RBW;
 
                         bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017PLLResolutionBandWidthSecondFunctionButtons.Length ];
                         ButtonAccessEnable [ 0 ] = true;
                         // The RBW value can be edited only while auto RBW is off. The same rule
                         // applies to the FFT flag below.
-                        ButtonAccessEnable [ 1 ] = !DORMEVANDongleInfo_.VSA2017Para.AutoRBWOfPLL;
+                        ButtonAccessEnable [ 1 ] = !curDORMEVANDongle.VSA2017Para.AutoRBWOfPLL;
 
                         CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.VSA2017PLLResolutionBandWidthSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                     }
                     else
                     {
                         object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017FFTResolutionBandWidthSecondFunctionButtons.Length ];
-                        FreqButtons [ 0 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(DORMEVANDongleInfo_.VSA2017Para.AutoRBWOfFFT)];
-                        FreqButtons [ 1 ] = DORMEVANDongleInfo_.VSA2017Para.RBW;
+                        FreqButtons [ 0 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(curDORMEVANDongle.VSA2017Para.AutoRBWOfFFT)];
+                        FreqButtons [ 1 ] = curDORMEVANDongle.VSA2017Para.RBW;
 
                         bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017FFTResolutionBandWidthSecondFunctionButtons.Length ];
                         ButtonAccessEnable [ 0 ] = true;
-                        ButtonAccessEnable [ 1 ] = !DORMEVANDongleInfo_.VSA2017Para.AutoRBWOfFFT;
+                        ButtonAccessEnable [ 1 ] = !curDORMEVANDongle.VSA2017Para.AutoRBWOfFFT;
 
                         CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.VSA2017FFTResolutionBandWidthSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                     }
@@ -243,24 +238,24 @@ namespace DORMEVAN
             }
             else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 16 ] )//VideoBandwidth
             {
-                if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
+                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
                 {
                     object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017VideoBandWidthSecondFunctionButtons.Length ];
-                    FreqButtons [ 0 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(DORMEVANDongleInfo_.VSA2017Para.AutoVBW)];
-                    FreqButtons [ 1 ] = DORMEVANDongleInfo_.VSA2017Para.VBW;
+                    FreqButtons [ 0 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(curDORMEVANDongle.VSA2017Para.AutoVBW)];
+                    FreqButtons [ 1 ] = curDORMEVANDongle.VSA2017Para.VBW;
 
                     bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017VideoBandWidthSecondFunctionButtons.Length ];
                     // The auto-VBW toggle follows the dongle's VBW permission. The VBW value
                     // additionally needs auto VBW to be off.
-                    ButtonAccessEnable [ 0 ] = DongleParameter.VSA2017.CanModifyVBWOrNot ( DORMEVANDongleInfo_ );
-                    ButtonAccessEnable [ 1 ] = !DORMEVANDongleInfo_.VSA2017Para.AutoVBW && ( DongleParameter.VSA2017.CanModifyVBWOrNot ( DORMEVANDongleInfo_ ) );
+                    ButtonAccessEnable [ 0 ] = DongleParameter.VSA2017.CanModifyVBWOrNot ( curDORMEVANDongle );
+                    ButtonAccessEnable [ 1 ] = !curDORMEVANDongle.VSA2017Para.AutoVBW && ( DongleParameter.VSA2017.CanModifyVBWOrNot ( curDORMEVANDongle ) );
 
                     CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.VSA2017VideoBandWidthSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                 }
             }
             else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 5 ] )//Detector
             {
-                if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
+                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
                 {
                     object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DetectorTypeSecondFunctionButtons.Length ];
                     // GetLowerBound(0) is 0 for a C# array, so this walks every detector button. A
@@ -268,7 +263,7 @@ namespace DORMEVAN
                     // string, and none shows On if no description matches.
                     for ( int i = CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DetectorTypeSecondFunctionButtons.GetLowerBound ( 0 ); i < CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DetectorTypeSecondFunctionButtons.Length; i++ )
                     {
-                        if ( Convert.ToString ( DongleParameter.VSA2017.Get_Detector_Type ( DORMEVANDongleInfo_ ) ) == CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DetectorTypeSecondFunctionButtons [ i ].Description )
+                        if ( Convert.ToString ( DongleParameter.VSA2017.Get_Detector_Type ( curDORMEVANDongle ) ) == CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DetectorTypeSecondFunctionButtons [ i ].Description )
                         {
                             FreqButtons [ i ] = CustomizeButtons.AllButtons.SwitchStatusText [ 1 ];//On
                         }
@@ -282,23 +277,23 @@ namespace DORMEVAN
                     // These five calls assume the buttons are defined in the order Sample,
                     // Average, Max, Min, Normal. Reordering the definition without changing these
                     // lines would attach the wrong permission to each button.
-                    ButtonAccessEnable [ 0 ] = DongleParameter.VSA2017.CanModifyDetectorTypeOrNot ( DORMEVANDongleInfo_, VSA2017.DetectorType.Sample );
-                    ButtonAccessEnable [ 1 ] = DongleParameter.VSA2017.CanModifyDetectorTypeOrNot ( DORMEVANDongleInfo_, VSA2017.DetectorType.Average );
-                    ButtonAccessEnable [ 2 ] = DongleParameter.VSA2017.CanModifyDetectorTypeOrNot ( DORMEVANDongleInfo_, VSA2017.DetectorType.Max );
-                    ButtonAccessEnable [ 3 ] = DongleParameter.VSA2017.CanModifyDetectorTypeOrNot ( DORMEVANDongleInfo_, VSA2017.DetectorType.Min );
-                    ButtonAccessEnable [ 4 ] = DongleParameter.VSA2017.CanModifyDetectorTypeOrNot ( DORMEVANDongleInfo_, VSA2017.DetectorType.Normal );
+                    ButtonAccessEnable [ 0 ] = DongleParameter.VSA2017.CanModifyDetectorTypeOrNot ( curDORMEVANDongle, VSA2017.DetectorType.Sample );
+                    ButtonAccessEnable [ 1 ] = DongleParameter.VSA2017.CanModifyDetectorTypeOrNot ( curDORMEVANDongle, VSA2017.DetectorType.Average );
+                    ButtonAccessEnable [ 2 ] = DongleParameter.VSA2017.CanModifyDetectorTypeOrNot ( curDORMEVANDongle, VSA2017.DetectorType.Max );
+                    ButtonAccessEnable [ 3 ] = DongleParameter.VSA2017.CanModifyDetectorTypeOrNot ( curDORMEVANDongle, VSA2017.DetectorType.Min );
+                    ButtonAccessEnable [ 4 ] = DongleParameter.VSA2017.CanModifyDetectorTypeOrNot ( curDORMEVANDongle, VSA2017.DetectorType.Normal );
 
                     CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DetectorTypeSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                 }
             }
             else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 1 ] )//Sweep
             {
-                if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 0 ] )//DORMEVAN2012
+                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 0 ] )//DORMEVAN2012
                 {
                     object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012SweepTimeSecondFunctionButtons.Length ];
                     // SweepTime is cast to int and used as an index into DORMEVAN2012.SweepTime, so it
                     // must lie within that table.
-                    FreqButtons [ 0 ] = DongleParameter.DORMEVAN2012.SweepTime [ DORMEVANDongleInfo_.DORMEVAN2012Para.SweepTime ];
+                    FreqButtons [ 0 ] = DongleParameter.DORMEVAN2012.SweepTime [ curDORMEVANDongle.DORMEVAN2012Para.SweepTime ];
                     // Fast scan and single scan come from form fields, not from the dongle
                     // parameters.
                     FreqButtons [ 1 ] = CustomizeButtons.AllButtons.SwitchStatusText [ Convert.ToInt32 ( bFastScan ) ];
@@ -311,15 +306,15 @@ namespace DORMEVAN
 
                     CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012SweepTimeSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                 }
-                else if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
+                else if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
                 {
                     object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SweepTimeSecondFunctionButtons.Length ];
-                    FreqButtons [ 0 ] = DongleParameter.VSA2017.Get_Sweep_Time ( DORMEVANDongleInfo_ );
+                    FreqButtons [ 0 ] = DongleParameter.VSA2017.Get_Sweep_Time ( curDORMEVANDongle );
 
                     bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SweepTimeSecondFunctionButtons.Length ];
                     // The sweep time can be edited only when the dongle allows its main period to
                     // change.
-                    ButtonAccessEnable [ 0 ] = DongleParameter.VSA2017.CanModifyMainPeriodOrNot ( DORMEVANDongleInfo_ );
+                    ButtonAccessEnable [ 0 ] = DongleParameter.VSA2017.CanModifyMainPeriodOrNot ( curDORMEVANDongle );
 
                     CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SweepTimeSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                 }
@@ -452,29 +447,29 @@ namespace DORMEVAN
             }
             else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 14 ] )//IQSelection
             {
-                if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
+                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
                 {
                     object [] IQSelectionFunctionButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.IQSelectionSecondFunctionButtons.Length ];
-                    IQSelectionFunctionButtons [ 0 ] = DongleParameter.VSA2017.Get_IQ_Mode_Description ( DORMEVANDongleInfo_ );
+                    IQSelectionFunctionButtons [ 0 ] = DongleParameter.VSA2017.Get_IQ_Mode_Description ( curDORMEVANDongle );
                     // The low-pass bandwidth is derived from the stored register value, not from a
                     // separate bandwidth field.
-                    IQSelectionFunctionButtons [ 1 ] = DongleParameter.VSA2017.Get_Lowpass_Filter_Bandwidth ( DORMEVANDongleInfo_.VSA2017Para.ptlMax2112LowpassFilterRegister );
+                    IQSelectionFunctionButtons [ 1 ] = DongleParameter.VSA2017.Get_Lowpass_Filter_Bandwidth ( curDORMEVANDongle.VSA2017Para.ptlMax2112LowpassFilterRegister );
 
                     bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.IQSelectionSecondFunctionButtons.Length ];
                     ButtonAccessEnable [ 0 ] = true;
                     // The filter button is enabled only when external IQ is selected.
-                    ButtonAccessEnable [ 1 ] = DORMEVANDongleInfo_.VSA2017Para.ExternalIQ;
+                    ButtonAccessEnable [ 1 ] = curDORMEVANDongle.VSA2017Para.ExternalIQ;
 
                     CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.IQSelectionSecondFunctionButtons, IQSelectionFunctionButtons, ButtonAccessEnable );
                 }
             }
             else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 18 ] )//ClockSelection
             {
-                if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
+                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
                 {
                     object [] ClockSelectionButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.ClockSelectionSecondFunctionButtons.Length ];
                     // Shows the description of the current crystal divider setting.
-                    ClockSelectionButtons [ 0 ] = DongleParameter.VSA2017.Get_XTAL_Divider_Setting_Description ( DORMEVANDongleInfo_ );
+                    ClockSelectionButtons [ 0 ] = DongleParameter.VSA2017.Get_XTAL_Divider_Setting_Description ( curDORMEVANDongle );
 
                     bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.ClockSelectionSecondFunctionButtons.Length ];
                     ButtonAccessEnable [ 0 ] = true;
@@ -491,7 +486,7 @@ namespace DORMEVAN
                     // A button shows On when its Description equals the name of the current
                     // demodulation mode. At most one button matches, and the comparison is
                     // case-sensitive.
-                    if ( CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AnalogDemodulationSecondFunctionButtons [ i ].Description == DongleParameter.VSA2017.Return_Demodulation_Name ( ( DongleParameter.VSA2017.DemodulationMode ) ( DORMEVANDongleInfo_.VSA2017Para.DemodulationMode ) ) )
+                    if ( CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AnalogDemodulationSecondFunctionButtons [ i ].Description == DongleParameter.VSA2017.Return_Demodulation_Name ( ( DongleParameter.VSA2017.DemodulationMode ) ( curDORMEVANDongle.VSA2017Para.DemodulationMode ) ) )
                     {
                         ButtonText [ i ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(true)];
                     }
@@ -517,7 +512,7 @@ namespace DORMEVAN
                 {
                     // Uses the same On/Off matching as the analog panel, against the digital
                     // button set.
-                    if ( CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSecondFunctionButtons [ i ].Description == DongleParameter.VSA2017.Return_Demodulation_Name ( ( DongleParameter.VSA2017.DemodulationMode ) ( DORMEVANDongleInfo_.VSA2017Para.DemodulationMode ) ) )
+                    if ( CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSecondFunctionButtons [ i ].Description == DongleParameter.VSA2017.Return_Demodulation_Name ( ( DongleParameter.VSA2017.DemodulationMode ) ( curDORMEVANDongle.VSA2017Para.DemodulationMode ) ) )
                     {
                         ButtonText [ i ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(true)];
                     }
@@ -541,7 +536,7 @@ namespace DORMEVAN
                 for ( int i = 0; i < CustomizeButtons.SecondFunctionButtonsDefine.VSA2017PhaseDemodulationSecondFunctionButtons.Length; i++ )
                 {
                     // Uses the same On/Off matching, against the phase demodulation button set.
-                    if ( CustomizeButtons.SecondFunctionButtonsDefine.VSA2017PhaseDemodulationSecondFunctionButtons [ i ].Description == DongleParameter.VSA2017.Return_Demodulation_Name ( ( DongleParameter.VSA2017.DemodulationMode ) ( DORMEVANDongleInfo_.VSA2017Para.DemodulationMode ) ) )
+                    if ( CustomizeButtons.SecondFunctionButtonsDefine.VSA2017PhaseDemodulationSecondFunctionButtons [ i ].Description == DongleParameter.VSA2017.Return_Demodulation_Name ( ( DongleParameter.VSA2017.DemodulationMode ) ( curDORMEVANDongle.VSA2017Para.DemodulationMode ) ) )
                     {
                         ButtonText [ i ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(true)];
                     }
@@ -561,11 +556,11 @@ namespace DORMEVAN
             }
             else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 15 ] )//Trigger
             {
-                if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
+                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
                 {
                     object [] TriggerFunctionButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017TriggerSecondFunctionButtons.Length ];
                     // Only the trigger on/off state is shown.
-                    TriggerFunctionButtons [ 0 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(DORMEVANDongleInfo_.VSA2017Para.TriggerIsOn)];
+                    TriggerFunctionButtons [ 0 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(curDORMEVANDongle.VSA2017Para.TriggerIsOn)];
 
                     bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017TriggerSecondFunctionButtons.Length ];
                     ButtonAccessEnable [ 0 ] = true;
@@ -595,8 +590,8 @@ namespace DORMEVAN
                 // The setup panel is chosen by demodulation mode. AM, PM and FM use the analog
                 // set; the PSK and MSK family use the digital set; any other mode leaves the panel
                 // unchanged.
-                if ( DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( VSA2017.DemodulationMode.AM ) || DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( VSA2017.DemodulationMode.PM ) ||
-                    DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( VSA2017.DemodulationMode.FM ) )
+                if ( curDORMEVANDongle.VSA2017Para.DemodulationMode == Convert.ToByte ( VSA2017.DemodulationMode.AM ) || curDORMEVANDongle.VSA2017Para.DemodulationMode == Convert.ToByte ( VSA2017.DemodulationMode.PM ) ||
+                    curDORMEVANDongle.VSA2017Para.DemodulationMode == Convert.ToByte ( VSA2017.DemodulationMode.FM ) )
                 {
                     // Enum.GetValues returns the values sorted by their underlying number. The
                     // chart index therefore picks an entry by position in that sorted order, not
@@ -605,22 +600,22 @@ namespace DORMEVAN
                     object [] MeasureSetupFunctionButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AnalogDemodulationSetupSecondFunctionButtons.Length ];
                     // CurrentChartIndexOfDemodulation is a position in ChartArr, and its name is
                     // shown as the chart label.
-                    MeasureSetupFunctionButtons [ 0 ] = ChartArr.GetValue ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ).ToString ();
-                    MeasureSetupFunctionButtons [ 1 ] = DORMEVANDongleInfo_.VSA2017Para.StartFrequency;
-                    MeasureSetupFunctionButtons [ 2 ] = DORMEVANDongleInfo_.VSA2017Para.CenterFrequency;
-                    MeasureSetupFunctionButtons [ 3 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(DORMEVANDongleInfo_.VSA2017Para.AutoPhaseShift)];
-                    MeasureSetupFunctionButtons [ 4 ] = DORMEVANDongleInfo_.VSA2017Para.ShiftPhase;
-                    MeasureSetupFunctionButtons [ 5 ] = DORMEVANDongleInfo_.VSA2017Para.SamplesDividedBySymbol;
+                    MeasureSetupFunctionButtons [ 0 ] = ChartArr.GetValue ( curDORMEVANDongle.VSA2017Para.CurrentChartIndexOfDemodulation ).ToString ();
+                    MeasureSetupFunctionButtons [ 1 ] = curDORMEVANDongle.VSA2017Para.StartFrequency;
+                    MeasureSetupFunctionButtons [ 2 ] = curDORMEVANDongle.VSA2017Para.CenterFrequency;
+                    MeasureSetupFunctionButtons [ 3 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(curDORMEVANDongle.VSA2017Para.AutoPhaseShift)];
+                    MeasureSetupFunctionButtons [ 4 ] = curDORMEVANDongle.VSA2017Para.ShiftPhase;
+                    MeasureSetupFunctionButtons [ 5 ] = curDORMEVANDongle.VSA2017Para.SamplesDividedBySymbol;
                     // The analog panel shows SymbolRate converted through Get_MsDiv_Value with
                     // argument 10, while the digital panel below shows SymbolRate raw.
-                    MeasureSetupFunctionButtons [ 6 ] = DongleParameter.VSA2017.Get_MsDiv_Value ( DORMEVANDongleInfo_.VSA2017Para.SymbolRate, 10 );
-                    MeasureSetupFunctionButtons [ 7 ] = DORMEVANDongleInfo_.VSA2017Para.FramePeriod;
+                    MeasureSetupFunctionButtons [ 6 ] = DongleParameter.VSA2017.Get_MsDiv_Value ( curDORMEVANDongle.VSA2017Para.SymbolRate, 10 );
+                    MeasureSetupFunctionButtons [ 7 ] = curDORMEVANDongle.VSA2017Para.FramePeriod;
 
                     bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AnalogDemodulationSetupSecondFunctionButtons.Length ];
                     ButtonAccessEnable [ 0 ] = true;
                     // For AM and FM the center frequency can be edited and the start frequency
                     // cannot. PM reverses this.
-                    if ( DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( VSA2017.DemodulationMode.AM ) || DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( VSA2017.DemodulationMode.FM ) )
+                    if ( curDORMEVANDongle.VSA2017Para.DemodulationMode == Convert.ToByte ( VSA2017.DemodulationMode.AM ) || curDORMEVANDongle.VSA2017Para.DemodulationMode == Convert.ToByte ( VSA2017.DemodulationMode.FM ) )
                     {
                         ButtonAccessEnable [ 1 ] = false;
                         ButtonAccessEnable [ 2 ] = true;
@@ -642,27 +637,27 @@ namespace DORMEVAN
 
                     CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.VSA2017AnalogDemodulationSetupSecondFunctionButtons, MeasureSetupFunctionButtons, ButtonAccessEnable );
                 }
-                else if ( DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( VSA2017.DemodulationMode.BPSK ) || DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( VSA2017.DemodulationMode.QPSK ) ||
-                    DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( VSA2017.DemodulationMode._8PSK ) || DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( VSA2017.DemodulationMode.GMSK ) ||
-                    DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( VSA2017.DemodulationMode.MSK ) )
+                else if ( curDORMEVANDongle.VSA2017Para.DemodulationMode == Convert.ToByte ( VSA2017.DemodulationMode.BPSK ) || curDORMEVANDongle.VSA2017Para.DemodulationMode == Convert.ToByte ( VSA2017.DemodulationMode.QPSK ) ||
+                    curDORMEVANDongle.VSA2017Para.DemodulationMode == Convert.ToByte ( VSA2017.DemodulationMode._8PSK ) || curDORMEVANDongle.VSA2017Para.DemodulationMode == Convert.ToByte ( VSA2017.DemodulationMode.GMSK ) ||
+                    curDORMEVANDongle.VSA2017Para.DemodulationMode == Convert.ToByte ( VSA2017.DemodulationMode.MSK ) )
                 {
                     Array ChartArr = Enum.GetValues ( typeof ( Constant.DigitalDemodulationChartType ) );
                     object [] MeasureSetupFunctionButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSetupSecondFunctionButtons.Length ];
-                    MeasureSetupFunctionButtons [ 0 ] = ChartArr.GetValue ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ).ToString ();
-                    MeasureSetupFunctionButtons [ 1 ] = DORMEVANDongleInfo_.VSA2017Para.StartFrequency;
-                    MeasureSetupFunctionButtons [ 2 ] = DORMEVANDongleInfo_.VSA2017Para.CenterFrequency;
-                    MeasureSetupFunctionButtons [ 3 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(DORMEVANDongleInfo_.VSA2017Para.AutoPhaseShift)];
-                    MeasureSetupFunctionButtons [ 4 ] = DORMEVANDongleInfo_.VSA2017Para.ShiftPhase;
-                    MeasureSetupFunctionButtons [ 5 ] = DORMEVANDongleInfo_.VSA2017Para.SamplesDividedBySymbol;
-                    MeasureSetupFunctionButtons [ 6 ] = DORMEVANDongleInfo_.VSA2017Para.SymbolRate;
-                    MeasureSetupFunctionButtons [ 7 ] = DORMEVANDongleInfo_.VSA2017Para.FramePeriod;
-                    MeasureSetupFunctionButtons [ 8 ] = DORMEVANDongleInfo_.VSA2017Para.SymbolDisplayNumberOfDigitalDemodulation;
+                    MeasureSetupFunctionButtons [ 0 ] = ChartArr.GetValue ( curDORMEVANDongle.VSA2017Para.CurrentChartIndexOfDemodulation ).ToString ();
+                    MeasureSetupFunctionButtons [ 1 ] = curDORMEVANDongle.VSA2017Para.StartFrequency;
+                    MeasureSetupFunctionButtons [ 2 ] = curDORMEVANDongle.VSA2017Para.CenterFrequency;
+                    MeasureSetupFunctionButtons [ 3 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(curDORMEVANDongle.VSA2017Para.AutoPhaseShift)];
+                    MeasureSetupFunctionButtons [ 4 ] = curDORMEVANDongle.VSA2017Para.ShiftPhase;
+                    MeasureSetupFunctionButtons [ 5 ] = curDORMEVANDongle.VSA2017Para.SamplesDividedBySymbol;
+                    MeasureSetupFunctionButtons [ 6 ] = curDORMEVANDongle.VSA2017Para.SymbolRate;
+                    MeasureSetupFunctionButtons [ 7 ] = curDORMEVANDongle.VSA2017Para.FramePeriod;
+                    MeasureSetupFunctionButtons [ 8 ] = curDORMEVANDongle.VSA2017Para.SymbolDisplayNumberOfDigitalDemodulation;
 
                     bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSetupSecondFunctionButtons.Length ];
                     ButtonAccessEnable [ 0 ] = true;
                     // Exactly one of start and center frequency is editable, chosen by whether the
                     // dongle treats the center frequency as the demodulation frequency.
-                    if ( !DongleParameter.VSA2017.FrequencyOfDigitalDemodulationIsCenterFrequency ( DORMEVANDongleInfo_ ) )
+                    if ( !DongleParameter.VSA2017.FrequencyOfDigitalDemodulationIsCenterFrequency ( curDORMEVANDongle ) )
                     {
                         ButtonAccessEnable [ 1 ] = true;
                         ButtonAccessEnable [ 2 ] = false;
@@ -750,14 +745,14 @@ namespace DORMEVAN
                 object [] GeneralSettingsButtonsText = new object [ CustomizeButtons.SecondFunctionButtonsDefine.GeneralSettingsSecondFunctionButtons.Length ];
                 // Texts always come from VSA2017Para. DensityEscapeFactorCoefficientIndex must be
                 // a valid index into DensityDescription.
-                GeneralSettingsButtonsText [ 1 ] = SpectrumAnalyzer.Density.DensityFunction.DensityDescription [ DORMEVANDongleInfo_.VSA2017Para.DensityEscapeFactorCoefficientIndex ];
-                GeneralSettingsButtonsText [ 2 ] = DORMEVANDongleInfo_.VSA2017Para.FrequencyOffset;
-                GeneralSettingsButtonsText [ 3 ] = DORMEVANDongleInfo_.VSA2017Para.AmplitudeOffset;
+                GeneralSettingsButtonsText [ 1 ] = SpectrumAnalyzer.Density.DensityFunction.DensityDescription [ curDORMEVANDongle.VSA2017Para.DensityEscapeFactorCoefficientIndex ];
+                GeneralSettingsButtonsText [ 2 ] = curDORMEVANDongle.VSA2017Para.FrequencyOffset;
+                GeneralSettingsButtonsText [ 3 ] = curDORMEVANDongle.VSA2017Para.AmplitudeOffset;
 
                 bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.GeneralSettingsSecondFunctionButtons.Length ];
                 // Only the VSA2017 gets enabled buttons here. Any other product sees the general
                 // settings panel fully disabled.
-                if ( Model.Return_Product_Name ( DORMEVANDongleInfo_.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
+                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
                 {
                     ButtonAccessEnable [ 0 ] = true;
                     ButtonAccessEnable [ 1 ] = true;
@@ -790,21 +785,21 @@ namespace DORMEVAN
             }
             else if ( _PanelTitle == CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSetupSecondFunctionButtons [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DigitalDemodulationSetupSecondFunctionButtons.Length - 1 ].Description )//SetAxis
             {
-                if ( DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( DongleParameter.VSA2017.DemodulationMode.AM ) || DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( DongleParameter.VSA2017.DemodulationMode.PM ) ||
-                    DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( DongleParameter.VSA2017.DemodulationMode.FM ) )
+                if ( curDORMEVANDongle.VSA2017Para.DemodulationMode == Convert.ToByte ( DongleParameter.VSA2017.DemodulationMode.AM ) || curDORMEVANDongle.VSA2017Para.DemodulationMode == Convert.ToByte ( DongleParameter.VSA2017.DemodulationMode.PM ) ||
+                    curDORMEVANDongle.VSA2017Para.DemodulationMode == Convert.ToByte ( DongleParameter.VSA2017.DemodulationMode.FM ) )
                 {
                     Array ChartArr = Enum.GetValues ( typeof ( Constant.AnalogDemodulationChartType ) );
                     object [] MeasureSetupFunctionButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SetAxisSecondFunctionButtons.Length ];
-                    MeasureSetupFunctionButtons [ 0 ] = ChartArr.GetValue ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ).ToString ();
+                    MeasureSetupFunctionButtons [ 0 ] = ChartArr.GetValue ( curDORMEVANDongle.VSA2017Para.CurrentChartIndexOfDemodulation ).ToString ();
                     // Each per-chart axis array is indexed by the chart index. Every array needs
                     // one entry for each AnalogDemodulationChartType value, in the same sorted
                     // order as ChartArr.
-                    MeasureSetupFunctionButtons [ 1 ] = LeftAxisMaxValueOfAnalogDemodulation [ DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ];
-                    MeasureSetupFunctionButtons [ 2 ] = LeftAxisIncrementOfAnalogDemodulation [ DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ];
-                    MeasureSetupFunctionButtons [ 3 ] = LeftAxisGridPenCountOfAnalogDemodulation [ DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ];
-                    MeasureSetupFunctionButtons [ 4 ] = BottomAxisMinValueOfAnalogDemodulation [ DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ];
-                    MeasureSetupFunctionButtons [ 5 ] = BottomAxisIncrementOfAnalogDemodulation [ DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ];
-                    MeasureSetupFunctionButtons [ 6 ] = BottomAxisGridPenCountOfAnalogDemodulation [ DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ];
+                    MeasureSetupFunctionButtons [ 1 ] = LeftAxisMaxValueOfAnalogDemodulation [ curDORMEVANDongle.VSA2017Para.CurrentChartIndexOfDemodulation ];
+                    MeasureSetupFunctionButtons [ 2 ] = LeftAxisIncrementOfAnalogDemodulation [ curDORMEVANDongle.VSA2017Para.CurrentChartIndexOfDemodulation ];
+                    MeasureSetupFunctionButtons [ 3 ] = LeftAxisGridPenCountOfAnalogDemodulation [ curDORMEVANDongle.VSA2017Para.CurrentChartIndexOfDemodulation ];
+                    MeasureSetupFunctionButtons [ 4 ] = BottomAxisMinValueOfAnalogDemodulation [ curDORMEVANDongle.VSA2017Para.CurrentChartIndexOfDemodulation ];
+                    MeasureSetupFunctionButtons [ 5 ] = BottomAxisIncrementOfAnalogDemodulation [ curDORMEVANDongle.VSA2017Para.CurrentChartIndexOfDemodulation ];
+                    MeasureSetupFunctionButtons [ 6 ] = BottomAxisGridPenCountOfAnalogDemodulation [ curDORMEVANDongle.VSA2017Para.CurrentChartIndexOfDemodulation ];
 
                     bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SetAxisSecondFunctionButtons.Length ];
                     ButtonAccessEnable [ 0 ] = true;
@@ -818,21 +813,21 @@ namespace DORMEVAN
 
                     CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SetAxisSecondFunctionButtons, MeasureSetupFunctionButtons, ButtonAccessEnable );
                 }
-                else if ( DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( DongleParameter.VSA2017.DemodulationMode.BPSK ) || DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( DongleParameter.VSA2017.DemodulationMode.QPSK ) ||
-                    DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( DongleParameter.VSA2017.DemodulationMode._8PSK ) || DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( DongleParameter.VSA2017.DemodulationMode.GMSK ) ||
-                    DORMEVANDongleInfo_.VSA2017Para.DemodulationMode == Convert.ToByte ( DongleParameter.VSA2017.DemodulationMode.MSK ) )
+                else if ( curDORMEVANDongle.VSA2017Para.DemodulationMode == Convert.ToByte ( DongleParameter.VSA2017.DemodulationMode.BPSK ) || curDORMEVANDongle.VSA2017Para.DemodulationMode == Convert.ToByte ( DongleParameter.VSA2017.DemodulationMode.QPSK ) ||
+                    curDORMEVANDongle.VSA2017Para.DemodulationMode == Convert.ToByte ( DongleParameter.VSA2017.DemodulationMode._8PSK ) || curDORMEVANDongle.VSA2017Para.DemodulationMode == Convert.ToByte ( DongleParameter.VSA2017.DemodulationMode.GMSK ) ||
+                    curDORMEVANDongle.VSA2017Para.DemodulationMode == Convert.ToByte ( DongleParameter.VSA2017.DemodulationMode.MSK ) )
                 {
                     Array ChartArr = Enum.GetValues ( typeof ( Constant.DigitalDemodulationChartType ) );
                     object [] MeasureSetupFunctionButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SetAxisSecondFunctionButtons.Length ];
-                    MeasureSetupFunctionButtons [ 0 ] = ChartArr.GetValue ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ).ToString ();
+                    MeasureSetupFunctionButtons [ 0 ] = ChartArr.GetValue ( curDORMEVANDongle.VSA2017Para.CurrentChartIndexOfDemodulation ).ToString ();
                     // These are the digital counterparts of the analog axis arrays. Each needs one
                     // entry for each DigitalDemodulationChartType value, in ChartArr order.
-                    MeasureSetupFunctionButtons [ 1 ] = LeftAxisMaxValueOfDigitalDemodulation [ DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ];
-                    MeasureSetupFunctionButtons [ 2 ] = LeftAxisIncrementOfDigitalDemodulation [ DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ];
-                    MeasureSetupFunctionButtons [ 3 ] = LeftAxisGridPenCountOfDigitalDemodulation [ DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ];
-                    MeasureSetupFunctionButtons [ 4 ] = BottomAxisMinValueOfDigitalDemodulation [ DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ];
-                    MeasureSetupFunctionButtons [ 5 ] = BottomAxisIncrementOfDigitalDemodulation [ DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ];
-                    MeasureSetupFunctionButtons [ 6 ] = BottomAxisGridPenCountOfDigitalDemodulation [ DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation ];
+                    MeasureSetupFunctionButtons [ 1 ] = LeftAxisMaxValueOfDigitalDemodulation [ curDORMEVANDongle.VSA2017Para.CurrentChartIndexOfDemodulation ];
+                    MeasureSetupFunctionButtons [ 2 ] = LeftAxisIncrementOfDigitalDemodulation [ curDORMEVANDongle.VSA2017Para.CurrentChartIndexOfDemodulation ];
+                    MeasureSetupFunctionButtons [ 3 ] = LeftAxisGridPenCountOfDigitalDemodulation [ curDORMEVANDongle.VSA2017Para.CurrentChartIndexOfDemodulation ];
+                    MeasureSetupFunctionButtons [ 4 ] = BottomAxisMinValueOfDigitalDemodulation [ curDORMEVANDongle.VSA2017Para.CurrentChartIndexOfDemodulation ];
+                    MeasureSetupFunctionButtons [ 5 ] = BottomAxisIncrementOfDigitalDemodulation [ curDORMEVANDongle.VSA2017Para.CurrentChartIndexOfDemodulation ];
+                    MeasureSetupFunctionButtons [ 6 ] = BottomAxisGridPenCountOfDigitalDemodulation [ curDORMEVANDongle.VSA2017Para.CurrentChartIndexOfDemodulation ];
 
                     bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SetAxisSecondFunctionButtons.Length ];
                     // Every axis button is enabled only when a demodulation mode is set.
@@ -844,7 +839,7 @@ namespace DORMEVAN
                         ButtonAccessEnable [ 3 ] = true;
                         // Only chart index 4 unlocks the bottom-axis buttons 4 to 6. For every
                         // other chart they stay at the default of false.
-                        if ( DORMEVANDongleInfo_.VSA2017Para.CurrentChartIndexOfDemodulation == ( int ) Constant.DigitalDemodulationChartType.Constellation )//ConstellationDiagram，对之设置更多
+                        if ( curDORMEVANDongle.VSA2017Para.CurrentChartIndexOfDemodulation == ( int ) Constant.DigitalDemodulationChartType.Constellation )//ConstellationDiagram，对之设置更多
                         {
                             ButtonAccessEnable [ 4 ] = true;
                             ButtonAccessEnable [ 5 ] = true;
