@@ -22,7 +22,7 @@ namespace DORMEVAN
         {
             if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 0 ] )//Frequency
             {
-                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 0 ] )//DORMEVAN2012
+                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ (int)Model.AnalyzerName.DORMEVAN2012 ] )//DORMEVAN2012
                 {
                     // Convert.ToUInt64 throws OverflowException on a negative or too-large value.
                     // The multiplication by 10 runs unchecked and would wrap silently, so
@@ -55,7 +55,7 @@ namespace DORMEVAN
 
                     CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012FrequencySecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                 }
-                else if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
+                else if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ (int)Model.AnalyzerName.VSA2017 ] )//VSA2017
                 {
                     object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017FrequencySecondFunctionButtons.Length ];
                     FreqButtons [ 0 ] = curDORMEVANDongle.VSA2017Para.CenterFrequency;
@@ -69,7 +69,7 @@ namespace DORMEVAN
             }
             else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 4 ] )//Span
             {
-                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 0 ] )//DORMEVAN2012
+                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ (int)Model.AnalyzerName.DORMEVAN2012 ] )//DORMEVAN2012
                 {
                     // This is the same start-frequency setup as the Frequency branch. Only the
                     // span the call produces is shown here.
@@ -92,7 +92,7 @@ namespace DORMEVAN
 
                     CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012SpanSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                 }
-                else if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
+                else if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ (int)Model.AnalyzerName.VSA2017 ] )//VSA2017
                 {
                     object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SpanSecondFunctionButtons.Length ];
                     FreqButtons [ 0 ] = curDORMEVANDongle.VSA2017Para.SpanFrequency;
@@ -105,7 +105,7 @@ namespace DORMEVAN
                     ButtonAccessEnable [ 0 ] = true;
                     // Button 0 starts enabled and is then replaced by the dongle's own rule for
                     // whether the span may change.
-                    if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )
+                    if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ (int)Model.AnalyzerName.VSA2017 ] )
                     {
                         ButtonAccessEnable [ 0 ] = DongleParameter.VSA2017.CanModifySpanOrNot(curDORMEVANDongle);
                     }
@@ -120,7 +120,7 @@ namespace DORMEVAN
             }
             else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 8 ] )//Amplitude
             {
-                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 0 ] )//DORMEVAN2012
+                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ (int)Model.AnalyzerName.DORMEVAN2012 ] )//DORMEVAN2012
                 {
                     // This repeats the frequency computation only to get the center frequency used
                     // for the antenna lookup below.
@@ -163,7 +163,7 @@ namespace DORMEVAN
 
                     CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012AmplitudeSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                 }
-                else if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
+                else if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ (int)Model.AnalyzerName.VSA2017 ] )//VSA2017
                 {
                     double _AntennaFactor = curDORMEVANDongle.VSA2017Para.AntennaFactor;
                     double _CableLoss = double.MaxValue;
@@ -194,7 +194,7 @@ namespace DORMEVAN
             }
             else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 12 ] )//Bandwidth
             {
-                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 0 ] )//DORMEVAN2012
+                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ (int)Model.AnalyzerName.DORMEVAN2012 ] )//DORMEVAN2012
                 {
                     object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012ResolutionBandWidthSecondFunctionButtons.Length ];
                     FreqButtons [ 0 ] = DongleParameter.DORMEVAN2012.ResolutionBandWidth [ curDORMEVANDongle.DORMEVAN2012Para.ResolutionBandWidth ];
@@ -204,7 +204,7 @@ namespace DORMEVAN
 
                     CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012ResolutionBandWidthSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                 }
-                else if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
+                else if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ (int)Model.AnalyzerName.VSA2017 ] )//VSA2017
                 {
                     // PLL mode uses the PLL button set and AutoRBWOfPLL. Every other working mode
                     // falls through to the FFT set, so the two auto flags are tracked separately.
@@ -238,7 +238,7 @@ namespace DORMEVAN
             }
             else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 16 ] )//VideoBandwidth
             {
-                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
+                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ (int)Model.AnalyzerName.VSA2017 ] )//VSA2017
                 {
                     object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017VideoBandWidthSecondFunctionButtons.Length ];
                     FreqButtons [ 0 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(curDORMEVANDongle.VSA2017Para.AutoVBW)];
@@ -255,7 +255,7 @@ namespace DORMEVAN
             }
             else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 5 ] )//Detector
             {
-                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
+                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ (int)Model.AnalyzerName.VSA2017 ] )//VSA2017
                 {
                     object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017DetectorTypeSecondFunctionButtons.Length ];
                     // GetLowerBound(0) is 0 for a C# array, so this walks every detector button. A
@@ -288,7 +288,7 @@ namespace DORMEVAN
             }
             else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 1 ] )//Sweep
             {
-                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 0 ] )//DORMEVAN2012
+                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ (int)Model.AnalyzerName.DORMEVAN2012 ] )//DORMEVAN2012
                 {
                     object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012SweepTimeSecondFunctionButtons.Length ];
                     // SweepTime is cast to int and used as an index into DORMEVAN2012.SweepTime, so it
@@ -306,7 +306,7 @@ namespace DORMEVAN
 
                     CustomizeButtons.SecondFunctionButtons.Return_Second_Function_Button_Text ( this.btnSecondFunction, CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012SweepTimeSecondFunctionButtons, FreqButtons, ButtonAccessEnable );
                 }
-                else if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
+                else if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ (int)Model.AnalyzerName.VSA2017 ] )//VSA2017
                 {
                     object [] FreqButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017SweepTimeSecondFunctionButtons.Length ];
                     FreqButtons [ 0 ] = DongleParameter.VSA2017.Get_Sweep_Time ( curDORMEVANDongle );
@@ -447,7 +447,7 @@ namespace DORMEVAN
             }
             else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 14 ] )//IQSelection
             {
-                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
+                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ (int)Model.AnalyzerName.VSA2017 ] )//VSA2017
                 {
                     object [] IQSelectionFunctionButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.IQSelectionSecondFunctionButtons.Length ];
                     IQSelectionFunctionButtons [ 0 ] = DongleParameter.VSA2017.Get_IQ_Mode_Description ( curDORMEVANDongle );
@@ -465,7 +465,7 @@ namespace DORMEVAN
             }
             else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 18 ] )//ClockSelection
             {
-                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
+                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ (int)Model.AnalyzerName.VSA2017 ] )//VSA2017
                 {
                     object [] ClockSelectionButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.ClockSelectionSecondFunctionButtons.Length ];
                     // Shows the description of the current crystal divider setting.
@@ -556,7 +556,7 @@ namespace DORMEVAN
             }
             else if ( _PanelTitle == CustomizeButtons.AllButtons.FunctionButtonsDescription [ 15 ] )//Trigger
             {
-                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
+                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ (int)Model.AnalyzerName.VSA2017 ] )//VSA2017
                 {
                     object [] TriggerFunctionButtons = new object [ CustomizeButtons.SecondFunctionButtonsDefine.VSA2017TriggerSecondFunctionButtons.Length ];
                     // Only the trigger on/off state is shown.
@@ -752,7 +752,7 @@ namespace DORMEVAN
                 bool [] ButtonAccessEnable = new bool [ CustomizeButtons.SecondFunctionButtonsDefine.GeneralSettingsSecondFunctionButtons.Length ];
                 // Only the VSA2017 gets enabled buttons here. Any other product sees the general
                 // settings panel fully disabled.
-                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 1 ] )//VSA2017
+                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ (int)Model.AnalyzerName.VSA2017 ] )//VSA2017
                 {
                     ButtonAccessEnable [ 0 ] = true;
                     ButtonAccessEnable [ 1 ] = true;
@@ -765,7 +765,7 @@ namespace DORMEVAN
             else if ( _PanelTitle == CustomizeButtons.AllButtons.SystemButtonsDescription [ 5 ] )//Adapter
             {
                 // Only the DORMEVAN2012 has an adapter panel. Other products leave the panel as it was.
-                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ 0 ] )//DORMEVAN2012
+                if ( Model.Return_Product_Name ( curDORMEVANDongle.USBDongleInfo.SerialNumber ) == Model.ProductName [ (int)Model.AnalyzerName.DORMEVAN2012 ] )//DORMEVAN2012
                 {
                     object [] AdapterButtonsText = new object [ CustomizeButtons.SecondFunctionButtonsDefine.DORMEVAN2012AdapterSecondFunctionButtons.Length ];
                     AdapterButtonsText [ 0 ] = CustomizeButtons.AllButtons.SwitchStatusText[Convert.ToInt32(bRemote)];
