@@ -357,7 +357,7 @@ namespace PresetFiles
                                     {
                                         // Entry 7 (antenna factor) is the only value allowed to be
                                         // signed or fractional; all others must be unsigned.
-                                        if (parameter_table_count != 7)
+                                        if (parameter_table_count != (int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.AntennaFactor)
                                         {
                                             if (!Common.Function.IsUnsign(_NameAndValue[1]))
                                             {
@@ -373,43 +373,43 @@ namespace PresetFiles
                                         }
                                         if (proceed_reading)
                                         {
-                                            if (parameter_table_count == 0)
+                                            if (parameter_table_count == (int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.StartFrequency)
                                             {
                                                 _DORMEVANDongle.DORMEVAN2012Para.StartFrequency = Convert.ToUInt32(_NameAndValue[1]);
                                             }
-                                            else if (parameter_table_count == 1)
+                                            else if (parameter_table_count == (int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.Step)
                                             {
                                                 _DORMEVANDongle.DORMEVAN2012Para.Step = Convert.ToUInt32(_NameAndValue[1]);
                                             }
-                                            else if (parameter_table_count == 2)
+                                            else if (parameter_table_count == (int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.Points)
                                             {
                                                 _DORMEVANDongle.DORMEVAN2012Para.Points = Convert.ToUInt32(_NameAndValue[1]);
                                             }
-                                            else if (parameter_table_count == 3)
+                                            else if (parameter_table_count == (int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.Amplitude)
                                             {
                                                 _DORMEVANDongle.DORMEVAN2012Para.Amplitude = Convert.ToInt32(_NameAndValue[1]);
                                             }
-                                            else if (parameter_table_count == 4)
+                                            else if (parameter_table_count == (int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.RBW)
                                             {
                                                 _DORMEVANDongle.DORMEVAN2012Para.ResolutionBandWidth = Convert.ToUInt32(_NameAndValue[1]);
                                             }
-                                            else if (parameter_table_count == 5)
+                                            else if (parameter_table_count == (int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.SweepTime)
                                             {
                                                 _DORMEVANDongle.DORMEVAN2012Para.SweepTime = Convert.ToUInt32(_NameAndValue[1]);
                                             }
-                                            else if (parameter_table_count == 6)
+                                            else if (parameter_table_count == (int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.AmplitudeUnit)
                                             {
                                                 _DORMEVANDongle.DORMEVAN2012Para.AmplitudeUnitIndex = Convert.ToInt32(_NameAndValue[1]);
                                             }
-                                            else if (parameter_table_count == 7)
+                                            else if (parameter_table_count == (int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.AntennaFactor)
                                             {
                                                 _DORMEVANDongle.DORMEVAN2012Para.AntennaFactor = Convert.ToDouble(_NameAndValue[1]);
                                             }
-                                            else if (parameter_table_count == 8)
+                                            else if (parameter_table_count == (int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.ExternalAttenuator)
                                             {
                                                 _DORMEVANDongle.DORMEVAN2012Para.ExternalAttenuator = Convert.ToBoolean(Convert.ToInt32(_NameAndValue[1]));
                                             }
-                                            else if (parameter_table_count == 9)
+                                            else if (parameter_table_count == (int)DongleParameter.DORMEVAN2012.DORMEVANParameterList.Run)
                                             {
                                                 _DORMEVANDongle.DORMEVAN2012Para.Run = Convert.ToBoolean(Convert.ToInt32(_NameAndValue[1]));
                                             }
@@ -481,126 +481,126 @@ namespace PresetFiles
                                     // extra separator fails the line.
                                     if (_NameAndValue[0] == DongleParameter.VSA2017.ParameterTableDescription[parameter_table_count] && _NameAndValue.Length == 2)
                                     {
-                                        if (parameter_table_count == 0)
+                                        if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.PLL_XTAL_DividerRegister)
                                         {
                                             _DORMEVANDongle.VSA2017Para.ptlMax2112XTALDividerRegister = Convert.ToByte(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 1)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.PLL_LowpassFilterRegister)
                                         {
                                             _DORMEVANDongle.VSA2017Para.ptlMax2112LowpassFilterRegister = Convert.ToByte(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 2)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.PLL_ControlRegister)
                                         {
                                             _DORMEVANDongle.VSA2017Para.ptlMax2112ControlRegister = Convert.ToByte(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 3)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.DetectorType)
                                         {
                                             _DORMEVANDongle.VSA2017Para.DetectorType = Convert.ToUInt16(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 4)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.AutoRBW_PLL)
                                         {
                                             // These flags use Convert.ToBoolean on text, so
                                             // "True"/"False" is expected here, not 0/1 as in the
                                             // DORMEVAN2012 file.
                                             _DORMEVANDongle.VSA2017Para.AutoRBWOfPLL = Convert.ToBoolean(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 5)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.AutoRBW_FFT)
                                         {
                                             _DORMEVANDongle.VSA2017Para.AutoRBWOfFFT = Convert.ToBoolean(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 6)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.AutoVBW)
                                         {
                                             _DORMEVANDongle.VSA2017Para.AutoVBW = Convert.ToBoolean(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 7)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.RBWIndex_PLL)
                                         {
                                             _DORMEVANDongle.VSA2017Para.RBWIndexOfPLL = Convert.ToInt32(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 8)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.FFT_RBW_WindowParameter)
                                         {
                                             _DORMEVANDongle.VSA2017Para.RBWWindowParameterOfFFT = Convert.ToDouble(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 9)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.FFT_VBWFilterLength)
                                         {
                                             _DORMEVANDongle.VSA2017Para.VBWIndex = Convert.ToInt32(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 10)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.StartFrequency)
                                         {
                                             _DORMEVANDongle.VSA2017Para.StartFrequency = Convert.ToUInt64(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 11)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.CenterFrequency)
                                         {
                                             _DORMEVANDongle.VSA2017Para.CenterFrequency = Convert.ToUInt64(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 12)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.SpanFrequency)
                                         {
                                             _DORMEVANDongle.VSA2017Para.SpanFrequency = Convert.ToUInt64(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 13)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.CenterFrequencyIsKey)
                                         {
                                             _DORMEVANDongle.VSA2017Para.CenterFrequencyIsKey = Convert.ToBoolean(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 14)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.SetSpanWithCenterFrequency)
                                         {
                                             _DORMEVANDongle.VSA2017Para.SetSpanWithCenterFrequency = Convert.ToBoolean(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 15)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.Amplitude)
                                         {
                                             _DORMEVANDongle.VSA2017Para.Amplitude = Convert.ToDouble(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 16)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.AmplitudeUnit)
                                         {
                                             _DORMEVANDongle.VSA2017Para.AmplitudeUnitIndex = Convert.ToInt32(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 17)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.AntennaFactor)
                                         {
                                             _DORMEVANDongle.VSA2017Para.AntennaFactor = Convert.ToDouble(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 18)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.DemodulationMode)
                                         {
                                             _DORMEVANDongle.VSA2017Para.DemodulationMode = Convert.ToByte(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 19)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.SamplesDividedBySymbol)
                                         {
                                             _DORMEVANDongle.VSA2017Para.SamplesDividedBySymbol = Convert.ToDouble(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 20)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.SymbolRate)
                                         {
                                             _DORMEVANDongle.VSA2017Para.SymbolRate = Convert.ToUInt64(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 21)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.FramePeriod)
                                         {
                                             _DORMEVANDongle.VSA2017Para.FramePeriod = Convert.ToUInt32(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 22)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.AutoPhaseShift)
                                         {
                                             _DORMEVANDongle.VSA2017Para.AutoPhaseShift = Convert.ToBoolean(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 23)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.ShiftPhase)
                                         {
                                             _DORMEVANDongle.VSA2017Para.ShiftPhase = Convert.ToDouble(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 24)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.SymbolDisplayNum)
                                         {
                                             _DORMEVANDongle.VSA2017Para.SymbolDisplayNumberOfDigitalDemodulation = Convert.ToInt32(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 25)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.TriggerIsOn)
                                         {
                                             _DORMEVANDongle.VSA2017Para.TriggerIsOn = Convert.ToBoolean(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 26)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.DensityEscapeFactorCoefficientIndex)
                                         {
                                             _DORMEVANDongle.VSA2017Para.DensityEscapeFactorCoefficientIndex = Convert.ToInt32(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 27)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.FrequencyOffset)
                                         {
                                             _DORMEVANDongle.VSA2017Para.FrequencyOffset = Convert.ToInt32(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 28)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.AmplitudeOffset)
                                         {
                                             _DORMEVANDongle.VSA2017Para.AmplitudeOffset = Convert.ToDouble(_NameAndValue[1]);
                                         }
-                                        else if (parameter_table_count == 29)
+                                        else if (parameter_table_count == (int)DongleParameter.VSA2017.DORMEVANParameterList.ExternalIQ)
                                         {
                                             _DORMEVANDongle.VSA2017Para.ExternalIQ = Convert.ToBoolean(_NameAndValue[1]);
                                         }
