@@ -80,17 +80,21 @@ namespace DORMEVAN
             PresetOption.DeltaMarker         = MarkFunction.DeltaMarkerOfSpectrumAnalyzer;
             PresetOption.LimitLine           = LimitLineFunction.LimitLines;
 
+            // The DORMEVAN2012 reader checks the preset against this model's band, so the band is
+            // built from the serial number first.
+            if (Model.Return_Product_Name(((ComboBox)sender).Text) == Model.ProductName[(int)Model.AnalyzerName.DORMEVAN2012])
+                DORMEVAN2012.FrequencyBand     = DORMEVAN2012.Frequency_Band_Initialize(((ComboBox)sender).Text);
+
             PresetFiles.LoadPresetFiles.General.Read_Preset_File(SystemFolder.FoldersOperation.SettingsFolderPath  + SystemFolder.FoldersOperation.PresetFolderPath + strSubPath + SystemFolder.FoldersOperation.PresetSubFolderPath[iLastSettingIndex], ref PresetOption);
 
             // ------------------------------------------------------------------------------------
             Set_After_Preset();
 
 
-            // Only the DORMEVAN2012 model rebuilds its frequency band and amplitude table from
-            // the serial number. The amplitude index is then clamped to the new table.
+            // Only the DORMEVAN2012 model rebuilds its amplitude table, from the band set above.
+            // The amplitude index is then clamped to the new table.
             if (Model.Return_Product_Name(((ComboBox)sender).Text) == Model.ProductName[(int)Model.AnalyzerName.DORMEVAN2012])
             {
-                DORMEVAN2012.FrequencyBand     = DORMEVAN2012.Frequency_Band_Initialize(((ComboBox)sender).Text);
                 DORMEVAN2012.AmplitudeArray    = DORMEVAN2012.Make_Amplitude_Array(curDORMEVANDongle);
                 
                 DORMEVAN2012.Adjust_Amplitude_Index(ref curDORMEVANDongle);

@@ -150,6 +150,27 @@ namespace DORMEVAN.Tests
                 Press(host, "Preset", "Last settings");
                 Assert.Equal("LastSettings,False", File.ReadAllText(settings).Trim());
             }
+
+            // The DORMEVAN2012 comes back running at its last amplitude, on a start whose band list is still empty.
+            settings = settings.Replace("CN63800001", "CN41800001");
+            Directory.CreateDirectory(Path.GetDirectoryName(settings));
+            File.WriteAllText(settings, "LastSettings,True");
+            FormHost.CalibrationFilesInstalled(true);
+            using (var host = new FormHost(FormHost.DORMEVAN2012Serial))
+            {
+                Assert.True(host.WaitUntil(() => host.Field<Label[]>("lblDeviceStatus")[0].Text == "Connected"));
+                DongleTests.Switch_To(host, "Run");
+                host.Field<DORMEVANDongleInfo>("curDORMEVANDongle").DORMEVAN2012Para.Amplitude = 4;
+            }
+            DORMEVAN2012.FrequencyBand.Clear();
+            using (var host = new FormHost(FormHost.DORMEVAN2012Serial))
+            {
+                var trace = host.Field<AxTeeChart.AxTChart>("tchSpectralAnalysis").Series(2);
+                Assert.True(host.WaitUntil(() => trace.Count > 0));
+                Assert.StartsWith("Run", host.Field<Button[]>("btnSystem").Last().Text);
+                Assert.Equal(-20, DORMEVAN2012.AmplitudeArray[host.Field<DORMEVANDongleInfo>("curDORMEVANDongle").DORMEVAN2012Para.Amplitude]);
+            }
+            File.WriteAllText(settings, "LastSettings,False");
         }
 
         [Fact]
