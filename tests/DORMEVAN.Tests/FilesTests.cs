@@ -155,11 +155,8 @@ namespace DORMEVAN.Tests
             settings = settings.Replace("CN63800001", "CN41800001");
             Directory.CreateDirectory(Path.GetDirectoryName(settings));
             File.WriteAllText(settings, "LastSettings,True");
-            FormHost.CalibrationFilesInstalled(true);
-            using (var host = new FormHost(FormHost.DORMEVAN2012Serial))
+            using (var host = SettingsTests.Connected(FormHost.DORMEVAN2012Serial))
             {
-                Assert.True(host.WaitUntil(() => host.Field<Label[]>("lblDeviceStatus")[0].Text == "Connected"));
-                DongleTests.Switch_To(host, "Run");
                 host.Field<DORMEVANDongleInfo>("curDORMEVANDongle").DORMEVAN2012Para.Amplitude = 4;
             }
             DORMEVAN2012.FrequencyBand.Clear();

@@ -37,7 +37,7 @@ namespace DORMEVAN.Tests
         }
 
         /// <summary>Starts the program with one stand-in dongle, selected (and running: the DORMEVAN2012).</summary>
-        static FormHost Connected(string serial)
+        internal static FormHost Connected(string serial)
         {
             FormHost.CalibrationFilesInstalled(true);
             var host = new FormHost(serial);
